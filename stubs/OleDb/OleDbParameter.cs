@@ -1,0 +1,63 @@
+// Stand-in for System.Data.OleDb parameters (see OleDbCommand.cs): a name, a type and a value. The name
+// is only used in messages; binding is by position. A null Value is refused at execution, DBNull.Value
+// stores NULL.
+using System.Collections.Generic;
+
+namespace System.Data.OleDb
+{
+    internal enum OleDbType
+    {
+        Integer = 3,
+        VarChar = 200
+    }
+
+    internal sealed class OleDbParameter
+    {
+        public OleDbParameter(string name, OleDbType type, object value)
+        {
+            ParameterName = name;
+            OleDbType = type;
+            Value = value;
+        }
+
+        public string ParameterName { get; set; }
+
+        public OleDbType OleDbType { get; set; }
+
+        public object Value { get; set; }
+    }
+
+    internal sealed class OleDbParameterCollection
+    {
+        private readonly List<OleDbParameter> _items = new List<OleDbParameter>();
+
+        public int Count
+        {
+            get { return _items.Count; }
+        }
+
+        public OleDbParameter this[int index]
+        {
+            get { return _items[index]; }
+        }
+
+        public OleDbParameter this[string name]
+        {
+            get { return _items.Find(p => p.ParameterName == name); }
+        }
+
+        public OleDbParameter AddWithValue(string name, object value)
+        {
+            var p = new OleDbParameter(name, OleDbType.VarChar, value);
+            _items.Add(p);
+            return p;
+        }
+
+        public OleDbParameter Add(string name, OleDbType type)
+        {
+            var p = new OleDbParameter(name, type, null);
+            _items.Add(p);
+            return p;
+        }
+    }
+}
