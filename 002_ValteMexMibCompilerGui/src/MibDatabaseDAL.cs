@@ -79,6 +79,7 @@ namespace ValteMex.MibCompiler.Gui
 
             // When the file is missing, the database is created by copying the empty template
             // embedded in the resources.
+            Directory.CreateDirectory(Path.GetDirectoryName(DatabasePath));
             File.WriteAllBytes(DatabasePath, Properties.Resources.MIBs_Template);
         }
 
