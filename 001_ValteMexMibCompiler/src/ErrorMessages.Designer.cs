@@ -62,7 +62,7 @@ namespace ValteMex.MibCompiler {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Duplicate Bit Number { {0}} is not allowed..
+        ///   Looks up a localized string similar to Duplicate Bit Number {0} is not allowed..
         /// </summary>
         internal static string Bits_Duplicate_BitNumber {
             get {
@@ -80,7 +80,7 @@ namespace ValteMex.MibCompiler {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Duplicate Enumerator &apos;{1}&apos; for value {0}.  Duplicates are not allowed..
+        ///   Looks up a localized string similar to Duplicate Enumerator &apos;{0}&apos;.  Duplicates are not allowed..
         /// </summary>
         internal static string Enums_Duplicate {
             get {
