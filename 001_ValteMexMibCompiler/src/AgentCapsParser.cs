@@ -47,6 +47,8 @@ namespace ValteMex.MibCompiler
             ParseKWStringPair(x => { }, "DESCRIPTION", false, ErrorMessages.Gen_Description_Keyword);
             ParseOptionalKWStringPair(x => {}, "REFERENCE");
 
+            while(ParseModule())
+            {}
 
             return node;
         }

@@ -293,6 +293,7 @@ namespace ValteMex.MibCompiler
                     {
                         sb.Append(e); // append the just-peeked-at character to the string.
                         ConsumeChar(out e); // consume the peeked character, so that the outer loop doesn't process it.
+                        continue;
                     }
                     else
                     {

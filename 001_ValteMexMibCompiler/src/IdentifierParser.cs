@@ -23,7 +23,7 @@ namespace ValteMex.MibCompiler
             // uppercase type reference name.
             if (token.LexedType == LexemeType.DefinedAsSymbol)
             {
-                throw new ParserException(toReturn, ErrorMessages.Gen_TypeRef_UpperCase);
+                throw new ParserException(toReturn, ErrorMessages.Gen_TypeRef_UpperCase, toReturn.String);
             }
 
             ObjectDefinitionNode retVal;

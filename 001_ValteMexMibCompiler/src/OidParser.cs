@@ -24,7 +24,7 @@ namespace ValteMex.MibCompiler {
 				// is set. A right brace leaves all three false and ends the loop.
 				CheckNullOrUnexpected(t, ErrorMessages.OID_Ident_Num_RightCurly, x => (isIdent = x.LexedType == LexemeType.Identifier) || (isNum = x.LexedType == LexemeType.Number) || x.LexedType == LexemeType.RightCurlyBrace || (isTypeRef = (x.LexedType & LexemeType.TypeReference) == LexemeType.TypeReference));
 				if(isTypeRef)
-					throw new ParserException(t, ErrorMessages.Gen_Ident_NotTypeRef);
+					throw new ParserException(t, ErrorMessages.Gen_Ident_NotTypeRef, t.String);
 
 				if(isNum) {
 					// A bare number has no name, for example the 4 in { iso 3 6 1 4 }.

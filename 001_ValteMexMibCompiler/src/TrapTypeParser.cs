@@ -18,17 +18,9 @@ namespace ValteMex.MibCompiler {
 				Read();
 			} else {
 				var p = new OidParser();
-				// The first handler serves peeks; the second is attached to the same event, so
-				// each request also consumes a token and the value from Read wins.
-				p.TokenPeekRequested += 
-				(o, e) => {
-				    e.Token = Peek();
-				};
-				p.TokenPeekRequested += (o, e) => {
-				    e.Token = Read();
-				};
+				HookChildParser(p);
 				if(p.Parse() == null)
-					throw new ParserException(t, ErrorMessages.Gen_Unexpected_Expected, "valid OBJECT IDENTIFIER spec");
+					throw new ParserException(t, ErrorMessages.Gen_Unexpected_Expected, t.String, "valid OBJECT IDENTIFIER spec");
 			}
 
 			t = Peek();

@@ -82,7 +82,7 @@ namespace ValteMex.MibCompiler
             // Unreachable for names seeded in the constructor, since CheckRedefinition already
             // rejects them.
             if (BaseTypes.Contains(definition.String))
-                throw new ParserException(definition, ErrorMessages.TypeTable_BaseTypeRedef, definition.String);
+                throw new ParserException(definition, ErrorMessages.TypeTable_BaseTypeRedef, definition.String, definition.Offset);
 
             // Check to see if this type derivation would result in a transitive closure.
             // If so, rebind it.
@@ -199,7 +199,7 @@ namespace ValteMex.MibCompiler
         private void CheckRedefinition(Token t)
         {
             if (_map.ContainsKey(t.String))
-                throw new LinkerException(t, string.Format(ErrorMessages.TypeTable_DuplicateTypeDef, t.String));
+                throw new LinkerException(t, string.Format(ErrorMessages.TypeTable_DuplicateTypeDef, t.String, t.Offset, "an earlier type definition"));
         }
 
         /// <summary>
