@@ -3,6 +3,7 @@
 # Ends with the line "N passed, N failed"; exits non-zero when a test fails.
 set -euo pipefail
 cd "$(dirname "$0")"
+tests/fetch-mibs.sh
 dotnet build NetDevSuite.slnx -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
