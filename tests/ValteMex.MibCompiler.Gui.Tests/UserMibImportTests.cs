@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Data.OleDb;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace ValteMex.MibCompiler.Gui
+{
+    /// <summary>
+    /// Starts from no MIB database, compiles the standard modules one after the other as a user
+    /// would, and puts back whatever database was there before.
+    /// </summary>
+    public sealed class StandardModulesFixture : IDisposable
+    {
+        private readonly string _backup = Path.GetTempFileName();
+        private readonly bool _hadDatabase = File.Exists(MibDatabaseDAL.DatabasePath);
+
+        public StandardModulesFixture()
+        {
+            if (_hadDatabase)
+            {
+                File.Copy(MibDatabaseDAL.DatabasePath, _backup, true);
+                File.Delete(MibDatabaseDAL.DatabasePath);
+            }
+            foreach (string name in new[] { "SNMPv2-SMI", "SNMPv2-TC", "SNMPv2-CONF", "IANAifType-MIB", "IF-MIB" })
+            {
+                var import = new UserMibImport();
+                bool added = import.Run(MibFile(name));
+                Results[name] = added ? string.Empty : string.Join("\n", import.Errors.Select(e => e.Message));
+            }
+        }
+
+        public Dictionary<string, string> Results { get; } = new Dictionary<string, string>();
+
+        public static string MibFile(string name)
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "tests", ".mibs")))
+            {
+                dir = dir.Parent;
+            }
+            return Path.Combine(dir.FullName, "tests", ".mibs", name + ".mib");
+        }
+
+        public void Dispose()
+        {
+            if (_hadDatabase)
+            {
+                File.Copy(_backup, MibDatabaseDAL.DatabasePath, true);
+            }
+            else
+            {
+                File.Delete(MibDatabaseDAL.DatabasePath);
+            }
+            File.Delete(_backup);
+        }
+    }
+
+    public class UserMibImportTests : IClassFixture<StandardModulesFixture>
+    {
+        private readonly StandardModulesFixture _fixture;
+
+        public UserMibImportTests(StandardModulesFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        [Fact]
+        public void StandardModulesAreAddedWithTheirObjectsEnumsAndSources()
+        {
+            Assert.All(_fixture.Results, r => Assert.Equal(string.Empty, r.Value));
+            Assert.Equal(new object[] { "IF-MIB", "ifInOctets", "1.3.6.1.2.1.2.2.1", 10L, 65L, "Counter32", "" },
+                Row("SELECT MIB, Name, ParentOID, [Index], TypeI, TypeS, Enum FROM Tree WHERE OID = '1.3.6.1.2.1.2.2.1.10'"));
+            Assert.Equal(new object[] { "ifTable", 48L, "SEQUENCE OF IfEntry" },
+                Row("SELECT Name, TypeI, TypeS FROM Tree WHERE OID = '1.3.6.1.2.1.2.2'"));
+            Assert.Equal(new object[] { "ifEntry", 48L, "IfEntry" },
+                Row("SELECT Name, TypeI, TypeS FROM Tree WHERE OID = '1.3.6.1.2.1.2.2.1'"));
+            Assert.Equal(new object[] { "ifAdminStatus", 2L, "ifAdminStatus" },
+                Row("SELECT Name, TypeI, Enum FROM Tree WHERE OID = '1.3.6.1.2.1.2.2.1.7'"));
+            Assert.Equal("up=1 down=2 testing=3", string.Join(" ",
+                Rows("SELECT Enum, [Value] FROM Enums WHERE Name = 'ifAdminStatus' ORDER BY [Value]").Select(r => r[0] + "=" + r[1])));
+            Assert.Equal(new[] { "SNMPv2-SMI", "SNMPv2-TC", "SNMPv2-CONF", "IANAifType-MIB", "IF-MIB" },
+                MibSourceTextDAL.GetCompiledMibNames());
+        }
+
+        [Fact]
+        public void ModuleAlreadyInTheDatabaseIsReportedAndNotAddedAgain()
+        {
+            var import = new UserMibImport();
+
+            Assert.False(import.Run(StandardModulesFixture.MibFile("IF-MIB")));
+            Assert.Contains(import.Errors, e => e.Message.Contains("already been compiled into the MIB database"));
+            Assert.Single(MibSourceTextDAL.GetCompiledMibNames(), "IF-MIB");
+        }
+
+        [Fact]
+        public void SyntaxErrorIsReportedAtItsLineAndNothingIsWritten()
+        {
+            string error = Assert.Single(RunModule(
+                "BAD-MIB DEFINITIONS ::= BEGIN\n" +
+                "IMPORTS mib-2 FROM SNMPv2-SMI;\n" +
+                "badNode OBJECT IDENTIFIER ::= { mib-2 4242\n" +
+                "END\n"));
+            Assert.StartsWith("4: ", error);
+        }
+
+        [Theory]
+        [InlineData("fooRoot FROM NO-SUCH-MIB", "module \"NO-SUCH-MIB\", which is not in the MIB database")]
+        [InlineData("fooRoot FROM SNMPv2-SMI", "\"fooRoot\" is not defined in module \"SNMPv2-SMI\"")]
+        public void ImportThatTheDatabaseCannotResolveIsReportedAndNothingIsWritten(string import, string message)
+        {
+            string error = Assert.Single(RunModule(
+                "IMPORT-MIB DEFINITIONS ::= BEGIN\n" +
+                "IMPORTS " + import + ";\n" +
+                "fooChild OBJECT IDENTIFIER ::= { fooRoot 1 }\n" +
+                "END\n"));
+            Assert.StartsWith("2: ", error);
+            Assert.Contains(message, error);
+        }
+
+        /// <summary>
+        /// Runs a hand-written module that must fail, checks that the database is unchanged and
+        /// returns the module's errors as "line: message".
+        /// </summary>
+        private static List<string> RunModule(string text)
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, text);
+            long before = (long)Row("SELECT COUNT(*) FROM Tree")[0];
+            var import = new UserMibImport();
+            try
+            {
+                Assert.False(import.Run(path));
+                Assert.Equal(before, (long)Row("SELECT COUNT(*) FROM Tree")[0]);
+                Assert.Equal(5, MibSourceTextDAL.GetCompiledMibNames().Count);
+                return import.Errors.Where(e => e.Filename == path).Select(e =>
+                {
+                    int line, column;
+                    UserMibImport.GetPosition(path, e.Token, out line, out column);
+                    return line + ": " + e.Message;
+                }).ToList();
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        private static object[] Row(string sql)
+        {
+            return Rows(sql).Single();
+        }
+
+        private static List<object[]> Rows(string sql)
+        {
+            var rows = new List<object[]>();
+            using (var conn = MibDatabaseDAL.OpenNewConnection())
+            using (var cmd = new OleDbCommand(sql, conn))
+            using (var rdr = cmd.ExecuteReader())
+            {
+                while (rdr.Read())
+                {
+                    var row = new object[rdr.FieldCount];
+                    rdr.GetValues(row);
+                    rows.Add(row);
+                }
+            }
+            return rows;
+        }
+    }
+}
