@@ -33,6 +33,14 @@ namespace ValteMex.MibCompiler
             }
         }
 
+        /// <summary>
+        /// The ASN.1 root arcs, which no module defines.
+        /// </summary>
+        static readonly Dictionary<string, string> RootArcs = new Dictionary<string, string>()
+        {
+            { "ccitt", "0" }, { "iso", "1" }, { "joint-iso-ccitt", "2" }
+        };
+
         SortedDictionary<string, string> _externRefs;
         SortedDictionary<string, OidMapValue> _map;
         SortedDictionary<string, Token> _undefinedNames;
@@ -173,6 +181,7 @@ namespace ValteMex.MibCompiler
                         this._aliases[names[0].Name.String] = newAlias;
                     }
                     root = this.ResolveToOid(names[0].Name.String);
+                    this._nameTree.AddRelationship(names[0].Name, t);
                 }
                 names.RemoveAt(0);
                 foreach (var nm in names)
@@ -247,8 +256,7 @@ namespace ValteMex.MibCompiler
                         if (!Int32.TryParse(parts[1].Number.String, out num))
                             throw new LinkerException(parts[1].Number, "Internal error; number parse failure.");
                         OidMapValue eNum;
-                        // Compared on the leading component only: the new OID has to end with the
-                        // root of the existing one.
+                        // The new OID must equal the existing one.
                         if (this._map.TryGetValue(child, out eNum) && !this.AreCompatible(parentOid + '.' + num, this.ResolveToOid(eNum.OidParts)))
                             throw new LinkerException(parts[1].Name, "Redefinition of name \"" + child + "\" is incompatible with existing definitions.");
                         if (eNum == null)
@@ -274,7 +282,7 @@ namespace ValteMex.MibCompiler
         /// </summary>
         private void TryAddToUndefined(Token nameToken, Token numToken)
         {
-            if (this._map.ContainsKey(nameToken.String) || this._externRefs.ContainsKey(nameToken.String) || this._undefinedNames.ContainsKey(nameToken.String))
+            if (this._map.ContainsKey(nameToken.String) || this._externRefs.ContainsKey(nameToken.String) || this._undefinedNames.ContainsKey(nameToken.String) || RootArcs.ContainsKey(nameToken.String))
                 return;
             this._undefinedNames[nameToken.String] = nameToken;
         }
@@ -282,13 +290,13 @@ namespace ValteMex.MibCompiler
         private string ResolveToOid(string name)
         {
             string curr = name;
-            // A dotted input is a stored OID value, while a plain name is looked up. A name that
-            // is not in the map is returned unchanged.
+            // A dotted input is a stored OID value, while a plain name is looked up. A root arc
+            // gives its number; any other name that is not in the map is returned unchanged.
             if (!name.Contains("."))
             {
                 OidMapValue ev;
                 if (!this._map.TryGetValue(name, out ev))
-                    return name;
+                    return RootArcs.TryGetValue(name, out curr) ? curr : name;
                 curr = ev.OidParts;
             }
             int firstDot = curr.IndexOf('.');
@@ -305,17 +313,11 @@ namespace ValteMex.MibCompiler
 
         private bool AreCompatible(string oid1, string oid2)
         {
-            // An empty or single-component OID is never compatible, because a dot after the first
-            // character is required.
+            // Both OIDs are resolved as far as the map allows, so a consistent restatement gives
+            // the same string.
             if (String.IsNullOrEmpty(oid1)) return false;
             if (String.IsNullOrEmpty(oid2)) return false;
-            int dp = oid2.IndexOf('.');
-            if (dp < 1)
-                return false;
-            int dot = oid1.IndexOf('.');
-            if (dot < 1)
-                return false;
-            return oid1.EndsWith(oid2.Substring(0, dp));
+            return String.Equals(oid1, oid2);
         }
 
         private void ThrowIncompatibleAlias(string name, Token t, int existingAlias)
@@ -340,15 +342,15 @@ namespace ValteMex.MibCompiler
             public void AddRelationship(Token parent, Token child)
             {
                 var curr = parent.String;
-                while ((curr = this.GetParent(curr)) != null)
+                do
                 {
-                    // Object.Equals compares the Token with a string, so it is true only if Token
-                    // defines equality that way.
-                    if (Object.Equals(child, curr))
+                    if (String.Equals(child.String, curr))
                         throw new LinkerException(child, String.Format(ErrorMessages.OidMap_NameCycle, child.String, parent.String));
                 }
+                while ((curr = this.GetParent(curr)) != null);
 
-                if (this._map.ContainsKey(child.String))
+                // Stating the same link again is no redefinition.
+                if (this._map.ContainsKey(child.String) && !String.Equals(this._map[child.String], parent.String))
                     throw new LinkerException(child, String.Format(ErrorMessages.OidMap_RedefParent, parent.String, child.String, this._map[child.String]));
                 this._map[child.String] = parent.String;
             }

@@ -145,9 +145,7 @@ namespace ValteMex.MibCompiler
             if (!IsFullyDefined(typeName))
                 return false;
 
-            // Looks up typeName itself, not its resolved target, so a derived type only matches
-            // when BaseTypes recognizes its own name.
-            return BaseTypes.GetBaseType(typeName) == baseType;
+            return GetBaseType(typeName) == baseType;
         }
 
         /// <summary>
