@@ -16,19 +16,6 @@ namespace ValteMex.MibCompiler.Gui
         private const int MaxDepth = 32;
 
         /// <summary>
-        /// Roots and SMI names that need no stored module.
-        /// </summary>
-        private static readonly Dictionary<string, string> WellKnownOids = new Dictionary<string, string>
-        {
-            { "ccitt", "0" }, { "iso", "1" }, { "joint-iso-ccitt", "2" }, { "zeroDotZero", "0.0" },
-            { "org", "1.3" }, { "dod", "1.3.6" }, { "internet", "1.3.6.1" }, { "directory", "1.3.6.1.1" },
-            { "mgmt", "1.3.6.1.2" }, { "mib-2", "1.3.6.1.2.1" }, { "transmission", "1.3.6.1.2.1.10" },
-            { "experimental", "1.3.6.1.3" }, { "private", "1.3.6.1.4" }, { "enterprises", "1.3.6.1.4.1" },
-            { "security", "1.3.6.1.5" }, { "snmpV2", "1.3.6.1.6" }, { "snmpDomains", "1.3.6.1.6.1" },
-            { "snmpProxys", "1.3.6.1.6.2" }, { "snmpModules", "1.3.6.1.6.3" }
-        };
-
-        /// <summary>
         /// SMI macros, which modules import by name but which are no objects or types.
         /// </summary>
         private static readonly HashSet<string> Macros = new HashSet<string>
@@ -36,11 +23,6 @@ namespace ValteMex.MibCompiler.Gui
             "MODULE-IDENTITY", "OBJECT-IDENTITY", "OBJECT-TYPE", "NOTIFICATION-TYPE", "TRAP-TYPE",
             "TEXTUAL-CONVENTION", "OBJECT-GROUP", "NOTIFICATION-GROUP", "MODULE-COMPLIANCE", "AGENT-CAPABILITIES"
         };
-
-        /// <summary>
-        /// Holds only the base types every type map starts with.
-        /// </summary>
-        private static readonly TypeInheritanceMap BaseTypeMap = new TypeInheritanceMap(new Dictionary<string, string>());
 
         private readonly List<CompilerErrorArgs> _errors = new List<CompilerErrorArgs>();
         private MibCompilationManager _mgr;
@@ -97,10 +79,16 @@ namespace ValteMex.MibCompiler.Gui
             foreach (Token t in v.OidMap.Names)
             {
                 string oid = ResolveOid(mib, t.String, 0);
-                if (oid != null && oid.Split('.').All(a => a.Length > 0 && a.All(char.IsDigit)))
+                if (oid == null || !oid.Split('.').All(a => a.Length > 0 && a.All(char.IsDigit)))
                 {
-                    oids[t.String] = oid;
+                    AddError(new CompilerErrorArgs(t, mib, "The OID of \"" + t.String + "\" cannot be resolved.", filePath));
+                    continue;
                 }
+                oids[t.String] = oid;
+            }
+            if (oids.Count < v.OidMap.Count)
+            {
+                return false;
             }
 
             foreach (var kv in oids.OrderBy(kv => kv.Value, Comparer<string>.Create(CompareOids)))
@@ -112,7 +100,7 @@ namespace ValteMex.MibCompiler.Gui
                 WriteRow(v, mib, kv.Key, kv.Value, defs.ContainsKey(kv.Key) ? defs[kv.Key] : null);
             }
 
-            foreach (var kv in GetEnums(v, _mgr.UserMibParseTree))
+            foreach (var kv in v.EnumVals)
             {
                 if (!MibDatabaseDAL.EnumExists(kv.Key))
                 {
@@ -185,7 +173,7 @@ namespace ValteMex.MibCompiler.Gui
             {
                 enumName = enumToken.String;
             }
-            else if (declared != null && FindEnum(mib, declared, 0) != null)
+            else if (declared != null && IsEnum(mib, declared, 0))
             {
                 enumName = declared;
             }
@@ -198,8 +186,8 @@ namespace ValteMex.MibCompiler.Gui
         }
 
         /// <summary>
-        /// Every name imported from another module must be defined there, which must be in the
-        /// database; macros, base types and well-known SMI names need no stored module.
+        /// Every module the user's module imports from must be in the database and have compiled,
+        /// unless only macros are taken from it.
         /// </summary>
         private bool CheckImports()
         {
@@ -216,25 +204,11 @@ namespace ValteMex.MibCompiler.Gui
                 foreach (Token t in import.ImportedObjects.Concat(import.ImportedTypes))
                 {
                     string s = t.String;
-                    if (Macros.Contains(s))
-                    {
-                        continue;
-                    }
-                    string message = null;
-                    if (mv == null && !BaseTypeMap.IsDefined(s) && !WellKnownOids.ContainsKey(s))
-                    {
-                        message = "\"" + s + "\" is imported from module \"" + module +
-                            "\", which is not in the MIB database or did not compile.";
-                    }
-                    else if (mv != null && !mv.OidMap.Contains(s) && !mv.TypeMap.IsDefined(s) &&
-                        !mv.TableRowTypes.Contains(s) && !mv.ExternRefs.ContainsKey(s))
-                    {
-                        message = "\"" + s + "\" is not defined in module \"" + module + "\".";
-                    }
-                    if (message != null)
+                    if (mv == null && !Macros.Contains(s))
                     {
                         ok = false;
-                        AddError(new CompilerErrorArgs(t, ModuleName, message, _mgr.UserMibFilePath));
+                        AddError(new CompilerErrorArgs(t, ModuleName, "\"" + s + "\" is imported from module \"" + module +
+                            "\", which is not in the MIB database or did not compile.", _mgr.UserMibFilePath));
                     }
                 }
             }
@@ -259,8 +233,7 @@ namespace ValteMex.MibCompiler.Gui
             }
             if (oid == null)
             {
-                WellKnownOids.TryGetValue(name, out oid);
-                return oid;
+                return null;
             }
 
             int dot = oid.IndexOf('.');
@@ -270,10 +243,6 @@ namespace ValteMex.MibCompiler.Gui
                 return oid;
             }
             string headOid = head == name ? null : ResolveOid(module, head, depth + 1);
-            if (headOid == null)
-            {
-                WellKnownOids.TryGetValue(head, out headOid);
-            }
             return headOid == null ? null : headOid + oid.Substring(head.Length);
         }
 
@@ -302,50 +271,14 @@ namespace ValteMex.MibCompiler.Gui
         }
 
         /// <summary>
-        /// Members of the enumeration a type names, looked up in the module that defines it.
+        /// Whether a type seen from a module is an enumeration of the module that defines it.
         /// </summary>
-        private Dictionary<string, int> FindEnum(string module, string type, int depth)
+        private bool IsEnum(string module, string type, int depth)
         {
             MibValidator v = _mgr.GetValidator(module);
-            if (v == null || depth > MaxDepth)
-            {
-                return null;
-            }
-            Dictionary<string, int> vals;
-            if (GetEnums(v, _mgr.GetParseTree(module)).TryGetValue(type, out vals))
-            {
-                return vals;
-            }
             string from;
-            return v.ExternRefs.TryGetValue(type, out from) ? FindEnum(from, type, depth + 1) : null;
-        }
-
-        /// <summary>
-        /// The validator's enumerations plus those of TEXTUAL-CONVENTIONs, which it leaves out.
-        /// </summary>
-        private static Dictionary<string, Dictionary<string, int>> GetEnums(MibValidator v, ModuleNode tree)
-        {
-            var result = new Dictionary<string, Dictionary<string, int>>(v.EnumVals);
-            if (tree == null)
-            {
-                return result;
-            }
-            foreach (var typeDef in tree.GetNodesOfType<TypeDefinitionNode>(x => x.TextualConvention != null && x.TextualConvention.PrimitiveType != null))
-            {
-                PrimitiveTypeSpecNode prim = typeDef.TextualConvention.PrimitiveType;
-                var spec = prim.Bits ?? prim.Enums ?? prim.IntegerEnums as EnumSpecNodeBase;
-                if (spec == null || result.ContainsKey(typeDef.TypeName.String))
-                {
-                    continue;
-                }
-                var vals = new Dictionary<string, int>();
-                foreach (var member in spec.Values.Values)
-                {
-                    vals[member.Identifier.String] = prim.Bits != null ? 1 << member.ActualValue : member.ActualValue;
-                }
-                result[typeDef.TypeName.String] = vals;
-            }
-            return result;
+            return v != null && depth <= MaxDepth && (v.EnumVals.ContainsKey(type) ||
+                v.ExternRefs.TryGetValue(type, out from) && IsEnum(from, type, depth + 1));
         }
 
         private static int CompareOids(string a, string b)

@@ -23,15 +23,16 @@ namespace ValteMex.MibCompiler.Gui
                 File.Copy(MibDatabaseDAL.DatabasePath, _backup, true);
                 File.Delete(MibDatabaseDAL.DatabasePath);
             }
-            foreach (string name in new[] { "SNMPv2-SMI", "SNMPv2-TC", "SNMPv2-CONF", "IANAifType-MIB", "IF-MIB" })
+            // IF-MIB takes snmpTraps from SNMPv2-MIB: it is refused until that module is there.
+            foreach (string name in new[] { "SNMPv2-SMI", "SNMPv2-TC", "SNMPv2-CONF", "IANAifType-MIB", "IF-MIB", "SNMPv2-MIB", "IF-MIB" })
             {
                 var import = new UserMibImport();
                 bool added = import.Run(MibFile(name));
-                Results[name] = added ? string.Empty : string.Join("\n", import.Errors.Select(e => e.Message));
+                Results.Add(name + ": " + (added ? "added" : string.Join("\n", import.Errors.Select(e => e.Message))));
             }
         }
 
-        public Dictionary<string, string> Results { get; } = new Dictionary<string, string>();
+        public List<string> Results { get; } = new List<string>();
 
         public static string MibFile(string name)
         {
@@ -69,7 +70,12 @@ namespace ValteMex.MibCompiler.Gui
         [Fact]
         public void StandardModulesAreAddedWithTheirObjectsEnumsAndSources()
         {
-            Assert.All(_fixture.Results, r => Assert.Equal(string.Empty, r.Value));
+            Assert.Equal(new[]
+            {
+                "SNMPv2-SMI: added", "SNMPv2-TC: added", "SNMPv2-CONF: added", "IANAifType-MIB: added",
+                "IF-MIB: \"snmpTraps\" is imported from module \"SNMPv2-MIB\", which is not in the MIB database or did not compile.",
+                "SNMPv2-MIB: added", "IF-MIB: added"
+            }, _fixture.Results);
             Assert.Equal(new object[] { "IF-MIB", "ifInOctets", "1.3.6.1.2.1.2.2.1", 10L, 65L, "Counter32", "" },
                 Row("SELECT MIB, Name, ParentOID, [Index], TypeI, TypeS, Enum FROM Tree WHERE OID = '1.3.6.1.2.1.2.2.1.10'"));
             Assert.Equal(new object[] { "ifTable", 48L, "SEQUENCE OF IfEntry" },
@@ -80,7 +86,7 @@ namespace ValteMex.MibCompiler.Gui
                 Row("SELECT Name, TypeI, Enum FROM Tree WHERE OID = '1.3.6.1.2.1.2.2.1.7'"));
             Assert.Equal("up=1 down=2 testing=3", string.Join(" ",
                 Rows("SELECT Enum, [Value] FROM Enums WHERE Name = 'ifAdminStatus' ORDER BY [Value]").Select(r => r[0] + "=" + r[1])));
-            Assert.Equal(new[] { "SNMPv2-SMI", "SNMPv2-TC", "SNMPv2-CONF", "IANAifType-MIB", "IF-MIB" },
+            Assert.Equal(new[] { "SNMPv2-SMI", "SNMPv2-TC", "SNMPv2-CONF", "IANAifType-MIB", "SNMPv2-MIB", "IF-MIB" },
                 MibSourceTextDAL.GetCompiledMibNames());
         }
 
@@ -106,8 +112,8 @@ namespace ValteMex.MibCompiler.Gui
         }
 
         [Theory]
-        [InlineData("fooRoot FROM NO-SUCH-MIB", "module \"NO-SUCH-MIB\", which is not in the MIB database")]
-        [InlineData("fooRoot FROM SNMPv2-SMI", "\"fooRoot\" is not defined in module \"SNMPv2-SMI\"")]
+        [InlineData("fooRoot FROM NO-SUCH-MIB", "2: \"fooRoot\" is imported from module \"NO-SUCH-MIB\", which is not in the MIB database")]
+        [InlineData("fooRoot FROM SNMPv2-SMI", "3: The OID of \"fooChild\" cannot be resolved.")]
         public void ImportThatTheDatabaseCannotResolveIsReportedAndNothingIsWritten(string import, string message)
         {
             string error = Assert.Single(RunModule(
@@ -115,8 +121,7 @@ namespace ValteMex.MibCompiler.Gui
                 "IMPORTS " + import + ";\n" +
                 "fooChild OBJECT IDENTIFIER ::= { fooRoot 1 }\n" +
                 "END\n"));
-            Assert.StartsWith("2: ", error);
-            Assert.Contains(message, error);
+            Assert.StartsWith(message, error);
         }
 
         /// <summary>
@@ -133,7 +138,7 @@ namespace ValteMex.MibCompiler.Gui
             {
                 Assert.False(import.Run(path));
                 Assert.Equal(before, (long)Row("SELECT COUNT(*) FROM Tree")[0]);
-                Assert.Equal(5, MibSourceTextDAL.GetCompiledMibNames().Count);
+                Assert.Equal(6, MibSourceTextDAL.GetCompiledMibNames().Count);
                 return import.Errors.Where(e => e.Filename == path).Select(e =>
                 {
                     int line, column;
