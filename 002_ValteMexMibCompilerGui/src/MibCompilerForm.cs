@@ -16,8 +16,8 @@ namespace ValteMex.MibCompiler.Gui
         private readonly Button _browseButton = new Button { Text = "Browse...", AutoSize = true };
         private readonly Button _compileButton = new Button { Text = "Compile", AutoSize = true };
         private readonly Button _clearButton = new Button { Text = "Clear database...", AutoSize = true };
-        private readonly ListView _errorList = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
-        private readonly ListBox _moduleList = new ListBox { Dock = DockStyle.Fill };
+        private readonly ListView _errorList = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, ShowItemToolTips = true };
+        private readonly ListBox _moduleList = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
         private readonly PictureBox _resultPicture = new PictureBox { Size = new Size(16, 16) };
         private readonly Label _resultLabel = new Label { AutoSize = true };
         private readonly ProgressBar _progress = new ProgressBar { Style = ProgressBarStyle.Marquee, Visible = false, Width = 120 };
@@ -26,17 +26,17 @@ namespace ValteMex.MibCompiler.Gui
         {
             Text = "MIB Compiler";
             Icon = Properties.Resources.MIBCompiler;
-            ClientSize = new Size(760, 460);
+            ClientSize = new Size(1100, 460);
 
             var images = new ImageList();
             images.Images.Add("ok", Properties.Resources.ok_16x16);
             images.Images.Add("failed", Properties.Resources.failed_16x16);
             _errorList.SmallImageList = images;
-            _errorList.Columns.Add("File", 160);
+            _errorList.Columns.Add("File", 110);
             _errorList.Columns.Add("Line", 45);
             _errorList.Columns.Add("Col", 40);
             _errorList.Columns.Add("Module", 110);
-            _errorList.Columns.Add("Message", 380);
+            _errorList.Columns.Add("Message", 590);
 
             var fileRow = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 4 };
             fileRow.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
