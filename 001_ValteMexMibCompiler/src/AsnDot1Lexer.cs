@@ -167,7 +167,8 @@ namespace ValteMex.MibCompiler
                         }
                         else
                         {
-                            throw new LexerException("Unexpected character '" + c + "'.", _readPos);
+                            // The character was only peeked, so it sits one past the last consumed one.
+                            throw new LexerException("Unexpected character '" + c + "'.", _readPos + 1);
                         }
                 }
                 return true;
