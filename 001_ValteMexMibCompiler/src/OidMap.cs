@@ -181,7 +181,7 @@ namespace ValteMex.MibCompiler
                         this._aliases[names[0].Name.String] = newAlias;
                     }
                     root = this.ResolveToOid(names[0].Name.String);
-                    this._nameTree.AddRelationship(names[0].Name, t);
+                    CheckCycle(t, names[0].Name, root);
                 }
                 names.RemoveAt(0);
                 foreach (var nm in names)
@@ -266,6 +266,7 @@ namespace ValteMex.MibCompiler
                                 this.ThrowIncompatibleAlias(child, parts[1].Number, alias);
                             // if eNum contains something, then we don't need to touch the following items in the map because they would have already been
                             // defined with the same name and value in the check above.
+                            CheckCycle(parts[1].Name, parts[0].Name, parentOid);
                             this._map[child] = new OidMapValue(parts[1].Name, parentOid + '.' + num) { IsAliasDefinition = true };
                             this._aliases[child] = num;
                         }
@@ -311,6 +312,16 @@ namespace ValteMex.MibCompiler
             return this.ResolveToOid(parent) + curr.Substring(firstDot);
         }
 
+        /// <summary>
+        /// An OID resolved as far as the map allows starts with a number or with a name that is not
+        /// in the map; if that name is the one it is stored under, resolving it would never end.
+        /// </summary>
+        private static void CheckCycle(Token name, Token parent, string oid)
+        {
+            if (String.Equals(oid.Split('.')[0], name.String))
+                throw new LinkerException(name, String.Format(ErrorMessages.OidMap_NameCycle, name.String, parent.String));
+        }
+
         private bool AreCompatible(string oid1, string oid2)
         {
             // Both OIDs are resolved as far as the map allows, so a consistent restatement gives
@@ -336,7 +347,7 @@ namespace ValteMex.MibCompiler
             }
 
             /// <summary>
-            /// Walks up from the parent looking for the child, so linking a-&gt;b when b already
+            /// Walks up from the parent (itself included) looking for the child, so linking a-&gt;b when b already
             /// lies above a is a cycle. A child may have only one parent.
             /// </summary>
             public void AddRelationship(Token parent, Token child)

@@ -130,7 +130,8 @@ caps AGENT-CAPABILITIES PRODUCT-RELEASE ""say """"hi"""""" STATUS current DESCRI
 
         [Theory]
         [InlineData("x OBJECT IDENTIFIER ::= { a(1) b(2) c(3) 1 }\ny OBJECT IDENTIFIER ::= { c(3) a(1) 5 }", "a")]
-        [InlineData("a OBJECT IDENTIFIER ::= { b 1 }\nb OBJECT IDENTIFIER ::= { a 1 }", "b")]
+        [InlineData("a OBJECT IDENTIFIER ::= { b 1 2 }\nb OBJECT IDENTIFIER ::= { a 1 }", "b")]
+        [InlineData("a OBJECT IDENTIFIER ::= { b 1 }\nx OBJECT IDENTIFIER ::= { a(1) b(2) 3 }", "b")]
         [InlineData("x OBJECT IDENTIFIER ::= { a(1) b(2) 1 }\ny OBJECT IDENTIFIER ::= { c(3) b(2) 5 }", "b")]
         [InlineData("acme OBJECT IDENTIFIER ::= { enterprises 9 }\np OBJECT IDENTIFIER ::= { acme 1 }\n" +
                     "w OBJECT IDENTIFIER ::= { acme(9) p(2) 7 }", "p")]
