@@ -102,9 +102,7 @@ namespace MibDump
             if (offset < 0 || offset > text.Length)
                 offset = text.Length;
             int line = 1 + text.Take(offset).Count(c => c == '\n');
-            int col = offset - text.LastIndexOf('\n', Math.Max(offset - 1, 0)) ;
-            if (offset == 0 || text.LastIndexOf('\n', offset - 1) < 0)
-                col = offset + 1;
+            int col = offset - (offset == 0 ? -1 : text.LastIndexOf('\n', offset - 1));
             Console.WriteLine("{0}({1},{2}): error: {3}", path, line, col, message);
             return false;
         }
