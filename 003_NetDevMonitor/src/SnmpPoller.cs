@@ -296,7 +296,7 @@ namespace NetDevMonitor
                         {
                             _request.IsNumeric = false;
                         }
-                        if (_request.NDP.PollerType == CustomPollerTypes.Counter32)
+                        if (_request.NDP.PollerType == CustomPollerType.Counter)
                         {
                             ProcessCounterValue(kvp.Value);
                         }
@@ -438,7 +438,7 @@ namespace NetDevMonitor
                 SnmpEntry result = new SnmpEntry(label, val);
                 NdpParser.Parse(ndpReq, result);
 
-                if (ndpReq.NDP.PollerType == CustomPollerTypes.Counter32)
+                if (ndpReq.NDP.PollerType == CustomPollerType.Counter)
                 {
                     ProcessCounterValue(result);
                 }

@@ -19,6 +19,8 @@ namespace NetDevMonitor.MibBrowser
         Gauge = 66,
         TimeTicks = 67,
         Opaque = 68,
-        Counter64 = 70
+        Counter64 = 70,
+        TimeInterval = 71,
+        Integer64 = 72
     }
 }
