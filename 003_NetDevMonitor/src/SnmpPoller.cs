@@ -98,7 +98,9 @@ namespace NetDevMonitor
                     {
                         try
                         {
-                            _toNotify.Invoke(_onError, new Exception[] { ex });
+                            // BeginInvoke: Stop(true) joins this thread from the UI thread, where a
+                            // synchronous Invoke would wait forever.
+                            _toNotify.BeginInvoke(_onError, new Exception[] { ex });
                         }
                         catch (InvalidOperationException e)
                         {
@@ -113,7 +115,7 @@ namespace NetDevMonitor
                 {
                     try
                     {
-                        _toNotify.Invoke(_onResultsReady, new SnmpPollingContext[] { context });
+                        _toNotify.BeginInvoke(_onResultsReady, new SnmpPollingContext[] { context });
                     }
                     catch (InvalidOperationException e)
                     {
@@ -278,6 +280,10 @@ namespace NetDevMonitor
                 {
                     snmpReq.OIDs.Add(_request.NDP.FullOID);
                 }
+                if (_request.NDP.SNMPGetType.ToLowerInvariant() == "getnext")
+                {
+                    snmpReq.QueryType = SNMPQueryType.GetNext;
+                }
 
                 Dictionary<string, SnmpEntry> results = null;
                 if (_request.NDP.SNMPGetType.ToLowerInvariant() == "getsubtree")
@@ -346,14 +352,16 @@ namespace NetDevMonitor
             // against this sample. For example, 1500 then 1800 gives a delta of 300.
             _counters[entry.ID] = entry.NumericValue;
             double delta = entry.NumericValue;
+            double ratePerTimeUnit = delta;
             try
             {
                 delta = entry.NumericValue - prevValue;
                 TimeSpan diff = _sampleTime - _prevSampleTime;
-                // Get the time unit conversion factor. For example, to convert from seconds to minutes.
+                // Seconds in the poller's time unit, e.g. 60 for a rate per minute; 0 (no unit)
+                // shows the change over one poll.
                 double factor = TimeUnit.GetSeconds(_request.NDP.TimeUnitID);
                 double ratePerSecond = (delta) / diff.TotalSeconds;
-                double ratePerTimeUnit = ratePerSecond / factor;
+                ratePerTimeUnit = factor > 0 ? ratePerSecond * factor : delta;
             }
             catch (Exception e)
             {
@@ -361,7 +369,7 @@ namespace NetDevMonitor
             }
 
             // Display the results.
-            NdpParser.UpdateFormatting(entry, delta, entry.RawValue, _request.NDP);
+            NdpParser.UpdateFormatting(entry, ratePerTimeUnit, entry.RawValue, _request.NDP);
         }
 
         /// <summary>

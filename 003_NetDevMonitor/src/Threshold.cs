@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.Serialization;
 using System.Xml;
 
@@ -71,6 +72,7 @@ namespace NetDevMonitor
             clonedThreshold.thresholdOperator = this.thresholdOperator;
             clonedThreshold.isForTemplate = this.isForTemplate;
             clonedThreshold.name = this.name;
+            clonedThreshold.enabled = this.enabled;
             return clonedThreshold;
         }
 
@@ -130,8 +132,8 @@ namespace NetDevMonitor
         public void Serialize(System.Xml.XmlElement elem)
         {
             elem.SetAttribute("Name", this.name);
-            elem.SetAttribute("WarnLevel", this.warnLevel.ToString());
-            elem.SetAttribute("CriticalLevel", this.criticalLevel.ToString());
+            elem.SetAttribute("WarnLevel", this.warnLevel.ToString("R", CultureInfo.InvariantCulture));
+            elem.SetAttribute("CriticalLevel", this.criticalLevel.ToString("R", CultureInfo.InvariantCulture));
             elem.SetAttribute("IsForTemplate", this.isForTemplate.ToString());
             elem.SetAttribute("ThresholdOperator", this.thresholdOperator.ToString());
             elem.SetAttribute("Enabled", this.enabled.ToString());
@@ -155,15 +157,15 @@ namespace NetDevMonitor
             }
 
             attr = elem.GetAttribute("WarnLevel");
-            // TryParse here and ToString in Serialize both use the current culture, so levels read
-            // back as written only under the same culture.
-            if (!double.TryParse(attr, out this.warnLevel))
+            // Levels are written round-trip in the invariant culture, so an unset level
+            // (double.MaxValue) reads back as unset.
+            if (!double.TryParse(attr, NumberStyles.Float, CultureInfo.InvariantCulture, out this.warnLevel))
             {
                 this.warnLevel = double.MinValue;
             }
 
             attr = elem.GetAttribute("CriticalLevel");
-            if (!double.TryParse(attr, out this.criticalLevel))
+            if (!double.TryParse(attr, NumberStyles.Float, CultureInfo.InvariantCulture, out this.criticalLevel))
             {
                 this.criticalLevel = double.MinValue;
             }
