@@ -4,7 +4,7 @@
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 run=${NDM_SNMPD_RUN:-/tmp/ndm-snmpd}
-if ss -Huln 'sport = :161' | grep -q '127.0.0.1:161\|0.0.0.0:161\|\*:161'; then
+if grep -qiE '^ *[0-9]+: (0100007F|00000000):00A1 ' /proc/net/udp; then
     echo "already running"
     exit 0
 fi
