@@ -466,9 +466,9 @@ namespace NetDevMonitor
 
                 if (!cancelling)
                 {
-                    defineCustomPoller1.NDP = ndp.Clone();
                     if (ndp != null)
                     {
+                        defineCustomPoller1.NDP = ndp.Clone();
                         thresholdEditor.Threshold = ndp.Threshold;
                     }
 

@@ -342,7 +342,7 @@ namespace NetDevMonitor
                 else
                 {
                     if (ndp.NetObjectPrefix == "I")
-                        req.OIDs.Add(ndp.OID + ".0");
+                        req.OIDs.Add(ndp.OID + "." + ndp.InterfaceIndex);
                     else
                         req.OIDs.Add(ndp.FullOID);
                     CurrentConfig.Log.Debug(String.Format("Attempting to '{0}' for ({1}) on '{2}'.", req.QueryType.ToString(), req.OIDs[0].OID, req.IP.ToString()));

@@ -764,7 +764,7 @@ namespace NetDevMonitor.CustomPollerWizard
 							else
 							{
 								//parent is more than one branch up and a sequence (table), get entire table
-								OidValue grandParent = MibDatabaseDAL.GetBestParent(ov.Oid);
+								OidValue grandParent = MibDatabaseDAL.GetBestParent(parent.Oid);
 								//if it doesn't have a grandparent, it's just not a table, get value
 								if (grandParent == null)
 								{

@@ -104,6 +104,7 @@ namespace NetDevMonitor.MibBrowser
             this.mibTree1.GetTableClicked += (s, e) => mibTree1_GetTableClicked(s, e);
             this.mibTree1.GetTreeClicked += (s, e) => mibTree1_GetTreeClicked(s, e);
             this.mibTree1.OidSelected += (s, e) => mibTree1_OidSelected(s, e);
+            this.mibTree1.AfterLoad += (s, e) => mibTree1_AfterLoad(s, e);
             // 
             // splitContainer2
             // 
