@@ -146,8 +146,17 @@ namespace NetDevMonitor.UiControls
             base.OnLoad(e);
             try
             {
+                // The roots ccitt, iso and joint-iso-ccitt need not be stored; where one is
+                // missing, its stored children stand at the top.
                 tree.Nodes.Clear();
-                AddChildren(tree.Nodes, string.Empty);
+                foreach (string root in new string[] { "0", "1", "2" })
+                {
+                    OidValue ov = MibDatabaseDAL.Get(root);
+                    if (ov != null)
+                        AddNode(tree.Nodes, ov);
+                    else
+                        AddChildren(tree.Nodes, root);
+                }
                 SelectOid(StartingOID);
             }
             catch (Exception ex)
@@ -174,24 +183,27 @@ namespace NetDevMonitor.UiControls
         private static void AddChildren(TreeNodeCollection nodes, string parentOid)
         {
             foreach (OidValue child in MibDatabaseDAL.GetChildren(parentOid))
-            {
-                TreeNode node = new TreeNode(child.Name);
-                node.Name = child.Oid;
-                node.Tag = child;
-                node.ToolTipText = child.Oid;
-                node.ImageKey = node.SelectedImageKey = ImageKeyFor(child);
+                AddNode(nodes, child);
+        }
 
-                // Only nodes without a value type, and tables and rows, can have children.
-                if (child.DataType == MibDataType.Unknown || child.DataType == MibDataType.Sequence)
+        private static void AddNode(TreeNodeCollection nodes, OidValue child)
+        {
+            TreeNode node = new TreeNode(child.Name);
+            node.Name = child.Oid;
+            node.Tag = child;
+            node.ToolTipText = child.Oid;
+            node.ImageKey = node.SelectedImageKey = ImageKeyFor(child);
+
+            // Only nodes without a value type, and tables and rows, can have children.
+            if (child.DataType == MibDataType.Unknown || child.DataType == MibDataType.Sequence)
+            {
+                foreach (OidValue grandChild in MibDatabaseDAL.GetChildren(child.Oid))
                 {
-                    foreach (OidValue grandChild in MibDatabaseDAL.GetChildren(child.Oid))
-                    {
-                        node.Nodes.Add(new TreeNode());
-                        break;
-                    }
+                    node.Nodes.Add(new TreeNode());
+                    break;
                 }
-                nodes.Add(node);
             }
+            nodes.Add(node);
         }
 
         private static string ImageKeyFor(OidValue ov)
