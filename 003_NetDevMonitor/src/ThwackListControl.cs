@@ -118,7 +118,6 @@ namespace NetDevMonitor
                     {
                         _list.Clear();
                         LoadListFromThwack();
-                        _lastCacheUpdate = DateTime.Now;
                     }
                     LoadTheList();
                 }
@@ -161,7 +160,7 @@ namespace NetDevMonitor
             string xml = String.Empty;
             try
             {
-                string urlString = "http://thwack.com/productfeeds/contentlibrary.aspx?showfolder=udpollers";
+                string urlString = settings.Default.ThwackFeedUrl;
                 urlString = HttpUtility.UrlPathEncode(urlString);
                 WebRequest wr = WebRequest.Create(urlString);
                 wr.Proxy = System.Net.WebRequest.DefaultWebProxy;
@@ -170,7 +169,8 @@ namespace NetDevMonitor
                 sr = new StreamReader(ss);
                 xml = sr.ReadToEnd();
             }
-            catch (WebException wex)
+            // A WebException without a response (no connection) goes on to the connection hint below.
+            catch (WebException wex) when (wex.Response is HttpWebResponse)
             {
                 HttpWebResponse resp = wex.Response as HttpWebResponse;
                 if (resp != null)
@@ -246,6 +246,8 @@ namespace NetDevMonitor
                     if (!String.IsNullOrEmpty(newItem.Link) && !String.IsNullOrEmpty(newItem.Title) && !String.IsNullOrEmpty(newItem.EnclosureSize) && !String.IsNullOrEmpty(newItem.EnclosureUrl))
                         _list.Add(newItem);
                 }
+                // Only a list that was read is cached; after a failure the next try downloads again.
+                _lastCacheUpdate = DateTime.Now;
             }
             catch (Exception )
             {
@@ -271,7 +273,7 @@ namespace NetDevMonitor
                 
                 byte[] data = encoding.GetBytes(postData);
 
-                string urlString = "https://thwack.api.valtemex.com/api/downloadfromproduct.ashx";
+                string urlString = settings.Default.ThwackDownloadUrl;
                 urlString = HttpUtility.UrlPathEncode(urlString);
                 WebRequest wr = WebRequest.Create(urlString);
                 wr.Proxy = System.Net.WebRequest.DefaultWebProxy;
@@ -330,7 +332,8 @@ namespace NetDevMonitor
             if (listView1.SelectedItems != null && listView1.SelectedItems.Count == 1)
             {
                 ThwackItem item = listView1.SelectedItems[0].Tag as ThwackItem;
-                if (item != null)
+                // Without a browser engine (Mono) there is no Document; the pane stays empty.
+                if (item != null && webBrowser1.Document != null)
                 {
                     webBrowser1.Document.OpenNew(false);
                     string links = String.Format("<p>fileid={0}</p>", item.FileID);
