@@ -1,0 +1,19 @@
+using System;
+using System.Windows.Forms;
+
+namespace NetDevMonitor
+{
+    internal static class Program
+    {
+        /// <summary>
+        /// Runs the widget. MainForm does its own setup and first-run configuration in its Load.
+        /// </summary>
+        [STAThread]
+        private static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new MainForm());
+        }
+    }
+}
