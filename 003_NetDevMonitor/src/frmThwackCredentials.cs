@@ -1,14 +1,12 @@
 using System;
 using System.Drawing;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows.Forms;
 
 namespace NetDevMonitor
 {
     /// <summary>
-    /// Asks for the thwack user name and password. OK keeps them in the settings (the password
-    /// protected like the SNMP secrets) and hands them to <see cref="CurrentConfig"/>.
+    /// Asks for the thwack user name and password. OK hands them to <see cref="CurrentConfig"/>, which
+    /// keeps them in the settings (the password protected like the SNMP secrets).
     /// </summary>
     public class frmThwackCredentials : Form
     {
@@ -26,40 +24,19 @@ namespace NetDevMonitor
             txtPassword.Text = CurrentConfig.Instance.ThwackPassword;
         }
 
-        /// <summary>
-        /// Protects a password for the settings: Base64 of the current user's ProtectedData of its UTF-16 bytes.
-        /// </summary>
-        internal static string ProtectPassword(string password)
-        {
-            byte[] data = ProtectedData.Protect(Encoding.Unicode.GetBytes(password ?? String.Empty), null, DataProtectionScope.CurrentUser);
-            return Convert.ToBase64String(data);
-        }
-
-        /// <summary>
-        /// Reverses <see cref="ProtectPassword"/>; an empty value gives an empty password.
-        /// </summary>
-        internal static string UnprotectPassword(string protectedPassword)
-        {
-            if (String.IsNullOrEmpty(protectedPassword))
-                return String.Empty;
-            byte[] data = ProtectedData.Unprotect(Convert.FromBase64String(protectedPassword), null, DataProtectionScope.CurrentUser);
-            return Encoding.Unicode.GetString(data);
-        }
-
         private void btnOk_Click(object sender, EventArgs e)
         {
+            // CurrentConfig keeps them in the settings, the password protected.
+            CurrentConfig.Instance.ThwackUsername = txtUser.Text.Trim();
+            CurrentConfig.Instance.ThwackPassword = txtPassword.Text;
             try
             {
-                settings.Default.ThwackUsername = txtUser.Text.Trim();
-                settings.Default.ThwackPasswordEnc = ProtectPassword(txtPassword.Text);
                 settings.Default.Save();
             }
             catch (Exception exp)
             {
                 CurrentConfig.Log.Debug("Exception: " + exp.Message + Environment.NewLine + exp.StackTrace);
             }
-            CurrentConfig.Instance.ThwackUsername = txtUser.Text.Trim();
-            CurrentConfig.Instance.ThwackPassword = txtPassword.Text;
             DialogResult = DialogResult.OK;
             // Shown modelessly by ThwackListControl, where DialogResult alone doesn't close.
             Close();

@@ -165,6 +165,36 @@ namespace NetDevMonitor
             get { return (bool)this["WinStartup"]; }
             set { this["WinStartup"] = value; }
         }
+
+        /// <summary>
+        /// The thwack feed of shared monitors (ThwackListControl).
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("http://thwack.com/productfeeds/contentlibrary.aspx?showfolder=udpollers")]
+        public string ThwackFeedUrl
+        {
+            get { return (string)this["ThwackFeedUrl"]; }
+        }
+
+        /// <summary>
+        /// Where ThwackListControl posts user name, password and file id to download a monitor.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("https://thwack.api.valtemex.com/api/downloadfromproduct.ashx")]
+        public string ThwackDownloadUrl
+        {
+            get { return (string)this["ThwackDownloadUrl"]; }
+        }
+
+        /// <summary>
+        /// Where frmExportToThwack posts user name, password and a monitor file to share it.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("https://thwack.api.valtemex.com/api/uploadfromproduct.ashx")]
+        public string ThwackUploadUrl
+        {
+            get { return (string)this["ThwackUploadUrl"]; }
+        }
     }
 }
 
