@@ -4,7 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 tests/fetch-mibs.sh
-dotnet build NetDevSuite.slnx -nologo -v q -clp:ErrorsOnly
+dotnet build NetDevSuite.slnx -c Release -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 mkdir -p TestResults
