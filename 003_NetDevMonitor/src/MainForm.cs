@@ -746,7 +746,7 @@ namespace NetDevMonitor
         private void LaunchConfigDlg()
         {
             // Only one settings dialog is allowed. Polling is stopped while it is open.
-            if (Application.OpenForms["configForm"] == null)
+            if (Application.OpenForms["ConfigForm"] == null)
             {
                 if (poller != null)
                     poller.Stop(true);
@@ -769,7 +769,7 @@ namespace NetDevMonitor
             }
             else
             {
-                Application.OpenForms["configForm"].BringToFront();
+                Application.OpenForms["ConfigForm"].BringToFront();
             }
         }
 
@@ -1045,7 +1045,8 @@ namespace NetDevMonitor
             {
                 RegistryKey myKey = Registry.CurrentUser;
                 RegistryKey subKey = myKey.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run\", false);
-                Object value = subKey.GetValue("ValteMexNetworkDeviceMonitor");
+                // A missing Run key means the app is not registered.
+                Object value = subKey == null ? null : subKey.GetValue("ValteMexNetworkDeviceMonitor");
 
                 return value == null ? false : true;
             }

@@ -214,7 +214,11 @@ namespace NetDevMonitor.CustomPollerWizard
 		{
             get
             {
-                // Merge data values form gui into the data cached in the member variable.
+                // Merge data values form gui into the data cached in the member variable. With no
+                // poller loaded, one is created once an OID has been entered; until then NDP stays
+                // null, as ConfigForm's first load expects.
+                if (_ndp == null && txtOID.Text.Trim().Length > 0)
+                    _ndp = new CustomPoller();
                 UpdateDataObjectFromGui(_ndp);
                 return _ndp;
             }
