@@ -178,7 +178,7 @@ namespace NetDevMonitor.Tests
                     udp.Send(new byte[1000], 1000, "127.0.0.1", 9);
                 }
             }
-            Thread.Sleep(3500);
+            Thread.Sleep(4000);
             DateTime t2 = DateTime.Now;
             context.RefreshResults();
             DateTime t3 = DateTime.Now;
