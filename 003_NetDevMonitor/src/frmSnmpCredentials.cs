@@ -31,7 +31,7 @@ namespace NetDevMonitor
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(380, 345);
+            ClientSize = new Size(380, 373);
 
             lblDevice.SetBounds(12, 12, 356, 18);
             Controls.Add(lblDevice);
@@ -40,17 +40,14 @@ namespace NetDevMonitor
             AddRow(this, "Community:", txtCommunity, 96);
 
             grpV3.Text = "SNMPv3";
-            grpV3.SetBounds(12, 126, 356, 170);
+            grpV3.SetBounds(12, 126, 356, 198);
             Controls.Add(grpV3);
             AddRow(grpV3, "User name:", txtUser, 20);
             AddRow(grpV3, "Context:", txtContext, 48);
             AddRow(grpV3, "Authentication:", cboAuth, 76);
-            AddRow(grpV3, "Password:", txtAuthPwd, 104);
+            AddRow(grpV3, "Auth password:", txtAuthPwd, 104);
             AddRow(grpV3, "Privacy:", cboPriv, 132);
-            // The privacy password sits beside its method to keep the group short.
-            cboPriv.Width = 80;
-            txtPrivPwd.SetBounds(212, 132, 130, 20);
-            grpV3.Controls.Add(txtPrivPwd);
+            AddRow(grpV3, "Privacy password:", txtPrivPwd, 160);
             txtAuthPwd.PasswordChar = txtPrivPwd.PasswordChar = '*';
 
             // Item indexes are the version minus one and the SNMPAuth / SNMPPriv values.
@@ -65,12 +62,12 @@ namespace NetDevMonitor
 
             Button btnOk = new Button();
             btnOk.Text = "&OK";
-            btnOk.SetBounds(212, 310, 75, 23);
+            btnOk.SetBounds(212, 338, 75, 23);
             btnOk.Click += btnOk_Click;
             Button btnCancel = new Button();
             btnCancel.Text = "&Cancel";
             btnCancel.DialogResult = DialogResult.Cancel;
-            btnCancel.SetBounds(293, 310, 75, 23);
+            btnCancel.SetBounds(293, 338, 75, 23);
             Controls.Add(btnOk);
             Controls.Add(btnCancel);
             AcceptButton = btnOk;
