@@ -42,9 +42,9 @@ namespace NetDevMonitor.UIControls
             lvMonitors.ShowItemToolTips = true;
             lvMonitors.Sorting = SortOrder.Ascending;
             lvMonitors.SmallImageList = images;
-            lvMonitors.Columns.Add("Name", 170);
-            lvMonitors.Columns.Add("OID", 150);
-            lvMonitors.Columns.Add("Description", 300);
+            lvMonitors.Columns.Add("Name", 150);
+            lvMonitors.Columns.Add("OID", 130);
+            lvMonitors.Columns.Add("Description", 150);
             colTest.Text = "Test result";
             colTest.Width = 200;
             lvMonitors.DoubleClick += delegate(object sender, EventArgs e)
