@@ -81,7 +81,9 @@ namespace NetDevMonitor.UIControls
             ListViewItem selected = null;
             foreach (CustomPoller ndp in ndps.Values)
             {
-                ListViewItem item = new ListViewItem(new string[] { ndp.UniqueName, ndp.OID, ndp.Description, string.Empty }, (int)TestingStatus.NotTested);
+                // Descriptions from MIBs run over several indented lines; one line reads better in a row.
+                string description = string.Join(" ", (ndp.Description ?? string.Empty).Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+                ListViewItem item = new ListViewItem(new string[] { ndp.UniqueName, ndp.OID, description, string.Empty }, (int)TestingStatus.NotTested);
                 item.Tag = ndp;
                 lvMonitors.Items.Add(item);
                 if (ndp.UniqueName == selectedName)
