@@ -1,0 +1,288 @@
+using System;
+using System.Collections.Generic;
+using System.Data.OleDb;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Windows.Forms;
+using NetDevMonitor.CustomPollerWizard;
+using NetDevMonitor.MibBrowser;
+using NetDevMonitor.UIControls;
+using NetDevMonitor.UiControls;
+using ValteMex.Net.SNMP;
+using Xunit;
+
+namespace NetDevMonitor.Tests
+{
+    internal static class Dialog
+    {
+        /// <summary>
+        /// A control or handler of a dialog, as the user reaches it.
+        /// </summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        public static void Click(object owner, string handler)
+        {
+            owner.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { owner, EventArgs.Empty });
+        }
+    }
+
+    public class ThresholdEditorTests
+    {
+        [Fact]
+        public void ShowsSetLevelsAndLeavesUnsetOnesBlank()
+        {
+            ThresholdEditor editor = new ThresholdEditor();
+            editor.Threshold = new Threshold(20, double.MinValue, ThresholdOperator.Less);
+            Assert.Equal("20", Dialog.Field<TextBox>(editor, "txtWarning").Text);
+            Assert.Equal("", Dialog.Field<TextBox>(editor, "txtCritical").Text);
+            Assert.Equal(Status.Warning, editor.Threshold.CalculateStatus(15));
+
+            editor.Threshold = null;
+            Assert.Equal("", Dialog.Field<TextBox>(editor, "txtWarning").Text);
+            Assert.Equal(ThresholdOperator.Greater, editor.Threshold.ThresholdOperator);
+            Assert.True(editor.Threshold.HasNoThresholds);
+        }
+
+        [Fact]
+        public void BlankCriticalNeverTripsWhateverTheOperator()
+        {
+            ThresholdEditor editor = new ThresholdEditor();
+            Dialog.Field<TextBox>(editor, "txtWarning").Text = "10";
+            double[] worse = { 1e12, 1e12, 10, -1e12, -1e12 };
+            for (int i = 0; i < worse.Length; i++)
+            {
+                Dialog.Field<ComboBox>(editor, "cboOperator").SelectedIndex = i;
+                Threshold t = editor.Threshold;
+                Assert.Equal((ThresholdOperator)i, t.ThresholdOperator);
+                Assert.False(t.HasCriticalThreshold);
+                Assert.Equal(Status.Warning, t.CalculateStatus(worse[i]));
+            }
+        }
+    }
+
+    public class CredentialDialogTests
+    {
+        [Fact]
+        public void V3CredentialMadeInTheDialogIsRegisteredAndSavedUnderItsName()
+        {
+            string xdg = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            string dir = Path.Combine(Path.GetTempPath(), "ndm-cred-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            try
+            {
+                frmSnmpCredentials frm = new frmSnmpCredentials();
+                frm.SnmpCredential = null;
+                Dialog.Field<TextBox>(frm, "txtName").Text = "lab v3";
+                Dialog.Field<ComboBox>(frm, "cboVersion").SelectedIndex = 2;
+                Dialog.Field<TextBox>(frm, "txtUser").Text = "shaaes";
+                Dialog.Field<ComboBox>(frm, "cboAuth").SelectedItem = SNMPAuth.SHA;
+                Dialog.Field<TextBox>(frm, "txtAuthPwd").Text = "authpass123";
+                Dialog.Field<ComboBox>(frm, "cboPriv").SelectedItem = SNMPPriv.AES128;
+                Dialog.Field<TextBox>(frm, "txtPrivPwd").Text = "privpass123";
+                Dialog.Click(frm, "btnOk_Click");
+
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                SnmpCredential made = frm.SnmpCredential;
+                Assert.Same(made, SnmpCredManager.GetCredentialByName("lab v3"));
+                SnmpCredManager.Serialize();
+                SnmpCredManager.Deserialize();
+                SnmpCredential loaded = SnmpCredManager.GetCredentialByName("lab v3");
+                Assert.NotSame(made, loaded);
+                Assert.Equal(made, loaded);
+                Assert.Equal(3, loaded.Version);
+                Assert.Equal(SNMPPriv.AES128, loaded.V3SessionHandle.PrivacyType);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", xdg);
+                if (Directory.Exists(dir))
+                    Directory.Delete(dir, true);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A small MIB database written through the OLE DB stand-in in place of the shared one, which
+    /// is put back afterwards. iso (1) itself is not stored, as the MIB compiler leaves it out.
+    /// </summary>
+    public sealed class SmallMibDatabase : IDisposable
+    {
+        private readonly string _backup = Path.GetTempFileName();
+        private readonly bool _hadDatabase = File.Exists(MibDatabaseDAL.DatabasePath);
+
+        public SmallMibDatabase()
+        {
+            string path = MibDatabaseDAL.DatabasePath;
+            if (_hadDatabase)
+                File.Copy(path, _backup, true);
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "002_ValteMexMibCompilerGui/Resources/MIBs_Template.db")))
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.Copy(Path.Combine(dir, "002_ValteMexMibCompilerGui/Resources/MIBs_Template.db"), path, true);
+
+            // name, OID, TypeI, TypeS, Access (1 read-only, 4 not accessible), Enum
+            object[][] rows =
+            {
+                new object[] { "org", "1.3", 0, "", 4, "" },
+                new object[] { "ifTable", "1.3.1", 48, "SEQUENCE OF IfEntry", 4, "" },
+                new object[] { "ifEntry", "1.3.1.1", 48, "IfEntry", 4, "" },
+                new object[] { "ifIndex", "1.3.1.1.1", 2, "InterfaceIndex", 1, "" },
+                new object[] { "ifDescr", "1.3.1.1.2", 4, "DisplayString", 1, "" },
+                new object[] { "ifOperStatus", "1.3.1.1.8", 2, "INTEGER", 1, "ifOperStatus" },
+                new object[] { "ifInOctets", "1.3.1.1.10", 65, "Counter32", 1, "" },
+                new object[] { "ifExt", "1.3.1.1.20", 0, "", 4, "" },
+                new object[] { "ifExtOctets", "1.3.1.1.20.1", 65, "Counter32", 1, "" },
+                new object[] { "sysName", "1.3.2", 4, "DisplayString", 1, "" },
+            };
+            using (OleDbConnection conn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + path))
+            {
+                conn.Open();
+                foreach (object[] row in rows)
+                {
+                    string oid = (string)row[1];
+                    using (OleDbCommand cmd = new OleDbCommand("INSERT INTO Tree (MIB, Name, [Primary], ParentOID, [Index], OID, TypeI, TypeS, Description, Access, Status, Enum) " +
+                        "VALUES ('TEST-MIB', ?, 1, ?, ?, ?, ?, ?, '', ?, 1, ?)", conn))
+                    {
+                        cmd.Parameters.AddWithValue("@name", row[0]);
+                        cmd.Parameters.AddWithValue("@parent", oid.Substring(0, oid.LastIndexOf('.')));
+                        cmd.Parameters.AddWithValue("@index", int.Parse(oid.Substring(oid.LastIndexOf('.') + 1)));
+                        cmd.Parameters.AddWithValue("@oid", oid);
+                        cmd.Parameters.AddWithValue("@typeI", row[2]);
+                        cmd.Parameters.AddWithValue("@typeS", row[3]);
+                        cmd.Parameters.AddWithValue("@access", row[4]);
+                        cmd.Parameters.AddWithValue("@enum", row[5]);
+                        cmd.ExecuteNonQuery();
+                    }
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            if (_hadDatabase)
+                File.Copy(_backup, MibDatabaseDAL.DatabasePath, true);
+            else
+                File.Delete(MibDatabaseDAL.DatabasePath);
+            File.Delete(_backup);
+        }
+    }
+
+    public class MibBrowsingTests : IClassFixture<SmallMibDatabase>
+    {
+        private static MibTree OpenBrowser(frmMibBrowser frm)
+        {
+            frm.Show();
+            Application.DoEvents();
+            return Dialog.Field<MibTree>(Dialog.Field<global::NetDevMonitor.MibBrowser.MibBrowser>(frm, "mibBrowser"), "mibTree1");
+        }
+
+        [Fact]
+        public void BrowserOpensOnTheMonitorsOidOrTheStartingOid()
+        {
+            using (frmMibBrowser frm = new frmMibBrowser())
+            {
+                frm.OidVal = MibDatabaseDAL.Get("1.3.1.1.10");
+                MibTree tree = OpenBrowser(frm);
+                Assert.Equal("1.3.1.1.10", tree.SelectedOIDObject.Oid);
+                Assert.Equal("ifEntry", tree.SelectedOIDParentObject.Name);
+            }
+            using (frmMibBrowser frm = new frmMibBrowser())
+            {
+                frm.StartingOID = "1.3.2";
+                MibTree tree = OpenBrowser(frm);
+                Assert.Equal("sysName", tree.SelectedOIDObject.Name);
+                Assert.Equal("org", tree.SelectedOIDParentObject.Name);
+            }
+        }
+
+        [Fact]
+        public void TablePickerOffersTheReadableColumnsAndPollsTheChosenOneAsATable()
+        {
+            List<string> offered = new List<string>();
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (!(f is frmSelectColumn))
+                        continue;
+                    timer.Stop();
+                    ListBox list = Dialog.Field<ListBox>(f, "lstColumns");
+                    foreach (object item in list.Items)
+                        offered.Add(item.ToString());
+                    list.SelectedIndex = offered.IndexOf("ifInOctets");
+                    f.DialogResult = DialogResult.OK;
+                    break;
+                }
+            };
+            timer.Start();
+            bool cancelled = false, asTable = false;
+            OidValue chosen = frmSelectColumn.ShowColumnPickerIfRequired(null, MibDatabaseDAL.Get("1.3.1"), MibDatabaseDAL.Get("1.3"), ref cancelled, ref asTable);
+            timer.Dispose();
+
+            Assert.Equal(new[] { "ifIndex", "ifDescr", "ifOperStatus", "ifInOctets" }, offered);
+            Assert.Equal("1.3.1.1.10", chosen.Oid);
+            Assert.True(asTable);
+            Assert.False(cancelled);
+
+            asTable = false;
+            OidValue scalar = MibDatabaseDAL.Get("1.3.2");
+            Assert.Same(scalar, frmSelectColumn.ShowColumnPickerIfRequired(null, scalar, MibDatabaseDAL.Get("1.3"), ref cancelled, ref asTable));
+            Assert.False(asTable);
+        }
+
+        [Fact]
+        public void OidTwoLevelsUnderATableIsPolledAsATable()
+        {
+            using (DefineCustomPoller poller = new DefineCustomPoller())
+            {
+                Dialog.Field<TextBox>(poller, "txtOID").Text = "1.3.1.1.20.1";
+                Assert.Equal("GetSubTree", poller.NDP.SNMPGetType);
+                Dialog.Field<TextBox>(poller, "txtOID").Text = "1.3.2";
+                Assert.Equal("Get", poller.NDP.SNMPGetType);
+            }
+        }
+    }
+
+    public class KnownMonitorTestTests : IClassFixture<SnmpdFixture>
+    {
+        [Fact]
+        public void InterfaceMonitorIsTestedOnItsInterface()
+        {
+            CustomPoller ndp = new CustomPoller();
+            ndp.UniqueName = "lo description";
+            ndp.OID = "1.3.6.1.2.1.2.2.1.2";
+            ndp.NetObjectPrefix = "I";
+            ndp.InterfaceIndex = 1;
+            Dictionary<string, CustomPoller> known = CurrentConfig.Instance.NDPs;
+            CurrentConfig.Instance.NDPs = new Dictionary<string, CustomPoller> { { ndp.UniqueName, ndp } };
+            try
+            {
+                using (frmKnownMonitorsList frm = new frmKnownMonitorsList(frmKnownMonitorsList.Action.Load, ndp.UniqueName, true,
+                    "127.0.0.1", IPAddress.Loopback, new SnmpCredential("lab", "public", 2)))
+                {
+                    frm.Show();
+                    Dialog.Click(frm, "btnTest_Click");
+                    ListViewItem item = Dialog.Field<ListView>(Dialog.Field<KnownMonitorsList>(frm, "knownMonitorsList1"), "lvMonitors").Items[0];
+                    DateTime end = DateTime.Now.AddSeconds(15);
+                    while (item.SubItems[3].Text == "Testing..." && DateTime.Now < end)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(20);
+                    }
+                    Assert.Equal("Passed", item.SubItems[3].Text);
+                }
+            }
+            finally
+            {
+                CurrentConfig.Instance.NDPs = known;
+            }
+        }
+    }
+}
