@@ -21,7 +21,6 @@ namespace NetDevMonitor.UiControls
         private readonly ToolStripMenuItem mnuGetTable = new ToolStripMenuItem("Get Table");
         private readonly ToolStripMenuItem mnuGetTree = new ToolStripMenuItem("Get Tree");
         private ToolStripItem[] _contextItems = new ToolStripItem[0];
-        private bool _snmpGetItemsEnabled;
 
         public event EventHandler<OidSelectedArgs> OidSelected;
         public event EventHandler<OidSelectedArgs> GetTableClicked;
@@ -63,8 +62,8 @@ namespace NetDevMonitor.UiControls
             menu.Items.Add(mnuGetTree);
             menu.Opening += delegate(object sender, System.ComponentModel.CancelEventArgs e)
             {
-                mnuGetTable.Visible = mnuGetTree.Visible = _snmpGetItemsEnabled;
-                e.Cancel = tree.SelectedNode == null || (!_snmpGetItemsEnabled && _contextItems.Length == 0);
+                mnuGetTable.Visible = mnuGetTree.Visible = SnmpGetItemsEnabled;
+                e.Cancel = tree.SelectedNode == null || (!SnmpGetItemsEnabled && _contextItems.Length == 0);
             };
             tree.ContextMenuStrip = menu;
             Controls.Add(tree);
@@ -90,11 +89,7 @@ namespace NetDevMonitor.UiControls
         /// <summary>
         /// Shows the Get Table and Get Tree context items.
         /// </summary>
-        public bool SnmpGetItemsEnabled
-        {
-            get { return _snmpGetItemsEnabled; }
-            set { _snmpGetItemsEnabled = value; }
-        }
+        public bool SnmpGetItemsEnabled { get; set; }
 
         /// <summary>
         /// The OID selected when the tree is loaded.

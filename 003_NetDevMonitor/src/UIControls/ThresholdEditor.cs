@@ -51,7 +51,6 @@ namespace NetDevMonitor.UIControls
         /// <summary>
         /// Gets a new Threshold built from the fields, or shows one; null clears the fields.
         /// </summary>
-        [System.ComponentModel.DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Hidden)]
         public Threshold Threshold
         {
             get
