@@ -19,7 +19,6 @@ namespace NetDevMonitor.UIControls
         {
             BackColor = Color.Transparent;
             ForeColor = Color.WhiteSmoke;
-            Height = 22;
             Margin = new Padding(0);
 
             _icon.SetBounds(26, 3, 16, 16);
@@ -53,6 +52,9 @@ namespace NetDevMonitor.UIControls
             NdpRequest request = context.NdpRequest;
             bool isError = request.ErrorMessage != null && request.ErrorMessage.Trim().Length > 0;
 
+            // An error message gets two lines, so most of it can be read.
+            Height = isError ? 40 : 22;
+            _label.Height = _value.Height = Height;
             _label.Text = string.IsNullOrEmpty(entry.Label) ? entry.ID : entry.Label;
             _value.Text = string.IsNullOrEmpty(entry.FormattedValue) ? entry.RawValue : entry.FormattedValue;
 
