@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace NetDevMonitor.Tests
+{
+    public class MainFormTests : IClassFixture<SnmpdFixture>
+    {
+        /// <summary>
+        /// The texts of every display item in the control tree.
+        /// </summary>
+        private static string[] DisplayedRows(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => c is UIControls.QueryDisplayItem
+                ? new[] { string.Join(" | ", c.Controls.OfType<Label>().Select(l => l.Text)) }
+                : DisplayedRows(c)).ToArray();
+        }
+
+        [Fact]
+        public void ConfiguredWidgetShowsThePolledValueOfItsMonitor()
+        {
+            string profile = Path.Combine(Path.GetTempPath(), "ndm-ui-" + Guid.NewGuid().ToString("N"));
+            string oldConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", profile);
+            try
+            {
+                // What the first run leaves: the default monitors, a v2c credential, the device and
+                // the chosen monitor in the settings.
+                Directory.CreateDirectory(CurrentConfig.DataFolder);
+                File.WriteAllBytes(CurrentConfig.Instance.SavedNDPsFileNameAndLocation, Properties.Resources.DefaultMonitors);
+                SnmpCredManager.AddCredential(new SnmpCredential("lab v2c", "public", 2));
+                SnmpCredManager.Serialize();
+                settings.Default.Initialized = true;
+                settings.Default.DeviceName = "127.0.0.1";
+                settings.Default.Ndp_Credential_Name = "lab v2c";
+                settings.Default.NdpName = "System Name";
+                settings.Default.Save();
+
+                string[] rows = new string[0];
+                Thread ui = new Thread(() =>
+                {
+                    MainForm form = new MainForm();
+                    System.Windows.Forms.Timer watch = new System.Windows.Forms.Timer();
+                    watch.Interval = 200;
+                    watch.Tick += delegate
+                    {
+                        rows = DisplayedRows(form);
+                        if (rows.Length > 0)
+                        {
+                            watch.Stop();
+                            // Mono's tray icon must be gone before the process ends.
+                            ((NotifyIcon)typeof(MainForm).GetField("notifyIcon1", BindingFlags.NonPublic | BindingFlags.Instance)
+                                .GetValue(form)).Visible = false;
+                            form.Close();
+                        }
+                    };
+                    watch.Start();
+                    Application.Run(form);
+                });
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.Start();
+                Assert.True(ui.Join(30000), "the widget did not end");
+                Assert.Equal(new[] { "SNMPv2-MIB:sysName | ndm-test-agent" }, rows);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfigHome);
+                settings.Default.Initialized = false;
+                settings.Default.Save();
+            }
+        }
+    }
+}
