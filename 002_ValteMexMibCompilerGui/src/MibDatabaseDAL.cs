@@ -49,7 +49,7 @@ namespace ValteMex.MibCompiler.Gui
 
             // user's app data directory
 
-            DirectoryInfo localAppData = new DirectoryInfo(
+            DirectoryInfo localAppData = Directory.CreateDirectory(
                 Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
                 );
 
