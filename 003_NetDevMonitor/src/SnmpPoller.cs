@@ -339,11 +339,12 @@ namespace NetDevMonitor
             }
 
             // The first sample of a row only sets the baseline, because a change needs two
-            // samples.
+            // samples; its raw count is no rate, so no threshold judges it.
             if (!_counters.ContainsKey(entry.ID))
             {
                 _counters[entry.ID] = entry.NumericValue;
                 entry.FormattedValue = "Collecting statistics";
+                entry.IsNumeric = false;
                 return;
             }
 

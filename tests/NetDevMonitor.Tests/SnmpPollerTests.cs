@@ -168,6 +168,7 @@ namespace NetDevMonitor.Tests
             SnmpEntry lo = req.Results["1"];
             Assert.Equal("lo", lo.Label);
             Assert.Equal("Collecting statistics", lo.FormattedValue);
+            Assert.False(lo.IsNumeric);
             double first = double.Parse(lo.RawValue);
 
             // Traffic on lo; the agent refreshes its interface counters every few seconds.
