@@ -13,7 +13,7 @@ namespace NetDevMonitor.MibBrowser
     {
         private const string DB_CONNECTION_FORMAT = @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Jet OLEDB:Database Password=<database-password>";
 
-        private const string TREE_COLUMNS = "OID, Name, Description, MIB, TypeI, TypeS, Enum, ParentOID, [Index], Access, Status, Units, [Primary]";
+        private const string TREE_COLUMNS = "OID, Name, Description, MIB, TypeI, TypeS, Enum, Access, Units, [Primary]";
 
         public static string DatabasePath
         {
@@ -171,12 +171,9 @@ namespace NetDevMonitor.MibBrowser
                                 val.DataType = (MibDataType)Number(reader, 4);
                                 val.TypeString = Text(reader, 5);
                                 val.Enum = Text(reader, 6);
-                                val.ParentOid = Text(reader, 7);
-                                val.Index = Number(reader, 8);
-                                val.Access = (MibAccess)Number(reader, 9);
-                                val.Status = Text(reader, 10);
-                                val.Units = Text(reader, 11);
-                                rows.Add(new KeyValuePair<OidValue, bool>(val, !reader.IsDBNull(12) && Convert.ToBoolean(reader.GetValue(12))));
+                                val.Access = (MibAccess)Number(reader, 7);
+                                val.Units = Text(reader, 8);
+                                rows.Add(new KeyValuePair<OidValue, bool>(val, !reader.IsDBNull(9) && Convert.ToBoolean(reader.GetValue(9))));
                             }
                         }
                     }

@@ -12,10 +12,7 @@ namespace NetDevMonitor.MibBrowser
         public MibDataType DataType { get; set; }
         public string TypeString { get; set; }
         public string Enum { get; set; }
-        public string ParentOid { get; set; }
-        public int Index { get; set; }
         public MibAccess Access { get; set; }
-        public string Status { get; set; }
         public string Units { get; set; }
     }
 }
