@@ -56,31 +56,10 @@ namespace NetDevMonitor.MibBrowser
         public static Dictionary<string, int> GetEnum(string enumName)
         {
             Dictionary<string, int> result = new Dictionary<string, int>();
-            if (string.IsNullOrEmpty(enumName) || !File.Exists(DatabasePath))
+            if (!string.IsNullOrEmpty(enumName))
             {
-                return result;
-            }
-            try
-            {
-                using (OleDbConnection conn = new OleDbConnection(string.Format(DB_CONNECTION_FORMAT, DatabasePath)))
-                {
-                    conn.Open();
-                    using (OleDbCommand cmd = new OleDbCommand("SELECT Enum, [Value] FROM Enums WHERE Name = ?", conn))
-                    {
-                        cmd.Parameters.AddWithValue("@name", enumName);
-                        using (OleDbDataReader reader = cmd.ExecuteReader())
-                        {
-                            while (reader.Read())
-                            {
-                                result[Convert.ToString(reader.GetValue(0))] = Convert.ToInt32(reader.GetValue(1));
-                            }
-                        }
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                CurrentConfig.Log.Debug("GetEnum: " + ex.Message);
+                Read("SELECT Enum, [Value] FROM Enums WHERE Name = ?", enumName,
+                    reader => result[Convert.ToString(reader.GetValue(0))] = Convert.ToInt32(reader.GetValue(1)));
             }
             return result;
         }
@@ -147,9 +126,31 @@ namespace NetDevMonitor.MibBrowser
         private static List<KeyValuePair<OidValue, bool>> ReadTree(string sql, string oid)
         {
             List<KeyValuePair<OidValue, bool>> rows = new List<KeyValuePair<OidValue, bool>>();
+            Read(sql, oid, reader =>
+            {
+                OidValue val = new OidValue();
+                val.Oid = Text(reader, 0);
+                val.Name = Text(reader, 1);
+                val.Description = Text(reader, 2);
+                val.Mib = Text(reader, 3);
+                val.DataType = (MibDataType)Number(reader, 4);
+                val.TypeString = Text(reader, 5);
+                val.Enum = Text(reader, 6);
+                val.Access = (MibAccess)Number(reader, 7);
+                val.Units = Text(reader, 8);
+                rows.Add(new KeyValuePair<OidValue, bool>(val, !reader.IsDBNull(9) && Convert.ToBoolean(reader.GetValue(9))));
+            });
+            return rows;
+        }
+
+        /// <summary>
+        /// Runs the query with its one parameter and hands each row to readRow; a missing database reads no rows.
+        /// </summary>
+        private static void Read(string sql, string parameter, Action<OleDbDataReader> readRow)
+        {
             if (!File.Exists(DatabasePath))
             {
-                return rows;
+                return;
             }
             try
             {
@@ -158,22 +159,12 @@ namespace NetDevMonitor.MibBrowser
                     conn.Open();
                     using (OleDbCommand cmd = new OleDbCommand(sql, conn))
                     {
-                        cmd.Parameters.AddWithValue("@oid", oid);
+                        cmd.Parameters.AddWithValue("@p", parameter);
                         using (OleDbDataReader reader = cmd.ExecuteReader())
                         {
                             while (reader.Read())
                             {
-                                OidValue val = new OidValue();
-                                val.Oid = Text(reader, 0);
-                                val.Name = Text(reader, 1);
-                                val.Description = Text(reader, 2);
-                                val.Mib = Text(reader, 3);
-                                val.DataType = (MibDataType)Number(reader, 4);
-                                val.TypeString = Text(reader, 5);
-                                val.Enum = Text(reader, 6);
-                                val.Access = (MibAccess)Number(reader, 7);
-                                val.Units = Text(reader, 8);
-                                rows.Add(new KeyValuePair<OidValue, bool>(val, !reader.IsDBNull(9) && Convert.ToBoolean(reader.GetValue(9))));
+                                readRow(reader);
                             }
                         }
                     }
@@ -183,7 +174,6 @@ namespace NetDevMonitor.MibBrowser
             {
                 CurrentConfig.Log.Debug("MibDatabaseDAL: " + ex.Message);
             }
-            return rows;
         }
 
         private static string Text(OleDbDataReader reader, int i)
