@@ -54,7 +54,7 @@ namespace ValteMex.Net.SNMP
     }
 
     /// <summary>
-    /// SNMPv3 user and its keys. AuthKey/PrivacyKey, when set, are localized keys in hex used instead of the passwords.
+    /// SNMPv3 user and its passwords; AuthKey and PrivacyKey are only kept with the saved credential.
     /// </summary>
     public class CV3SessionHandle
     {

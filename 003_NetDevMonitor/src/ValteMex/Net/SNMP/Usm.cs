@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -73,8 +72,8 @@ namespace ValteMex.Net.SNMP
                         _engines[key] = engine;
                     }
                 }
-                byte[] authKey = Auth ? LocalKey(_user.AuthKey, _user.AuthPassword, engine.Id) : null;
-                byte[] privKey = Priv ? LocalKey(_user.PrivacyKey, _user.PrivacyPassword, engine.Id) : null;
+                byte[] authKey = Auth ? LocalKey(_user.AuthPassword, engine.Id) : null;
+                byte[] privKey = Priv ? LocalKey(_user.PrivacyPassword, engine.Id) : null;
                 byte[] scoped = Ber.Tlv(Ber.Sequence, Ber.Octets(engine.Id), Ber.Octets(Encoding.UTF8.GetBytes(_user.ContextName ?? string.Empty)), pdu);
                 int msgId = SNMPManager.NextId();
                 byte flags = (byte)(FlagReportable | (Auth ? FlagAuth : 0) | (Priv ? FlagPriv : 0));
@@ -235,15 +234,10 @@ namespace ValteMex.Net.SNMP
         }
 
         /// <summary>
-        /// The key localized to the engine (RFC 3414 A.2): from the hex key when given, else from the password.
+        /// The password's key localized to the engine (RFC 3414 A.2).
         /// </summary>
-        private byte[] LocalKey(string hexKey, string password, byte[] engineId)
+        private byte[] LocalKey(string password, byte[] engineId)
         {
-            byte[] key = ParseHex(hexKey);
-            if (key != null)
-            {
-                return key;
-            }
             string cacheKey = _user.AuthType + "\n" + password;
             byte[] ku;
             lock (_passwordKeys)
@@ -272,28 +266,6 @@ namespace ValteMex.Net.SNMP
                 }
                 return hash.ComputeHash(Concat(ku, engineId, ku));
             }
-        }
-
-        private static byte[] ParseHex(string text)
-        {
-            string hex = (text ?? string.Empty).Replace(" ", string.Empty).Replace(":", string.Empty);
-            if (hex.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
-            {
-                hex = hex.Substring(2);
-            }
-            if (hex.Length < 32 || hex.Length % 2 != 0)
-            {
-                return null;
-            }
-            byte[] b = new byte[hex.Length / 2];
-            for (int i = 0; i < b.Length; i++)
-            {
-                if (!byte.TryParse(hex.Substring(i * 2, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out b[i]))
-                {
-                    return null;
-                }
-            }
-            return b;
         }
 
         /// <summary>
