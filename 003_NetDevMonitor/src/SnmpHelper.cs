@@ -22,10 +22,10 @@ namespace NetDevMonitor
         }
 
         /// <summary>
-        /// Walks rootOid and fills results with the values keyed by instance suffix ("3", "1.4"), or by full OID
-        /// when keyByOid is set. On failure returns false with the reason under key "0".
+        /// Walks rootOid and fills results with the values keyed by instance suffix ("3", "1.4"). On failure
+        /// returns false with the reason under key "0".
         /// </summary>
-        public static bool ProcessSubtreeRequest(SNMPManager mgr, IPAddress ip, SnmpCredential cred, string rootOid, Dictionary<string, string> results, bool keyByOid)
+        public static bool ProcessSubtreeRequest(SNMPManager mgr, IPAddress ip, SnmpCredential cred, string rootOid, Dictionary<string, string> results, bool unused)
         {
             if (cred == null)
             {
@@ -51,7 +51,7 @@ namespace NetDevMonitor
             }
             foreach (COID o in resp.OIDs)
             {
-                results[keyByOid ? o.OID : o.OID.Substring(rootOid.Length + 1)] = o.Value;
+                results[o.OID.Substring(rootOid.Length + 1)] = o.Value;
             }
             return true;
         }
