@@ -9,17 +9,18 @@ namespace NetDevMonitor
     [Serializable]
     public class TimeUnit
     {
+        private readonly string _abbv;
+
         public TimeUnit(int id, string name, string abbv, double seconds)
         {
             ID = id;
             Name = name;
-            Abbv = abbv;
+            _abbv = abbv;
             Seconds = seconds;
         }
 
         public int ID { get; private set; }
         public string Name { get; private set; }
-        public string Abbv { get; private set; }
 
         /// <summary>
         /// Seconds in the unit; 0 for none.
@@ -28,7 +29,7 @@ namespace NetDevMonitor
 
         public string GetAbbv()
         {
-            return Abbv;
+            return _abbv;
         }
 
         public static double GetSeconds(int id)
