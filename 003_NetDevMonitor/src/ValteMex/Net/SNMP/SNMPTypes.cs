@@ -104,10 +104,6 @@ namespace ValteMex.Net.SNMP
         {
             OIDs = new COIDCollection();
             QueryType = SNMPQueryType.Get;
-            Retries = 2;
-            Timeout = TimeSpan.FromSeconds(2);
-            SNMPVersion = 2;
-            Community = string.Empty;
         }
 
         public IPAddress IP { get; set; }
