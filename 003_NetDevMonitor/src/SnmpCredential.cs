@@ -313,8 +313,8 @@ namespace NetDevMonitor
             {
                 return false;
             }
-            req.Retries = Properties.Settings.Default.SnmpRetries;
-            req.Timeout = Properties.Settings.Default.SnmpTimeout;
+            req.Retries = settings.Default.SnmpRetries;
+            req.Timeout = settings.Default.SnmpTimeout;
             // This reads the Version property, so an out-of-range stored version is sent as 2.
             req.SNMPVersion = Version;
             if (req.SNMPVersion == 3)

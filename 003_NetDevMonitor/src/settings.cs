@@ -197,17 +197,3 @@ namespace NetDevMonitor
         }
     }
 }
-
-namespace NetDevMonitor.Properties
-{
-    /// <summary>
-    /// Second name of the settings: the same store.
-    /// </summary>
-    internal static class Settings
-    {
-        public static settings Default
-        {
-            get { return settings.Default; }
-        }
-    }
-}
