@@ -48,7 +48,8 @@ namespace ValteMex.Net.SNMP
 
         /// <summary>
         /// Sends the PDU in a v3 message and returns the response PDU; null with the error in resp otherwise.
-        /// Re-discovers once when the agent reports an unknown engine or a time outside its window.
+        /// Tries once more when the agent reports an unknown engine (discovering it again) or a time outside its
+        /// window (taking the boots and time of that report, RFC 3414 section 4).
         /// </summary>
         public Pdu Exchange(byte[] pdu, SNMPResponse resp)
         {
@@ -119,7 +120,14 @@ namespace ValteMex.Net.SNMP
                 {
                     lock (_engines)
                     {
-                        _engines.Remove(key);
+                        if (report == UsmStats + "2.0")
+                        {
+                            _engines[key] = new Engine { Id = reply.EngineId, Boots = reply.Boots, Time = reply.Time, Stamp = DateTime.UtcNow };
+                        }
+                        else
+                        {
+                            _engines.Remove(key);
+                        }
                     }
                     continue;
                 }
