@@ -99,7 +99,7 @@ namespace NetDevMonitor
                 addr = SnmpCredential.GetAddressForDevice(deviceName);
             }
             Dictionary<string, string> walk = new Dictionary<string, string>();
-            if (addr == null || !SnmpHelper.ProcessSubtreeRequest(mgr, addr, cred, IF_DESCR, walk, false))
+            if (!SnmpHelper.ProcessSubtreeRequest(mgr, addr, cred, IF_DESCR, walk, false))
             {
                 return interfaces;
             }
