@@ -154,7 +154,7 @@ namespace NetDevMonitor.Tests
         }
 
         [Fact]
-        public void InterfaceTableCounterBecomesRatePerSecondOnTheSecondPoll()
+        public void InterfaceTableCounterBecomesRatePerTimeUnitFromTheSecondPoll()
         {
             CustomPoller ndp = Poller("OID='1.3.6.1.2.1.2.2.1.10' SNMPGetType='GetSubTree' PollerType='C' Parser='Counter' Unit='bytes' TimeUnitId='1' LabelType='Interface'");
             CurrentConfig.Instance.NDP = ndp;
@@ -172,14 +172,18 @@ namespace NetDevMonitor.Tests
             double first = double.Parse(lo.RawValue);
 
             // Traffic on lo; the agent refreshes its interface counters every few seconds.
-            using (UdpClient udp = new UdpClient())
+            Action traffic = () =>
             {
-                for (int i = 0; i < 50; i++)
+                using (UdpClient udp = new UdpClient())
                 {
-                    udp.Send(new byte[1000], 1000, "127.0.0.1", 9);
+                    for (int i = 0; i < 50; i++)
+                    {
+                        udp.Send(new byte[1000], 1000, "127.0.0.1", 9);
+                    }
                 }
-            }
-            Thread.Sleep(4000);
+                Thread.Sleep(4000);
+            };
+            traffic();
             DateTime t2 = DateTime.Now;
             context.RefreshResults();
             DateTime t3 = DateTime.Now;
@@ -188,6 +192,18 @@ namespace NetDevMonitor.Tests
             Assert.True(delta > 50000);
             Assert.EndsWith(" bytes per Second", lo.FormattedValue);
             Assert.InRange(lo.NumericValue, delta / (t3 - t0).TotalSeconds, delta / (t2 - t1).TotalSeconds);
+
+            // Per minute: the rate per second times the 60 seconds of the unit.
+            ndp.TimeUnitID = 2;
+            double second = double.Parse(lo.RawValue);
+            traffic();
+            DateTime t4 = DateTime.Now;
+            context.RefreshResults();
+            DateTime t5 = DateTime.Now;
+            lo = req.Results["1"];
+            delta = double.Parse(lo.RawValue) - second;
+            Assert.EndsWith(" bytes per Minute", lo.FormattedValue);
+            Assert.InRange(lo.NumericValue, 60 * delta / (t5 - t2).TotalSeconds, 60 * delta / (t4 - t3).TotalSeconds);
         }
 
         [Fact]
