@@ -7,7 +7,7 @@ namespace NetDevMonitor.UiControls
 {
     /// <summary>
     /// The MIB database as a tree. Children are read from MibDatabaseDAL when a node is first
-    /// expanded. After the first load the tree selects StartingOID and raises AfterLoad.
+    /// expanded. After the first load the tree raises AfterLoad and then selects StartingOID.
     /// </summary>
     public class MibTree : UserControl
     {
@@ -92,7 +92,7 @@ namespace NetDevMonitor.UiControls
         public bool SnmpGetItemsEnabled { get; set; }
 
         /// <summary>
-        /// The OID selected when the tree is loaded.
+        /// The OID selected when the tree is loaded, over the one AfterLoad's handler selects.
         /// </summary>
         public string StartingOID { get; set; }
 
@@ -152,7 +152,6 @@ namespace NetDevMonitor.UiControls
                     else
                         AddChildren(tree.Nodes, root);
                 }
-                SelectOid(StartingOID);
             }
             catch (Exception ex)
             {
@@ -161,6 +160,7 @@ namespace NetDevMonitor.UiControls
 
             if (AfterLoad != null)
                 AfterLoad(this, EventArgs.Empty);
+            SelectOid(StartingOID);
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace NetDevMonitor.MibBrowser
         }
 
         /// <summary>
-        /// Selected when the dialog opens if OidVal is not set.
+        /// Selected when the dialog opens, over OidVal.
         /// </summary>
         public string StartingOID
         {
@@ -105,15 +105,6 @@ namespace NetDevMonitor.MibBrowser
         public bool PollAsTable
         {
             get { return _pollAsTable; }
-        }
-
-        protected override void OnShown(EventArgs e)
-        {
-            base.OnShown(e);
-            // The tree's own AfterLoad selection knows only OidVal, so a starting OID is
-            // selected here.
-            if (_oidVal == null && !string.IsNullOrEmpty(StartingOID))
-                mibBrowser.LoadOid(StartingOID);
         }
 
         private void btnOk_Click(object sender, EventArgs e)
