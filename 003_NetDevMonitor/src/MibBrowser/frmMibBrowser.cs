@@ -12,8 +12,6 @@ namespace NetDevMonitor.MibBrowser
     public class frmMibBrowser : Form
     {
         private readonly MibBrowser mibBrowser = new MibBrowser();
-        private OidValue _oidVal;
-        private bool _pollAsTable;
 
         public frmMibBrowser()
         {
@@ -94,17 +92,13 @@ namespace NetDevMonitor.MibBrowser
         /// </summary>
         public OidValue OidVal
         {
-            get { return _oidVal; }
-            set
-            {
-                _oidVal = value;
-                mibBrowser.SelectedOid = value;
-            }
+            get { return mibBrowser.SelectedOid; }
+            set { mibBrowser.SelectedOid = value; }
         }
 
         public bool PollAsTable
         {
-            get { return _pollAsTable; }
+            get { return mibBrowser.PollAsTable; }
         }
 
         private void btnOk_Click(object sender, EventArgs e)
@@ -122,10 +116,7 @@ namespace NetDevMonitor.MibBrowser
                 return;
             }
 
-            _oidVal = mibBrowser.SelectedOid;
-            _pollAsTable = mibBrowser.PollAsTable;
             DialogResult = DialogResult.OK;
-            Close();
         }
     }
 }
