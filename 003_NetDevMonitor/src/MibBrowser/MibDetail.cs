@@ -13,10 +13,9 @@ namespace NetDevMonitor.UiControls
     public class MibDetail : UserControl
     {
         private readonly TextBox txtDetail = new TextBox();
-        private string _oid;
 
         /// <summary>
-        /// Raised when the user moves to another OID from the details.
+        /// MibBrowser handles it; the details hold no links to other OIDs, so it is never raised.
         /// </summary>
         public event EventHandler<OidSelectedArgs> OidSelected;
 
@@ -32,10 +31,8 @@ namespace NetDevMonitor.UiControls
 
         public string Oid
         {
-            get { return _oid; }
             set
             {
-                _oid = value;
                 OidValue ov = value == null ? null : MibDatabaseDAL.Get(value);
                 txtDetail.Text = ov == null ? string.Empty : Describe(ov);
             }
