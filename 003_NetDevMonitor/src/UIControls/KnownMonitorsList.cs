@@ -15,7 +15,6 @@ namespace NetDevMonitor.UIControls
         private readonly Label lblPrompt = new Label();
         private readonly ListView lvMonitors = new ListView();
         private readonly ColumnHeader colTest = new ColumnHeader();
-        private bool _enableTesting;
 
         public event EventHandler SelectionDoubleClicked;
 
@@ -62,10 +61,9 @@ namespace NetDevMonitor.UIControls
         /// </summary>
         public bool EnableTesting
         {
-            get { return _enableTesting; }
+            get { return colTest.ListView != null; }
             set
             {
-                _enableTesting = value;
                 if (value && colTest.ListView == null)
                     lvMonitors.Columns.Add(colTest);
                 else if (!value && colTest.ListView != null)
