@@ -21,11 +21,8 @@ namespace NetDevMonitor.UIControls
             cboOperator.Items.AddRange(new object[] { "greater than", "greater than or equal to", "equal to", "less than or equal to", "less than" });
             cboOperator.SelectedIndex = 0;
             cboOperator.SetBounds(130, 0, 170, 21);
-            cboOperator.Name = "cboOperator";
             txtWarning.SetBounds(365, 0, 90, 20);
-            txtWarning.Name = "txtWarning";
             txtCritical.SetBounds(525, 0, 90, 20);
-            txtCritical.Name = "txtCritical";
             // Set here, or the boxes would take the host's light ForeColor.
             cboOperator.ForeColor = txtWarning.ForeColor = txtCritical.ForeColor = SystemColors.WindowText;
 
