@@ -16,14 +16,11 @@ namespace Infragistics.Win
 
     public enum UIElementButtonStyle
     {
-        Default,
         Borderless
     }
 
     public enum DefaultableBoolean
     {
-        Default,
-        True,
         False
     }
 }
@@ -37,11 +34,10 @@ namespace Infragistics.Win.UltraWinScrollBar
         public Appearance Appearance { get; set; }
     }
 
-    /// <summary>Settings of the scroll bar; Enabled and Orientation act on the hosted bar.</summary>
+    /// <summary>Settings of the scroll bar; Enabled acts on the hosted bar.</summary>
     public class ScrollBarInfo
     {
         private readonly UltraScrollBar _owner;
-        private Orientation _orientation = Orientation.Vertical;
 
         internal ScrollBarInfo(UltraScrollBar owner)
         {
@@ -56,18 +52,8 @@ namespace Infragistics.Win.UltraWinScrollBar
             set { _owner.Bar.Enabled = value; }
         }
 
-        public Orientation Orientation
-        {
-            get { return _orientation; }
-            set
-            {
-                if (_orientation != value)
-                {
-                    _orientation = value;
-                    _owner.CreateBar();
-                }
-            }
-        }
+        /// <summary>Only stored: MainForm's bar is vertical.</summary>
+        public Orientation Orientation { get; set; }
 
         public ScrollBarLook ScrollBarLook { get; set; }
 
@@ -80,13 +66,15 @@ namespace Infragistics.Win.UltraWinScrollBar
     /// </summary>
     public class UltraScrollBar : Control, ISupportInitialize
     {
-        private ScrollBar _bar;
+        private readonly VScrollBar _bar = new VScrollBar();
         private int _min, _max, _value;
 
         public UltraScrollBar()
         {
             ScrollBarInfo = new ScrollBarInfo(this);
-            CreateBar();
+            _bar.Dock = DockStyle.Fill;
+            _bar.Scroll += Bar_Scroll;
+            Controls.Add(_bar);
         }
 
         public event ScrollEventHandler Scroll;
@@ -116,7 +104,7 @@ namespace Infragistics.Win.UltraWinScrollBar
         public void Initialize(int min, int max, int smallChange, int largeChange)
         {
             _min = min;
-            _max = Math.Max(min, max);
+            _max = max;
             _bar.Minimum = min;
             _bar.Maximum = _max + largeChange - 1;
             _bar.SmallChange = smallChange;
@@ -133,21 +121,6 @@ namespace Infragistics.Win.UltraWinScrollBar
 
         public void EndInit()
         {
-        }
-
-        internal void CreateBar()
-        {
-            bool enabled = _bar == null || _bar.Enabled;
-            if (_bar != null)
-            {
-                Controls.Remove(_bar);
-                _bar.Dispose();
-            }
-            _bar = ScrollBarInfo.Orientation == Orientation.Vertical ? (ScrollBar)new VScrollBar() : new HScrollBar();
-            _bar.Dock = DockStyle.Fill;
-            _bar.Enabled = enabled;
-            _bar.Scroll += Bar_Scroll;
-            Controls.Add(_bar);
         }
 
         private void Bar_Scroll(object sender, ScrollEventArgs e)
