@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -177,7 +178,7 @@ namespace NetDevMonitor.Thwack.Tests
                 // Reads and closes the message box the list shows.
                 closer.Tick += delegate
                 {
-                    foreach (Form open in new List<Form>(Application.OpenForms.Count > 0 ? EnumerateOpenForms() : new Form[0]))
+                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                         if (open != form)
                         {
                             FieldInfo text = open.GetType().GetField("msgbox_text", Any);
@@ -192,12 +193,6 @@ namespace NetDevMonitor.Thwack.Tests
             Assert.Single(shown);
             Assert.Contains("verify you are able to connect", shown[0]);
             Assert.Equal(DateTime.MinValue, typeof(ThwackListControl).GetField("_lastCacheUpdate", Any).GetValue(null));
-        }
-
-        static IEnumerable<Form> EnumerateOpenForms()
-        {
-            foreach (Form f in Application.OpenForms)
-                yield return f;
         }
     }
 }
