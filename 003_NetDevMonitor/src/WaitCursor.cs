@@ -13,7 +13,7 @@ namespace NetDevMonitor
 
         public WaitCursor(Cursor restore)
         {
-            _restore = restore ?? Cursors.Default;
+            _restore = restore;
             Cursor.Current = Cursors.WaitCursor;
         }
 
