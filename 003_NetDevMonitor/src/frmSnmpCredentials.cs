@@ -171,7 +171,6 @@ namespace NetDevMonitor
 
             SnmpCredManager.AddCredential(_credential);
             DialogResult = DialogResult.OK;
-            Close();
         }
     }
 }
