@@ -26,7 +26,6 @@ namespace NetDevMonitor
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            // CurrentConfig keeps them in the settings, the password protected.
             CurrentConfig.Instance.ThwackUsername = txtUser.Text.Trim();
             CurrentConfig.Instance.ThwackPassword = txtPassword.Text;
             try
