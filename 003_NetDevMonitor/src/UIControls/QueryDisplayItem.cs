@@ -65,8 +65,8 @@ namespace NetDevMonitor.UIControls
             }
             else if (entry.IsNumeric)
             {
-                Threshold threshold = request.Threshold ?? new Threshold();
-                switch (threshold.CalculateStatus(entry.NumericValue))
+                // SnmpPoller gives every request a threshold (an empty one when the monitor has none).
+                switch (request.Threshold.CalculateStatus(entry.NumericValue))
                 {
                     case NetDevMonitor.Status.Critical:
                         status = StatusType.Critical;
