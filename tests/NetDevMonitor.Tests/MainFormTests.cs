@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -72,6 +73,24 @@ namespace NetDevMonitor.Tests
                 settings.Default.Initialized = false;
                 settings.Default.Save();
             }
+        }
+
+        [Fact]
+        public void RowsTakeTheirStatusFromTheThresholdAndTheMonitorsPanelTheWorst()
+        {
+            NdpRequest request = new NdpRequest(new CustomPoller(), new Threshold(10, 20), IPAddress.Loopback);
+            SnmpPollingContext context = new SnmpPollingContext(null, request, null);
+            Func<double, SnmpEntry> reading = v => new SnmpEntry("row", v.ToString()) { IsNumeric = true, NumericValue = v };
+            UIControls.NdpPanelType panel = new UIControls.NdpPanelType();
+            UIControls.QueryDisplayItem low = new UIControls.QueryDisplayItem(context, reading(5));
+            UIControls.QueryDisplayItem high = new UIControls.QueryDisplayItem(context, reading(15));
+            panel.Add(low);
+            panel.Add(high);
+            Assert.Equal(UIControls.StatusType.OK, low.Status);
+            Assert.Equal(UIControls.StatusType.Warning, panel.Status);
+
+            high.UpdateQuery(context, reading(25));
+            Assert.Equal(UIControls.StatusType.Critical, panel.Status);
         }
     }
 }
