@@ -34,25 +34,13 @@ namespace Infragistics.Win.UltraWinScrollBar
         public Appearance Appearance { get; set; }
     }
 
-    /// <summary>Settings of the scroll bar; Enabled acts on the hosted bar.</summary>
+    /// <summary>Settings of the scroll bar; only stored: MainForm's bar is enabled and vertical.</summary>
     public class ScrollBarInfo
     {
-        private readonly UltraScrollBar _owner;
-
-        internal ScrollBarInfo(UltraScrollBar owner)
-        {
-            _owner = owner;
-        }
-
         public UIElementButtonStyle ButtonStyle { get; set; }
 
-        public bool Enabled
-        {
-            get { return _owner.Bar.Enabled; }
-            set { _owner.Bar.Enabled = value; }
-        }
+        public bool Enabled { get; set; }
 
-        /// <summary>Only stored: MainForm's bar is vertical.</summary>
         public Orientation Orientation { get; set; }
 
         public ScrollBarLook ScrollBarLook { get; set; }
@@ -71,7 +59,7 @@ namespace Infragistics.Win.UltraWinScrollBar
 
         public UltraScrollBar()
         {
-            ScrollBarInfo = new ScrollBarInfo(this);
+            ScrollBarInfo = new ScrollBarInfo();
             _bar.Dock = DockStyle.Fill;
             _bar.Scroll += Bar_Scroll;
             Controls.Add(_bar);
@@ -84,11 +72,6 @@ namespace Infragistics.Win.UltraWinScrollBar
         public ScrollBarInfo ScrollBarInfo { get; private set; }
 
         public DefaultableBoolean UseOsThemes { get; set; }
-
-        internal ScrollBar Bar
-        {
-            get { return _bar; }
-        }
 
         public int Value
         {
