@@ -76,7 +76,7 @@ namespace NetDevMonitor.Tests
         }
 
         [Fact]
-        public void RowsTakeTheirStatusFromTheThresholdAndTheMonitorsPanelTheWorst()
+        public void MonitorPanelTakesTheWorstRowStatusByThresholdAndCollapsesToItsHeader()
         {
             NdpRequest request = new NdpRequest(new CustomPoller(), new Threshold(10, 20), IPAddress.Loopback);
             SnmpPollingContext context = new SnmpPollingContext(null, request, null);
@@ -91,6 +91,12 @@ namespace NetDevMonitor.Tests
 
             high.UpdateQuery(context, reading(25));
             Assert.Equal(UIControls.StatusType.Critical, panel.Status);
+
+            int expanded = panel.Height;
+            panel.Expanded = false;
+            Assert.Equal(expanded - low.Height - high.Height, panel.Height);
+            panel.Expanded = true;
+            Assert.Equal(expanded, panel.Height);
         }
     }
 }
