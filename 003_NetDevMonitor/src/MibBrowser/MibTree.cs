@@ -17,12 +17,12 @@ namespace NetDevMonitor.UiControls
         public enum MibTreeTextFormat { VisibleText, Name, Oid }
 
         private readonly TreeView tree = new TreeView();
-        private readonly ContextMenuStrip menu = new ContextMenuStrip();
-        private readonly ToolStripMenuItem mnuGetTable = new ToolStripMenuItem("Get Table");
-        private readonly ToolStripMenuItem mnuGetTree = new ToolStripMenuItem("Get Tree");
-        private ToolStripItem[] _contextItems = new ToolStripItem[0];
 
         public event EventHandler<OidSelectedArgs> OidSelected;
+        /// <summary>
+        /// MibBrowser handles this and GetTreeClicked; it turns the Get items off and adds no context
+        /// items, so the tree has no context menu and raises neither.
+        /// </summary>
         public event EventHandler<OidSelectedArgs> GetTableClicked;
         public event EventHandler<OidSelectedArgs> GetTreeClicked;
         public event EventHandler AfterLoad;
@@ -49,45 +49,19 @@ namespace NetDevMonitor.UiControls
             tree.ImageList = images;
             tree.BeforeExpand += delegate(object sender, TreeViewCancelEventArgs e) { FillChildren(e.Node); };
             tree.AfterSelect += delegate(object sender, TreeViewEventArgs e) { Raise(OidSelected, e.Node); };
-            tree.NodeMouseClick += delegate(object sender, TreeNodeMouseClickEventArgs e)
-            {
-                if (e.Button == MouseButtons.Right)
-                    tree.SelectedNode = e.Node;
-            };
             tree.ItemDrag += tree_ItemDrag;
-
-            mnuGetTable.Click += delegate { Raise(GetTableClicked, tree.SelectedNode); };
-            mnuGetTree.Click += delegate { Raise(GetTreeClicked, tree.SelectedNode); };
-            menu.Items.Add(mnuGetTable);
-            menu.Items.Add(mnuGetTree);
-            menu.Opening += delegate(object sender, System.ComponentModel.CancelEventArgs e)
-            {
-                mnuGetTable.Visible = mnuGetTree.Visible = SnmpGetItemsEnabled;
-                e.Cancel = tree.SelectedNode == null || (!SnmpGetItemsEnabled && _contextItems.Length == 0);
-            };
-            tree.ContextMenuStrip = menu;
             Controls.Add(tree);
         }
 
         /// <summary>
-        /// Extra items shown in the node context menu after Get Table and Get Tree.
+        /// Extra context menu items; only stored (see GetTableClicked).
         /// </summary>
-        public ToolStripItem[] ContextItems
-        {
-            get { return _contextItems; }
-            set
-            {
-                foreach (ToolStripItem item in _contextItems)
-                    menu.Items.Remove(item);
-                _contextItems = value ?? new ToolStripItem[0];
-                menu.Items.AddRange(_contextItems);
-            }
-        }
+        public ToolStripItem[] ContextItems { get; set; }
 
         public MibTreeTextFormat DragFormat { get; set; }
 
         /// <summary>
-        /// Shows the Get Table and Get Tree context items.
+        /// Would show Get Table and Get Tree context items; only stored (see GetTableClicked).
         /// </summary>
         public bool SnmpGetItemsEnabled { get; set; }
 
