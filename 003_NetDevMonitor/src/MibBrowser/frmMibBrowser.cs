@@ -12,8 +12,6 @@ namespace NetDevMonitor.MibBrowser
     public class frmMibBrowser : Form
     {
         private readonly MibBrowser mibBrowser = new MibBrowser();
-        private OidValue _oidVal;
-        private bool _pollAsTable;
 
         public frmMibBrowser()
         {
@@ -81,7 +79,7 @@ namespace NetDevMonitor.MibBrowser
         }
 
         /// <summary>
-        /// Selected when the dialog opens if OidVal is not set.
+        /// Selected when the dialog opens, over OidVal.
         /// </summary>
         public string StartingOID
         {
@@ -94,26 +92,13 @@ namespace NetDevMonitor.MibBrowser
         /// </summary>
         public OidValue OidVal
         {
-            get { return _oidVal; }
-            set
-            {
-                _oidVal = value;
-                mibBrowser.SelectedOid = value;
-            }
+            get { return mibBrowser.SelectedOid; }
+            set { mibBrowser.SelectedOid = value; }
         }
 
         public bool PollAsTable
         {
-            get { return _pollAsTable; }
-        }
-
-        protected override void OnShown(EventArgs e)
-        {
-            base.OnShown(e);
-            // The tree's own AfterLoad selection knows only OidVal, so a starting OID is
-            // selected here.
-            if (_oidVal == null && !string.IsNullOrEmpty(StartingOID))
-                mibBrowser.LoadOid(StartingOID);
+            get { return mibBrowser.PollAsTable; }
         }
 
         private void btnOk_Click(object sender, EventArgs e)
@@ -131,10 +116,7 @@ namespace NetDevMonitor.MibBrowser
                 return;
             }
 
-            _oidVal = mibBrowser.SelectedOid;
-            _pollAsTable = mibBrowser.PollAsTable;
             DialogResult = DialogResult.OK;
-            Close();
         }
     }
 }
