@@ -8,6 +8,7 @@ dotnet build NetDevSuite.slnx -c Release -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 mkdir -p TestResults
+rm -f TestResults/results.xml
 status=0
 MONO_IOMAP=all xvfb-run -a -s "-screen 0 1280x1024x24" \
     mono "$runner" tests/*/bin/Release/net48/*.Tests.dll -noshadow -parallel none -xml TestResults/results.xml || status=$?
