@@ -62,15 +62,11 @@ namespace ValteMex.MibCompiler
             if (module.ImportsClause != null)
                 Read();
 
-            Token previous = null;
             while (true)
             {
-                // Each definition reads past its last token, so getting the same token again means
-                // a lexer hook that repeats its last token at the end of input.
                 t = Peek();
-                if (t == null || ReferenceEquals(t, previous))
+                if (t == null)
                     throw new ParserException(null, ErrorMessages.Module_EOF_END);
-                previous = t;
                 if (t.LexedType == LexemeType.Word && string.Equals("END", t.String))
                     break;
                 if (string.Equals("DEFINITIONS", t.String))
