@@ -16,15 +16,8 @@ namespace ValteMex.MibCompiler
                 return null;
 
             var n = new ModuleComplianceNode();
-            t = Read();
-            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status_Keyword, x => string.Equals("STATUS", x.String));
-            t = Read();
-            MibStatus stat;
-            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status, x => TryParseStatus(x, out stat));
             Read();
-
-            ParseKWStringPair(x => n.Description = x, "DESCRIPTION", false, ErrorMessages.Gen_Description_Keyword);
-            ParseOptionalKWStringPair(x => { }, "REFERENCE");
+            ParseStatusAndDescription(n);
 
             t = Peek();
             CheckNullOrUnexpected(t, "\"MODULE\" keyword", x => string.Equals("MODULE", x.String));

@@ -178,6 +178,23 @@ namespace ValteMex.MibCompiler
             ParseKWStringPair(action, keyword, true, string.Empty);
         }
 
+        /// <summary>
+        /// Parses "STATUS value DESCRIPTION "..." [REFERENCE "..."]" from the current token and
+        /// keeps the description on <paramref name="n"/>.
+        /// </summary>
+        protected void ParseStatusAndDescription(ObjectDefinitionNode n)
+        {
+            Token t = Peek();
+            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status_Keyword, x => string.Equals("STATUS", x.String));
+            t = Read();
+            MibStatus stat;
+            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status, x => TryParseStatus(x, out stat));
+            Read();
+
+            ParseKWStringPair(x => n.Description = x, "DESCRIPTION", false, ErrorMessages.Gen_Description_Keyword);
+            ParseOptionalKWStringPair(x => { }, "REFERENCE");
+        }
+
         protected bool TryParseAccess(Token t, out MibAccess access)
         {
             // The out value defaults to NotAccessible even on failure, so callers must use the
