@@ -9,16 +9,15 @@ namespace System.Data.OleDb
     internal sealed class OleDbCommand : IDisposable
     {
         private readonly OleDbParameterCollection _parameters = new OleDbParameterCollection();
+        private readonly OleDbConnection _connection;
 
         public OleDbCommand(string commandText, OleDbConnection connection)
         {
             CommandText = commandText;
-            Connection = connection;
+            _connection = connection;
         }
 
         public string CommandText { get; set; }
-
-        public OleDbConnection Connection { get; set; }
 
         public OleDbParameterCollection Parameters
         {
@@ -89,7 +88,7 @@ namespace System.Data.OleDb
                 throw new InvalidOperationException("No value given for one or more required parameters.");
             }
 
-            var cmd = new SqliteCommand(sql.ToString(), Connection.Sqlite);
+            var cmd = new SqliteCommand(sql.ToString(), _connection.Sqlite);
             for (int i = 0; i < count; i++)
             {
                 OleDbParameter p = _parameters[i];

@@ -23,11 +23,6 @@ namespace System.Data.OleDb
             Sqlite.Open();
         }
 
-        public void Close()
-        {
-            Sqlite.Close();
-        }
-
         public void Dispose()
         {
             Sqlite.Dispose();

@@ -1,6 +1,6 @@
-// Stand-in for System.Data.OleDb parameters (see OleDbCommand.cs): a name, a type and a value. The name
-// is only used in messages; binding is by position. A null Value is refused at execution, DBNull.Value
-// stores NULL.
+// Stand-in for System.Data.OleDb parameters (see OleDbCommand.cs): a name and a value. The name is only
+// used in messages; binding is by position, and the type given to Add is not needed. A null Value is
+// refused at execution, DBNull.Value stores NULL.
 using System.Collections.Generic;
 
 namespace System.Data.OleDb
@@ -13,16 +13,13 @@ namespace System.Data.OleDb
 
     internal sealed class OleDbParameter
     {
-        public OleDbParameter(string name, OleDbType type, object value)
+        public OleDbParameter(string name, object value)
         {
             ParameterName = name;
-            OleDbType = type;
             Value = value;
         }
 
-        public string ParameterName { get; set; }
-
-        public OleDbType OleDbType { get; set; }
+        public string ParameterName { get; private set; }
 
         public object Value { get; set; }
     }
@@ -48,14 +45,14 @@ namespace System.Data.OleDb
 
         public OleDbParameter AddWithValue(string name, object value)
         {
-            var p = new OleDbParameter(name, OleDbType.VarChar, value);
+            var p = new OleDbParameter(name, value);
             _items.Add(p);
             return p;
         }
 
         public OleDbParameter Add(string name, OleDbType type)
         {
-            var p = new OleDbParameter(name, type, null);
+            var p = new OleDbParameter(name, null);
             _items.Add(p);
             return p;
         }
