@@ -221,13 +221,13 @@ namespace ValteMex.MibCompiler.Gui
         private string ResolveOid(string module, string name, int depth)
         {
             MibValidator v = _mgr.GetValidator(module);
-            if (depth > MaxDepth)
+            if (v == null || depth > MaxDepth)
             {
                 return null;
             }
-            string oid = v != null && v.OidMap.Contains(name) ? v.OidMap.GetOid(name) : null;
+            string oid = v.OidMap.GetOid(name);
             string from;
-            if (oid == null && v != null && v.ExternRefs.TryGetValue(name, out from) && _mgr.GetValidator(from) != null)
+            if (oid == null && v.ExternRefs.TryGetValue(name, out from))
             {
                 oid = ResolveOid(from, name, depth + 1);
             }
