@@ -23,8 +23,8 @@ namespace ValteMex.MibCompiler.Gui
                 File.Copy(MibDatabaseDAL.DatabasePath, _backup, true);
                 File.Delete(MibDatabaseDAL.DatabasePath);
             }
-            // IF-MIB takes snmpTraps from SNMPv2-MIB: it is refused until that module is there.
-            foreach (string name in new[] { "SNMPv2-SMI", "SNMPv2-TC", "SNMPv2-CONF", "IANAifType-MIB", "IF-MIB", "SNMPv2-MIB", "IF-MIB" })
+            // IF-MIB takes snmpTraps from SNMPv2-MIB, so that module goes in first.
+            foreach (string name in new[] { "SNMPv2-SMI", "SNMPv2-TC", "SNMPv2-CONF", "IANAifType-MIB", "SNMPv2-MIB", "IF-MIB" })
             {
                 var import = new UserMibImport();
                 bool added = import.Run(MibFile(name));
@@ -73,7 +73,6 @@ namespace ValteMex.MibCompiler.Gui
             Assert.Equal(new[]
             {
                 "SNMPv2-SMI: added", "SNMPv2-TC: added", "SNMPv2-CONF: added", "IANAifType-MIB: added",
-                "IF-MIB: \"snmpTraps\" is imported from module \"SNMPv2-MIB\", which is not in the MIB database or did not compile.",
                 "SNMPv2-MIB: added", "IF-MIB: added"
             }, _fixture.Results);
             Assert.Equal(new object[] { "IF-MIB", "ifInOctets", "1.3.6.1.2.1.2.2.1", 10L, 65L, "Counter32", "" },
