@@ -58,17 +58,6 @@ namespace ValteMex.MibCompiler
             return n;
         }
 
-        private void ParseIdentifierList()
-        {
-            var h = new CurlyCommaListParserHelper { Peek = Peek, Read = Read };
-            h.ParseList(() =>
-            {
-                Token t = Peek();
-                CheckNullOrUnexpected(t, ErrorMessages.Gen_Expected_Identifier, x => x.LexedType == LexemeType.Identifier);
-                Read();
-            });
-        }
-
         private void ParseGroup()
         {
             Token t = Read();

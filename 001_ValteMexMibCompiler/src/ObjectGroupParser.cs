@@ -19,14 +19,7 @@ namespace ValteMex.MibCompiler
             CheckNullOrUnexpected(t, ErrorMessages.ObjectGroup_OBJECTS_kw, x => string.Equals("OBJECTS", x.String));
             Read();
 
-            var h = new CurlyCommaListParserHelper { Peek = Peek, Read = Read };
-            h.ParseList(() =>
-            {
-                t = Peek();
-                CheckNullOrUnexpected(t, ErrorMessages.Gen_Expected_Identifier, x => x.LexedType == LexemeType.Identifier);
-                Read();
-            });
-
+            ParseIdentifierList();
             ParseStatusAndDescription(n);
             return n;
         }

@@ -179,6 +179,20 @@ namespace ValteMex.MibCompiler
         }
 
         /// <summary>
+        /// Parses "{ name, ... }" from the current token; the names are checked and dropped.
+        /// </summary>
+        protected void ParseIdentifierList()
+        {
+            var h = new CurlyCommaListParserHelper { Peek = Peek, Read = Read };
+            h.ParseList(() =>
+            {
+                Token t = Peek();
+                CheckNullOrUnexpected(t, ErrorMessages.Gen_Expected_Identifier, x => x.LexedType == LexemeType.Identifier);
+                Read();
+            });
+        }
+
+        /// <summary>
         /// Parses "STATUS value DESCRIPTION "..." [REFERENCE "..."]" from the current token and
         /// keeps the description on <paramref name="n"/>.
         /// </summary>
