@@ -52,9 +52,7 @@ namespace System.Data.OleDb
 
         public OleDbParameter Add(string name, OleDbType type)
         {
-            var p = new OleDbParameter(name, null);
-            _items.Add(p);
-            return p;
+            return AddWithValue(name, null);
         }
     }
 }
