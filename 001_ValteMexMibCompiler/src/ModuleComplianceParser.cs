@@ -76,12 +76,8 @@ namespace ValteMex.MibCompiler
             {
                 if (string.Equals(kw, t.String))
                 {
-                    t = Read();
-                    CheckNull(t, ErrorMessages.Gen_Expected_PrimitiveType);
-                    var p = new PrimitiveTypeParser();
-                    HookChildParser(p);
-                    if (p.Parse() == null)
-                        throw new ParserException(t, ErrorMessages.Gen_Expected_PrimitiveType, t.String);
+                    Read();
+                    ParsePrimitiveType();
                     t = Peek();
                     CheckNull(t, ErrorMessages.Gen_Description_Keyword);
                 }

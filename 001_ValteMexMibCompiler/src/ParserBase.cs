@@ -193,6 +193,21 @@ namespace ValteMex.MibCompiler
         }
 
         /// <summary>
+        /// Parses the simple type that starts at the current token; anything else is an error.
+        /// </summary>
+        protected PrimitiveTypeSpecNode ParsePrimitiveType()
+        {
+            Token t = Peek();
+            CheckNull(t, ErrorMessages.Gen_Expected_PrimitiveType);
+            var p = new PrimitiveTypeParser();
+            HookChildParser(p);
+            var type = p.Parse();
+            if (type == null)
+                throw new ParserException(t, ErrorMessages.Gen_Expected_PrimitiveType, t.String);
+            return type;
+        }
+
+        /// <summary>
         /// Parses "STATUS value DESCRIPTION "..." [REFERENCE "..."]" from the current token and
         /// keeps the description on <paramref name="n"/>.
         /// </summary>

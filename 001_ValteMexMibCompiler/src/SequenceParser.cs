@@ -22,7 +22,7 @@ namespace ValteMex.MibCompiler
             if (string.Equals("OF", t.String))
             {
                 Read();
-                n.BaseType = ParseType();
+                n.BaseType = ParsePrimitiveType();
                 return n;
             }
 
@@ -34,21 +34,9 @@ namespace ValteMex.MibCompiler
                 if (n.IdentToTypeMap.ContainsKey(id.String))
                     throw new ParserException(id, ErrorMessages.Sequence_Duplicate_Ident, id.String);
                 Read();
-                n.IdentToTypeMap[id.String] = ParseType();
+                n.IdentToTypeMap[id.String] = ParsePrimitiveType();
             });
             return n;
-        }
-
-        private PrimitiveTypeSpecNode ParseType()
-        {
-            Token t = Peek();
-            CheckNull(t, ErrorMessages.Gen_Expected_PrimitiveType);
-            var p = new PrimitiveTypeParser();
-            HookChildParser(p);
-            var type = p.Parse();
-            if (type == null)
-                throw new ParserException(t, ErrorMessages.Gen_Expected_PrimitiveType, t.String);
-            return type;
         }
     }
 }
