@@ -145,13 +145,7 @@ namespace ValteMex.MibCompiler
                 HookChildParser(seq);
                 def.SequenceTypeDef = seq.Parse();
                 if (def.SequenceTypeDef == null)
-                {
-                    var prim = new PrimitiveTypeParser();
-                    HookChildParser(prim);
-                    def.PrimitiveType = prim.Parse();
-                    if (def.PrimitiveType == null)
-                        throw new ParserException(t, ErrorMessages.Gen_Expected_PrimitiveType, t.String);
-                }
+                    def.PrimitiveType = ParsePrimitiveType();
             }
 
             if (!BaseTypes.Contains(name.String))
