@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace ValteMex.MibCompiler.Gui
@@ -171,6 +173,59 @@ namespace ValteMex.MibCompiler.Gui
                 }
             }
             return rows;
+        }
+    }
+
+    public class MibCompilerFormTests
+    {
+        private static Control[] All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c))).ToArray();
+        }
+
+        [Fact]
+        public void WindowListsTheErrorOfTheChosenFileAtItsLineAndColumn()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "BAD-MIB DEFINITIONS ::= BEGIN\nbadNode OBJECT IDENTIFIER ::= { iso 4242\nEND\n");
+            string result = null;
+            string[] row = null;
+            var ui = new Thread(() =>
+            {
+                var form = new MibCompilerForm();
+                var watch = new System.Windows.Forms.Timer { Interval = 200 };
+                watch.Tick += delegate
+                {
+                    result = All(form).OfType<Label>().Select(l => l.Text).FirstOrDefault(t => t.StartsWith("Failed") || t.StartsWith("Succeeded"));
+                    if (result != null)
+                    {
+                        watch.Stop();
+                        row = All(form).OfType<ListView>().Single().Items.Cast<ListViewItem>().Take(1)
+                            .SelectMany(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text)).ToArray();
+                        form.Close();
+                    }
+                };
+                form.Shown += delegate
+                {
+                    All(form).OfType<TextBox>().Single().Text = path;
+                    All(form).OfType<Button>().Single(b => b.Text == "Compile").PerformClick();
+                    watch.Start();
+                };
+                Application.Run(form);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            try
+            {
+                Assert.True(ui.Join(60000), "the window did not end");
+                Assert.StartsWith("Failed", result);
+                Assert.Equal(new[] { Path.GetFileName(path), "3", "1", "" }, row.Take(4));
+                Assert.StartsWith("Identifier END", row[4]);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
     }
 }
