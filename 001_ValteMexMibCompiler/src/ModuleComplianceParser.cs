@@ -16,15 +16,8 @@ namespace ValteMex.MibCompiler
                 return null;
 
             var n = new ModuleComplianceNode();
-            t = Read();
-            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status_Keyword, x => string.Equals("STATUS", x.String));
-            t = Read();
-            MibStatus stat;
-            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status, x => TryParseStatus(x, out stat));
             Read();
-
-            ParseKWStringPair(x => n.Description = x, "DESCRIPTION", false, ErrorMessages.Gen_Description_Keyword);
-            ParseOptionalKWStringPair(x => { }, "REFERENCE");
+            ParseStatusAndDescription(n);
 
             t = Peek();
             CheckNullOrUnexpected(t, "\"MODULE\" keyword", x => string.Equals("MODULE", x.String));
@@ -65,17 +58,6 @@ namespace ValteMex.MibCompiler
             return n;
         }
 
-        private void ParseIdentifierList()
-        {
-            var h = new CurlyCommaListParserHelper { Peek = Peek, Read = Read };
-            h.ParseList(() =>
-            {
-                Token t = Peek();
-                CheckNullOrUnexpected(t, ErrorMessages.Gen_Expected_Identifier, x => x.LexedType == LexemeType.Identifier);
-                Read();
-            });
-        }
-
         private void ParseGroup()
         {
             Token t = Read();
@@ -94,12 +76,8 @@ namespace ValteMex.MibCompiler
             {
                 if (string.Equals(kw, t.String))
                 {
-                    t = Read();
-                    CheckNull(t, ErrorMessages.Gen_Expected_PrimitiveType);
-                    var p = new PrimitiveTypeParser();
-                    HookChildParser(p);
-                    if (p.Parse() == null)
-                        throw new ParserException(t, ErrorMessages.Gen_Expected_PrimitiveType, t.String);
+                    Read();
+                    ParsePrimitiveType();
                     t = Peek();
                     CheckNull(t, ErrorMessages.Gen_Description_Keyword);
                 }

@@ -62,15 +62,11 @@ namespace ValteMex.MibCompiler
             if (module.ImportsClause != null)
                 Read();
 
-            Token previous = null;
             while (true)
             {
-                // Each definition reads past its last token, so getting the same token again means
-                // a lexer hook that repeats its last token at the end of input.
                 t = Peek();
-                if (t == null || ReferenceEquals(t, previous))
+                if (t == null)
                     throw new ParserException(null, ErrorMessages.Module_EOF_END);
-                previous = t;
                 if (t.LexedType == LexemeType.Word && string.Equals("END", t.String))
                     break;
                 if (string.Equals("DEFINITIONS", t.String))
@@ -149,13 +145,7 @@ namespace ValteMex.MibCompiler
                 HookChildParser(seq);
                 def.SequenceTypeDef = seq.Parse();
                 if (def.SequenceTypeDef == null)
-                {
-                    var prim = new PrimitiveTypeParser();
-                    HookChildParser(prim);
-                    def.PrimitiveType = prim.Parse();
-                    if (def.PrimitiveType == null)
-                        throw new ParserException(t, ErrorMessages.Gen_Expected_PrimitiveType, t.String);
-                }
+                    def.PrimitiveType = ParsePrimitiveType();
             }
 
             if (!BaseTypes.Contains(name.String))

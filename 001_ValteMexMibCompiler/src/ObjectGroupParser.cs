@@ -19,23 +19,8 @@ namespace ValteMex.MibCompiler
             CheckNullOrUnexpected(t, ErrorMessages.ObjectGroup_OBJECTS_kw, x => string.Equals("OBJECTS", x.String));
             Read();
 
-            var h = new CurlyCommaListParserHelper { Peek = Peek, Read = Read };
-            h.ParseList(() =>
-            {
-                t = Peek();
-                CheckNullOrUnexpected(t, ErrorMessages.Gen_Expected_Identifier, x => x.LexedType == LexemeType.Identifier);
-                Read();
-            });
-
-            t = Peek();
-            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status_Keyword, x => string.Equals("STATUS", x.String));
-            t = Read();
-            MibStatus stat;
-            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status, x => TryParseStatus(x, out stat));
-            Read();
-
-            ParseKWStringPair(x => n.Description = x, "DESCRIPTION", false, ErrorMessages.Gen_Description_Keyword);
-            ParseOptionalKWStringPair(x => { }, "REFERENCE");
+            ParseIdentifierList();
+            ParseStatusAndDescription(n);
             return n;
         }
     }

@@ -178,6 +178,52 @@ namespace ValteMex.MibCompiler
             ParseKWStringPair(action, keyword, true, string.Empty);
         }
 
+        /// <summary>
+        /// Parses "{ name, ... }" from the current token; the names are checked and dropped.
+        /// </summary>
+        protected void ParseIdentifierList()
+        {
+            var h = new CurlyCommaListParserHelper { Peek = Peek, Read = Read };
+            h.ParseList(() =>
+            {
+                Token t = Peek();
+                CheckNullOrUnexpected(t, ErrorMessages.Gen_Expected_Identifier, x => x.LexedType == LexemeType.Identifier);
+                Read();
+            });
+        }
+
+        /// <summary>
+        /// Parses the simple type that starts at the current token; anything else is an error.
+        /// </summary>
+        protected PrimitiveTypeSpecNode ParsePrimitiveType()
+        {
+            Token t = Peek();
+            CheckNull(t, ErrorMessages.Gen_Expected_PrimitiveType);
+            var p = new PrimitiveTypeParser();
+            HookChildParser(p);
+            var type = p.Parse();
+            if (type == null)
+                throw new ParserException(t, ErrorMessages.Gen_Expected_PrimitiveType, t.String);
+            return type;
+        }
+
+        /// <summary>
+        /// Parses "STATUS value DESCRIPTION "..." [REFERENCE "..."]" from the current token and
+        /// keeps the description on <paramref name="n"/>.
+        /// </summary>
+        protected void ParseStatusAndDescription(ObjectDefinitionNode n)
+        {
+            Token t = Peek();
+            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status_Keyword, x => string.Equals("STATUS", x.String));
+            t = Read();
+            MibStatus stat;
+            CheckNullOrUnexpected(t, ErrorMessages.Gen_Status, x => TryParseStatus(x, out stat));
+            Read();
+
+            ParseKWStringPair(x => n.Description = x, "DESCRIPTION", false, ErrorMessages.Gen_Description_Keyword);
+            ParseOptionalKWStringPair(x => { }, "REFERENCE");
+        }
+
         protected bool TryParseAccess(Token t, out MibAccess access)
         {
             // The out value defaults to NotAccessible even on failure, so callers must use the
