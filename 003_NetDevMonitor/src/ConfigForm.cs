@@ -276,9 +276,12 @@ namespace NetDevMonitor
                     CurrentConfig.Instance.DeviceName = deviceName;
                     CurrentConfig.Instance.IPAddress = ip;
 
-                    // This dialog has no control for ShowAdvancedSettings. Copying it in keeps the
-                    // value saved with workingCopy equal to the one in settings.Default.
+                    // This dialog has no control for ShowAdvancedSettings or the thwack credentials
+                    // (frmThwackCredentials saves those into settings.Default). Copying them in keeps
+                    // the values saved with workingCopy equal to the ones in settings.Default.
                     workingCopy.ShowAdvancedSettings = settings.Default.ShowAdvancedSettings;
+                    workingCopy.ThwackUsername = settings.Default.ThwackUsername;
+                    workingCopy.ThwackPasswordEnc = settings.Default.ThwackPasswordEnc;
                     workingCopy.Save();
 
                     //Above Code does not change the Binding Source so that we can properly reject change.  Therefore I
@@ -307,8 +310,8 @@ namespace NetDevMonitor
 
         private void aboutBtn_Click(object sender, EventArgs e)
         {
-            aboutFrm about = new aboutFrm();
-            about.ShowDialog();
+            using (aboutFrm about = new aboutFrm())
+                about.ShowDialog();
         }
 
         private void helpBtn_Click(object sender, EventArgs e)
@@ -336,11 +339,13 @@ namespace NetDevMonitor
         {
             try
             {
-                ThwackMonitorsForm thwackMonitorsForm = new ThwackMonitorsForm(this, workingCopy);
-                if (thwackMonitorsForm.ShowDialog() == DialogResult.OK)
+                using (ThwackMonitorsForm thwackMonitorsForm = new ThwackMonitorsForm(this, workingCopy))
                 {
-                    CustomPoller newDef = thwackMonitorsForm.SelectedNDP;
-                    LoadCustomPoller(newDef);
+                    if (thwackMonitorsForm.ShowDialog() == DialogResult.OK)
+                    {
+                        CustomPoller newDef = thwackMonitorsForm.SelectedNDP;
+                        LoadCustomPoller(newDef);
+                    }
                 }
             }
             catch (Exception exp)
@@ -405,8 +410,8 @@ namespace NetDevMonitor
         {
             try
             {
-                frmExportToThwack fm = new frmExportToThwack(defineCustomPoller1.NDP.UniqueName, defineCustomPoller1.NDP);
-                fm.ShowDialog();
+                using (frmExportToThwack fm = new frmExportToThwack(defineCustomPoller1.NDP.UniqueName, defineCustomPoller1.NDP))
+                    fm.ShowDialog();
             }
             catch (Exception exp)
             {
@@ -418,13 +423,14 @@ namespace NetDevMonitor
         {
             try
             {
-                frmKnownMonitorsList frm = new frmKnownMonitorsList(frmKnownMonitorsList.Action.Load, defineCustomPoller1.NDP.UniqueName,
+                using (frmKnownMonitorsList frm = new frmKnownMonitorsList(frmKnownMonitorsList.Action.Load, defineCustomPoller1.NDP.UniqueName,
                     true,
-                    defineCustomPoller1.DeviceName, defineCustomPoller1.DeviceAddress, defineCustomPoller1.SnmpCredential);
-
-                if (frm.ShowDialog() == DialogResult.OK && frm.SelectedMonitor != null)
+                    defineCustomPoller1.DeviceName, defineCustomPoller1.DeviceAddress, defineCustomPoller1.SnmpCredential))
                 {
-                    LoadCustomPoller(frm.SelectedMonitor);
+                    if (frm.ShowDialog() == DialogResult.OK && frm.SelectedMonitor != null)
+                    {
+                        LoadCustomPoller(frm.SelectedMonitor);
+                    }
                 }
             }
             catch (Exception exp)
@@ -493,15 +499,17 @@ namespace NetDevMonitor
                     return;
                 }
                 SnmpCredential sc = SnmpCredManager.GetCredentialByName(cboCredential.Text);
-                frmSnmpCredentials cred = new frmSnmpCredentials();
-                cred.SnmpCredential = sc;
-                cred.DeviceName = cboHost.Text.Trim();
-                DialogResult result = cred.ShowDialog();
+                using (frmSnmpCredentials cred = new frmSnmpCredentials())
+                {
+                    cred.SnmpCredential = sc;
+                    cred.DeviceName = cboHost.Text.Trim();
+                    DialogResult result = cred.ShowDialog();
 
-                if (result != DialogResult.OK)
-                    return;
+                    if (result != DialogResult.OK)
+                        return;
 
-                sc = cred.SnmpCredential;
+                    sc = cred.SnmpCredential;
+                }
                 SnmpCredManager.AddCredential(sc);
 
                 // Refilling lets a new or renamed credential appear and be selected by its name.
@@ -553,8 +561,8 @@ namespace NetDevMonitor
         {
             try
             {
-                frmKnownMonitorsList frm = new frmKnownMonitorsList(frmKnownMonitorsList.Action.ExportToFile, defineCustomPoller1.NDP.UniqueName.Trim());
-                frm.ShowDialog();
+                using (frmKnownMonitorsList frm = new frmKnownMonitorsList(frmKnownMonitorsList.Action.ExportToFile, defineCustomPoller1.NDP.UniqueName.Trim()))
+                    frm.ShowDialog();
             }
             catch (Exception exp)
             {
@@ -598,31 +606,33 @@ namespace NetDevMonitor
                         workingCopy.DeviceAddress = ipAddr.ToString();
                         workingCopy.DeviceName = hostName;
 
-                        frmMibBrowser mibBrowser = new frmMibBrowser();
-                        // Locked so the browser queries only the device and credential chosen in
-                        // this dialog.
-                        mibBrowser.EnableCredentialSelection = false;
-                        mibBrowser.EnableDeviceSelection = false;
-                        mibBrowser.DeviceName = workingCopy.DeviceName;
-                        mibBrowser.DeviceAddress = ipAddr;
-                        mibBrowser.SnmpCredential = defineCustomPoller1.SnmpCredential;
-                        OidValue sVal = MibDatabaseDAL.Get(defineCustomPoller1.NDP.OID);
-                        mibBrowser.OidVal = sVal;
-
-                        // Falls back to a fixed starting subtree when the current OID isn't in the
-                        // MIB database.
-                        if (sVal == null)
-                            mibBrowser.StartingOID = "1.3.6.1.2.1.2";
-                        else
-                            mibBrowser.StartingOID = sVal.Oid;
-
-                        // open mibbrowser
-                        if (mibBrowser.ShowDialog(this) == DialogResult.OK)
+                        using (frmMibBrowser mibBrowser = new frmMibBrowser())
                         {
-                            // Replaces the editor's monitor; the threshold editor keeps its
-                            // current value.
-                            CustomPoller ndp = new CustomPoller(mibBrowser.OidVal, mibBrowser.PollAsTable);
-                            defineCustomPoller1.NDP = ndp;
+                            // Locked so the browser queries only the device and credential chosen in
+                            // this dialog.
+                            mibBrowser.EnableCredentialSelection = false;
+                            mibBrowser.EnableDeviceSelection = false;
+                            mibBrowser.DeviceName = workingCopy.DeviceName;
+                            mibBrowser.DeviceAddress = ipAddr;
+                            mibBrowser.SnmpCredential = defineCustomPoller1.SnmpCredential;
+                            OidValue sVal = MibDatabaseDAL.Get(defineCustomPoller1.NDP.OID);
+                            mibBrowser.OidVal = sVal;
+
+                            // Falls back to a fixed starting subtree when the current OID isn't in the
+                            // MIB database.
+                            if (sVal == null)
+                                mibBrowser.StartingOID = "1.3.6.1.2.1.2";
+                            else
+                                mibBrowser.StartingOID = sVal.Oid;
+
+                            // open mibbrowser
+                            if (mibBrowser.ShowDialog(this) == DialogResult.OK)
+                            {
+                                // Replaces the editor's monitor; the threshold editor keeps its
+                                // current value.
+                                CustomPoller ndp = new CustomPoller(mibBrowser.OidVal, mibBrowser.PollAsTable);
+                                defineCustomPoller1.NDP = ndp;
+                            }
                         }
                     }
                 }

@@ -839,7 +839,8 @@ namespace NetDevMonitor
                 CurrentConfig.Instance.LoadDeviceMru();
                 CurrentConfig.Instance.LoadKnownNDPs();
 
-                new GettingStartedForm().ShowDialog();
+                using (GettingStartedForm gettingStarted = new GettingStartedForm())
+                    gettingStarted.ShowDialog();
 
                 stayHidden = false;
                 notifyIcon1.Visible = true;
@@ -961,6 +962,9 @@ namespace NetDevMonitor
             _pendingStop = true;
             if (poller != null)
                 poller.Stop(true);
+            // The tray icon is taken down here: under Mono, Application.Exit raises no FormClosed, and a
+            // NotifyIcon left to the finalizer fails once the X11 driver has shut down.
+            notifyIcon1.Dispose();
             Application.Exit();
         }
 
@@ -968,8 +972,8 @@ namespace NetDevMonitor
         {
             if (Application.OpenForms["aboutFrm"] == null)
             {
-                aboutFrm dlg = new aboutFrm();
-                dlg.ShowDialog();
+                using (aboutFrm dlg = new aboutFrm())
+                    dlg.ShowDialog();
             }
         }
 

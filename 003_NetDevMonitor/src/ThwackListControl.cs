@@ -318,8 +318,8 @@ namespace NetDevMonitor
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void btnCredential_Click(object sender, EventArgs e)
         {
-           frmThwackCredentials frm = new frmThwackCredentials();
-           frm.ShowDialog();
+           using (frmThwackCredentials frm = new frmThwackCredentials())
+               frm.ShowDialog();
         }
 
         /// <summary>

@@ -105,6 +105,65 @@ namespace NetDevMonitor.Tests
         }
     }
 
+    public class SettingsDialogTests
+    {
+        [Fact]
+        public void ThwackCredentialsEnteredMeanwhileSurviveTheSettingsOkAndItsDialogsAreDisposed()
+        {
+            string xdg = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "ndm-settings-" + Guid.NewGuid().ToString("N")));
+            CustomPoller active = CurrentConfig.Instance.NDP;
+            string user = settings.Default.ThwackUsername, password = settings.Default.ThwackPasswordEnc;
+            CurrentConfig.Instance.NDP = new CustomPoller { UniqueName = "System Name", OID = "1.3.6.1.2.1.1.5" };
+            CurrentConfig.Instance.ThwackUsername = "";
+            settings.Default.Save();
+            try
+            {
+                using (MainForm widget = new MainForm())
+                using (ConfigForm dlg = new ConfigForm(widget))
+                {
+                    // "Select a Monitor...", cancelled.
+                    Form known = null;
+                    Timer timer = new Timer { Interval = 100 };
+                    timer.Tick += delegate
+                    {
+                        known = Application.OpenForms["frmKnownMonitorsList"];
+                        if (known != null)
+                        {
+                            timer.Stop();
+                            known.DialogResult = DialogResult.Cancel;
+                        }
+                    };
+                    timer.Start();
+                    Dialog.Click(dlg, "btnLoadMonitor_Click");
+                    timer.Dispose();
+                    Assert.True(known.IsDisposed, "a closed dialog was left to the finalizer");
+
+                    // "Import from thwack..." -> "Change credentials", then OK in the settings.
+                    frmThwackCredentials credentials = new frmThwackCredentials();
+                    Dialog.Field<TextBox>(credentials, "txtUser").Text = "demo";
+                    Dialog.Field<TextBox>(credentials, "txtPassword").Text = "thwack";
+                    Dialog.Click(credentials, "btnOk_Click");
+                    Dialog.Field<ComboBox>(dlg, "cboHost").Text = "127.0.0.1";
+                    Dialog.Click(dlg, "btnOk_Click");
+                    Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                }
+                settings.Default.Reload();
+                Assert.Equal("demo", CurrentConfig.Instance.ThwackUsername);
+                Assert.Equal("thwack", CurrentConfig.Instance.ThwackPassword);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", xdg);
+                CurrentConfig.Instance.NDP = active;
+                settings.Default.ThwackUsername = user;
+                settings.Default.ThwackPasswordEnc = password;
+                settings.Default.Initialized = false;
+                settings.Default.Save();
+            }
+        }
+    }
+
     /// <summary>
     /// A small MIB database written through the OLE DB stand-in in place of the shared one, which
     /// is put back afterwards. iso (1) itself is not stored, as the MIB compiler leaves it out.
@@ -252,6 +311,18 @@ namespace NetDevMonitor.Tests
 
     public class KnownMonitorTestTests : IClassFixture<SnmpdFixture>
     {
+        [Fact]
+        public void InterfaceListNamesEachInterfaceOfTheDeviceByItsIndex()
+        {
+            using (DefineCustomPoller poller = new DefineCustomPoller())
+            {
+                poller.SnmpCredential = new SnmpCredential("lab", "public", 2);
+                poller.SetDeviceInfo("127.0.0.1", IPAddress.Loopback);
+                Dialog.Click(poller, "cboIface_DropDown");
+                Assert.Equal("[1] lo", Dialog.Field<ComboBox>(poller, "cboIface").Items[0].ToString());
+            }
+        }
+
         [Fact]
         public void InterfaceMonitorIsTestedOnItsInterface()
         {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -42,9 +41,11 @@ namespace NetDevMonitor.Tests
                 settings.Default.Save();
 
                 string[] rows = new string[0];
+                bool trayIconGone = false;
                 Thread ui = new Thread(() =>
                 {
                     MainForm form = new MainForm();
+                    Dialog.Field<NotifyIcon>(form, "notifyIcon1").Disposed += delegate { trayIconGone = true; };
                     System.Windows.Forms.Timer watch = new System.Windows.Forms.Timer();
                     watch.Interval = 200;
                     watch.Tick += delegate
@@ -53,10 +54,8 @@ namespace NetDevMonitor.Tests
                         if (rows.Length > 0)
                         {
                             watch.Stop();
-                            // Mono's tray icon must be gone before the process ends.
-                            ((NotifyIcon)typeof(MainForm).GetField("notifyIcon1", BindingFlags.NonPublic | BindingFlags.Instance)
-                                .GetValue(form)).Visible = false;
-                            form.Close();
+                            // Exit from the tray icon's menu.
+                            Dialog.Click(form, "exitToolStripMenuItem_Click");
                         }
                     };
                     watch.Start();
@@ -66,6 +65,7 @@ namespace NetDevMonitor.Tests
                 ui.Start();
                 Assert.True(ui.Join(30000), "the widget did not end");
                 Assert.Equal(new[] { "SNMPv2-MIB:sysName | ndm-test-agent" }, rows);
+                Assert.True(trayIconGone, "Exit left the tray icon to the finalizer");
             }
             finally
             {
@@ -76,12 +76,15 @@ namespace NetDevMonitor.Tests
         }
 
         [Fact]
-        public void MonitorPanelTakesTheWorstRowStatusByThresholdAndCollapsesToItsHeader()
+        public void MonitorPanelTakesTheWorstRowStatusByThresholdAndCollapsesToItsHeaderAlsoInAHiddenWidget()
         {
+            // The widget started with Minimize on Start: its form has not been shown yet.
+            Form hiddenWidget = new Form();
             NdpRequest request = new NdpRequest(new CustomPoller(), new Threshold(10, 20), IPAddress.Loopback);
             SnmpPollingContext context = new SnmpPollingContext(null, request, null);
             Func<double, SnmpEntry> reading = v => new SnmpEntry("row", v.ToString()) { IsNumeric = true, NumericValue = v };
             UIControls.NdpPanelType panel = new UIControls.NdpPanelType();
+            hiddenWidget.Controls.Add(panel);
             UIControls.QueryDisplayItem low = new UIControls.QueryDisplayItem(context, reading(5));
             UIControls.QueryDisplayItem high = new UIControls.QueryDisplayItem(context, reading(15));
             panel.Add(low);
@@ -97,6 +100,12 @@ namespace NetDevMonitor.Tests
             Assert.Equal(expanded - low.Height - high.Height, panel.Height);
             panel.Expanded = true;
             Assert.Equal(expanded, panel.Height);
+
+            // A long value ends inside its row, at the width the widget gives the rows.
+            panel.Width = 494;
+            Label value = high.Controls.OfType<Label>().Last();
+            Assert.InRange(value.Right, 0, high.Width);
+            hiddenWidget.Dispose();
         }
     }
 }

@@ -376,25 +376,27 @@ namespace NetDevMonitor.CustomPollerWizard
 		{
 			try
 			{
-				MibBrowser.frmMibBrowser mbv = new frmMibBrowser();
-				mbv.DeviceName = _deviceName;
-				mbv.DeviceAddress = _deviceAddress;
-				mbv.SnmpCredential = _snmpCred;
-				mbv.OidVal = MibBrowser.MibDatabaseDAL.Get(_ndp.OID);
-				mbv.EnableCredentialSelection = false;
-				mbv.EnableDeviceSelection = false;
-				SyncDeviceInfo();
-
-				if (mbv.ShowDialog(FindForm()) == DialogResult.OK)
+				using (MibBrowser.frmMibBrowser mbv = new frmMibBrowser())
 				{
-                    // Replaces the whole poller with one built from the chosen OID. The refill
-                    // below then overwrites the name, description and other fields entered
-                    // earlier.
-                    _ndp = new CustomPoller(mbv.OidVal, mbv.PollAsTable);
-					_pollAsTable = mbv.PollAsTable;
-                    UpdateGuiFromDataObject(_ndp);
-					// Set after UpdateGuiFromDataObject, which clears _dirty on its way out.
-					_dirty = true;
+					mbv.DeviceName = _deviceName;
+					mbv.DeviceAddress = _deviceAddress;
+					mbv.SnmpCredential = _snmpCred;
+					mbv.OidVal = MibBrowser.MibDatabaseDAL.Get(_ndp.OID);
+					mbv.EnableCredentialSelection = false;
+					mbv.EnableDeviceSelection = false;
+					SyncDeviceInfo();
+
+					if (mbv.ShowDialog(FindForm()) == DialogResult.OK)
+					{
+                        // Replaces the whole poller with one built from the chosen OID. The refill
+                        // below then overwrites the name, description and other fields entered
+                        // earlier.
+                        _ndp = new CustomPoller(mbv.OidVal, mbv.PollAsTable);
+						_pollAsTable = mbv.PollAsTable;
+                        UpdateGuiFromDataObject(_ndp);
+						// Set after UpdateGuiFromDataObject, which clears _dirty on its way out.
+						_dirty = true;
+					}
 				}
 			}
 			catch (Exception ex)
@@ -415,12 +417,14 @@ namespace NetDevMonitor.CustomPollerWizard
 				// result replaces it only on OK.
 				if (_ndp.PollerEnums == null)
 					_ndp.PollerEnums = new CustomPollerEnums();
-                frmEnumMap fem = new frmEnumMap(_ndp.PollerEnums, _ndp.ID);
-				if (fem.ShowDialog(FindForm()) == DialogResult.OK)
-				{
-					_dirty = true;
-					_ndp.PollerEnums = fem.PollerEnums;
-				}
+                using (frmEnumMap fem = new frmEnumMap(_ndp.PollerEnums, _ndp.ID))
+                {
+					if (fem.ShowDialog(FindForm()) == DialogResult.OK)
+					{
+						_dirty = true;
+						_ndp.PollerEnums = fem.PollerEnums;
+					}
+                }
 			}
 			catch (Exception ex)
 			{
@@ -597,13 +601,15 @@ namespace NetDevMonitor.CustomPollerWizard
 			{
 				SyncDeviceInfo();
 
-				frmLabelSelection fls = new frmLabelSelection(_ndp.LabelType, _ndp.LabelDetail,
-					_ndp.OID, _snmpCred, _deviceName, _deviceAddress);
-				if (fls.ShowDialog(FindForm()) == DialogResult.OK)
+				using (frmLabelSelection fls = new frmLabelSelection(_ndp.LabelType, _ndp.LabelDetail,
+					_ndp.OID, _snmpCred, _deviceName, _deviceAddress))
 				{
-					_dirty = true;
-					_ndp.LabelType = fls.LabelType;
-					_ndp.LabelDetail = fls.LabelDetail;
+					if (fls.ShowDialog(FindForm()) == DialogResult.OK)
+					{
+						_dirty = true;
+						_ndp.LabelType = fls.LabelType;
+						_ndp.LabelDetail = fls.LabelDetail;
+					}
 				}
 			}
 			catch (Exception ex)
@@ -631,7 +637,7 @@ namespace NetDevMonitor.CustomPollerWizard
 					var ifaces = InterfaceCache.GetInterfacesForAddress(DeviceName, DeviceAddress, null, SnmpCredential);
 					foreach (var iface in ifaces)
 					{
-						ComboItem<int> ci = new ComboItem<int>(iface.Key, string.Format("[{0} {1}", iface.Key, iface.Value));
+						ComboItem<int> ci = new ComboItem<int>(iface.Key, string.Format("[{0}] {1}", iface.Key, iface.Value));
 						cboIface.Items.Add(ci);
 					}
 				}

@@ -266,15 +266,17 @@ namespace NetDevMonitor.MibBrowser
         {
             try
             {
-                frmSnmpCredentials frm = new frmSnmpCredentials();
-                frm.SnmpCredential = this.SnmpCredential;
-                frm.DeviceName = cboDevice.Text;
-                // The selection is captured before the dialog opens, so the reload after OK
-                // restores the same choice.
-                SnmpCredential priorSelected = cboCredential.SelectedItem as SnmpCredential;
+                using (frmSnmpCredentials frm = new frmSnmpCredentials())
+                {
+                    frm.SnmpCredential = this.SnmpCredential;
+                    frm.DeviceName = cboDevice.Text;
+                    // The selection is captured before the dialog opens, so the reload after OK
+                    // restores the same choice.
+                    SnmpCredential priorSelected = cboCredential.SelectedItem as SnmpCredential;
 
-                if (frm.ShowDialog(this) == DialogResult.OK)
-                    LoadCredentialCache(priorSelected);
+                    if (frm.ShowDialog(this) == DialogResult.OK)
+                        LoadCredentialCache(priorSelected);
+                }
             }
             catch (System.Exception ex)
             {

@@ -110,17 +110,14 @@ namespace NetDevMonitor.UIControls
             UpdateHeight();
         }
 
-        /// <summary>Fits the height to the header plus, when expanded, the visible rows.</summary>
+        /// <summary>Fits the height to the header plus, when expanded, the rows (also while the form is hidden).</summary>
         protected void UpdateHeight()
         {
             int height = HeaderHeight;
             if (_expanded)
             {
                 foreach (Control row in Content.Controls)
-                {
-                    if (row.Visible)
-                        height += row.Height;
-                }
+                    height += row.Height;
             }
             Height = height;
         }

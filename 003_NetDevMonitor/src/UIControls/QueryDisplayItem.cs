@@ -20,6 +20,8 @@ namespace NetDevMonitor.UIControls
             BackColor = Color.Transparent;
             ForeColor = Color.WhiteSmoke;
             Margin = new Padding(0);
+            // As wide as the laid-out children, so the right-anchored value keeps its right edge inside the row.
+            Width = 480;
 
             _icon.SetBounds(26, 3, 16, 16);
             _icon.BackColor = Color.Transparent;
