@@ -530,7 +530,7 @@ namespace NetDevMonitor
 			this.Text = "Fabrikam Network Device Monitor";
 			this.Load += new System.EventHandler(this.mainFrm_Load);
 			this.VisibleChanged += new System.EventHandler(this.mainFrm_VisibleChanged);
-			this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
 			this.contextMenuStrip1.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.exerrorProvider)).EndInit();
 			this.maincontentPanel.ResumeLayout(false);
@@ -962,9 +962,6 @@ namespace NetDevMonitor
             _pendingStop = true;
             if (poller != null)
                 poller.Stop(true);
-            // The tray icon is taken down here: under Mono, Application.Exit raises no FormClosed, and a
-            // NotifyIcon left to the finalizer fails once the X11 driver has shut down.
-            notifyIcon1.Dispose();
             Application.Exit();
         }
 
@@ -1439,7 +1436,8 @@ namespace NetDevMonitor
             g.DrawLine(new Pen(Color.FromArgb(100, 119, 122)), 0, b, panel.Width, b);
         }
 
-        private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
+        // FormClosing, not FormClosed: under Mono, Application.Exit raises no FormClosed.
+        private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Known NDPs are saved before polling is stopped on close.
             CurrentConfig.Instance.SaveKnownNDPs(); //Theres a chance we could've ugpraded a version of one but not saved it yet. so save to be safe
@@ -1455,6 +1453,8 @@ namespace NetDevMonitor
             tempPathName = Path.Combine(tempPathName, "sw_" + Application.ProductName + "_redir.htm");
             if (File.Exists(tempPathName))
                 File.Delete(tempPathName);
+            // A NotifyIcon left to the finalizer fails once the X11 driver has shut down.
+            notifyIcon1.Dispose();
         }
     }
 }

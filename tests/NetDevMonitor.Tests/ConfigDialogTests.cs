@@ -256,6 +256,9 @@ namespace NetDevMonitor.Tests
                 MibTree tree = OpenBrowser(frm);
                 Assert.Equal("sysName", tree.SelectedOIDObject.Name);
                 Assert.Equal("org", tree.SelectedOIDParentObject.Name);
+                // The test's result, "Succeeded" or "Failed: " and the reason, has room for a line of its text.
+                Label result = Dialog.Field<Label>(Dialog.Field<global::NetDevMonitor.MibBrowser.MibBrowser>(frm, "mibBrowser"), "lblTestResult");
+                Assert.InRange(result.Height, TextRenderer.MeasureText("Failed", result.Font).Height, int.MaxValue);
             }
         }
 

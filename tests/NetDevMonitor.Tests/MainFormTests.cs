@@ -20,6 +20,33 @@ namespace NetDevMonitor.Tests
                 : DisplayedRows(c)).ToArray();
         }
 
+        /// <summary>
+        /// Runs the widget on its own UI thread, calling poll every 200 ms until it returns true,
+        /// and tells whether the tray icon was disposed when the widget ended.
+        /// </summary>
+        private static bool RunWidget(Func<MainForm, bool> poll)
+        {
+            bool trayIconGone = false;
+            Thread ui = new Thread(() =>
+            {
+                MainForm form = new MainForm();
+                Dialog.Field<NotifyIcon>(form, "notifyIcon1").Disposed += delegate { trayIconGone = true; };
+                System.Windows.Forms.Timer watch = new System.Windows.Forms.Timer();
+                watch.Interval = 200;
+                watch.Tick += delegate
+                {
+                    if (poll(form))
+                        watch.Stop();
+                };
+                watch.Start();
+                Application.Run(form);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(30000), "the widget did not end");
+            return trayIconGone;
+        }
+
         [Fact]
         public void ConfiguredWidgetShowsThePolledValueOfItsMonitor()
         {
@@ -41,31 +68,31 @@ namespace NetDevMonitor.Tests
                 settings.Default.Save();
 
                 string[] rows = new string[0];
-                bool trayIconGone = false;
-                Thread ui = new Thread(() =>
+                // Named by the program's product name, as the poller editor's help link names it.
+                string product = typeof(MainForm).Assembly.GetName().Name;
+                string redirect = Path.Combine(Path.GetTempPath(), "sw_" + product + "_redir.htm");
+                bool trayIconGone = RunWidget(form =>
                 {
-                    MainForm form = new MainForm();
-                    Dialog.Field<NotifyIcon>(form, "notifyIcon1").Disposed += delegate { trayIconGone = true; };
-                    System.Windows.Forms.Timer watch = new System.Windows.Forms.Timer();
-                    watch.Interval = 200;
-                    watch.Tick += delegate
-                    {
-                        rows = DisplayedRows(form);
-                        if (rows.Length > 0)
-                        {
-                            watch.Stop();
-                            // Exit from the tray icon's menu.
-                            Dialog.Click(form, "exitToolStripMenuItem_Click");
-                        }
-                    };
-                    watch.Start();
-                    Application.Run(form);
+                    rows = DisplayedRows(form);
+                    if (rows.Length == 0)
+                        return false;
+                    // What Exit must put right: a help redirect page left in the temp folder and
+                    // the known monitors not yet written.
+                    File.WriteAllText(redirect, "");
+                    File.Delete(CurrentConfig.Instance.SavedNDPsFileNameAndLocation);
+                    // Exit from the tray icon's menu.
+                    Dialog.Click(form, "exitToolStripMenuItem_Click");
+                    return true;
                 });
-                ui.SetApartmentState(ApartmentState.STA);
-                ui.Start();
-                Assert.True(ui.Join(30000), "the widget did not end");
                 Assert.Equal(new[] { "SNMPv2-MIB:sysName | ndm-test-agent" }, rows);
                 Assert.True(trayIconGone, "Exit left the tray icon to the finalizer");
+                Assert.True(File.Exists(CurrentConfig.Instance.SavedNDPsFileNameAndLocation), "Exit did not save the known monitors");
+                Assert.False(File.Exists(redirect), "Exit left the help redirect page");
+
+                // Saved settings naming a monitor that is no longer known end the widget at its start.
+                settings.Default.NdpName = "No Such Monitor";
+                settings.Default.Save();
+                Assert.True(RunWidget(form => false), "the failed start left the tray icon to the finalizer");
             }
             finally
             {

@@ -188,7 +188,7 @@ namespace NetDevMonitor.MibBrowser
             this.lblTestResult.ForeColor = System.Drawing.Color.Green;
             this.lblTestResult.Location = new System.Drawing.Point(19, 51);
             this.lblTestResult.Name = "lblTestResult";
-            this.lblTestResult.Size = new System.Drawing.Size(463, 13);
+            this.lblTestResult.Size = new System.Drawing.Size(463, 16);
             this.lblTestResult.TabIndex = 10;
             this.lblTestResult.Text = "Test Result";
             // 
