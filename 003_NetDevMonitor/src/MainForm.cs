@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -766,6 +767,8 @@ namespace NetDevMonitor
                         poller.Start();
                     }
                 }
+                if (_pendingStop)
+                    Application.Exit();
             }
             else
             {
@@ -962,7 +965,13 @@ namespace NetDevMonitor
             _pendingStop = true;
             if (poller != null)
                 poller.Stop(true);
-            Application.Exit();
+            // Under Mono, the quit that Application.Exit posts from inside a dialog ends only that
+            // dialog's loop. So open dialogs are cancelled, and the widget exits once they return.
+            Form[] dialogs = Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray();
+            foreach (Form dialog in dialogs)
+                dialog.DialogResult = DialogResult.Cancel;
+            if (dialogs.Length == 0)
+                Application.Exit();
         }
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
@@ -971,6 +980,8 @@ namespace NetDevMonitor
             {
                 using (aboutFrm dlg = new aboutFrm())
                     dlg.ShowDialog();
+                if (_pendingStop)
+                    Application.Exit();
             }
         }
 

@@ -73,16 +73,27 @@ namespace NetDevMonitor.Tests
                 string redirect = Path.Combine(Path.GetTempPath(), "sw_" + product + "_redir.htm");
                 bool trayIconGone = RunWidget(form =>
                 {
-                    rows = DisplayedRows(form);
+                    Form settingsDialog = Application.OpenForms["ConfigForm"];
                     if (rows.Length == 0)
-                        return false;
-                    // What Exit must put right: a help redirect page left in the temp folder and
-                    // the known monitors not yet written.
-                    File.WriteAllText(redirect, "");
-                    File.Delete(CurrentConfig.Instance.SavedNDPsFileNameAndLocation);
-                    // Exit from the tray icon's menu.
-                    Dialog.Click(form, "exitToolStripMenuItem_Click");
-                    return true;
+                    {
+                        rows = DisplayedRows(form);
+                        // The settings from the tray icon's menu, then their "Change..." credential dialog.
+                        if (rows.Length > 0)
+                            form.BeginInvoke(new MethodInvoker(() => Dialog.Click(form, "toolStripMenuItem1_Click")));
+                    }
+                    else if (settingsDialog != null && Application.OpenForms["frmSnmpCredentials"] == null)
+                        form.BeginInvoke(new MethodInvoker(() => Dialog.Click(settingsDialog, "btnCredChange_Click")));
+                    else if (settingsDialog != null)
+                    {
+                        // What Exit must put right: a help redirect page left in the temp folder and
+                        // the known monitors not yet written.
+                        File.WriteAllText(redirect, "");
+                        File.Delete(CurrentConfig.Instance.SavedNDPsFileNameAndLocation);
+                        // Exit from the tray icon's menu, with both dialogs open.
+                        Dialog.Click(form, "exitToolStripMenuItem_Click");
+                        return true;
+                    }
+                    return false;
                 });
                 Assert.Equal(new[] { "SNMPv2-MIB:sysName | ndm-test-agent" }, rows);
                 Assert.True(trayIconGone, "Exit left the tray icon to the finalizer");
