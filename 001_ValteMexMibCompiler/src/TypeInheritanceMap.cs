@@ -57,7 +57,7 @@ namespace ValteMex.MibCompiler
 
         /// <summary>
         /// Adds a type definition token and its base type to the object.
-        /// Throws a <see cref="ParserException"/> when a cycle is detected.
+        /// Throws a <see cref="LinkerException"/> when a cycle is detected.
         /// </summary>
         /// <param name="definition"></param>
         /// <param name="baseType"></param>
@@ -67,17 +67,17 @@ namespace ValteMex.MibCompiler
             // than being reported as a cycle.
             CheckRedefinition(definition);
             string baseTypeString = baseType.String;
-            // Follows the chain from the base type upward; if the new definition's own name
-            // appears on the way, accepting it would close a loop.
+            // Follows the chain from the base type upward. The new name is not in the map yet, so
+            // it can only be the name where the chain ends; if it is, accepting it would close a loop.
             while (_map.ContainsKey(baseTypeString))
             {
                 var derivedType = _map[baseTypeString];
                 if (derivedType == null)
                     break; // we are done, we hit a base type
-                if (string.Equals(definition.String, baseTypeString)) // type X -> type Y where X == Y
-                    throw new ParserException(definition, ErrorMessages.TypeTable_Cycle, baseType, definition.String, baseTypeString);
                 baseTypeString = derivedType;
             }
+            if (string.Equals(definition.String, baseTypeString)) // type X -> type Y where X == Y
+                throw new LinkerException(definition, string.Format(ErrorMessages.TypeTable_Cycle, definition.String, baseType.String));
 
             // Unreachable for names seeded in the constructor, since CheckRedefinition already
             // rejects them.

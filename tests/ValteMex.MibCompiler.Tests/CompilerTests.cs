@@ -145,6 +145,17 @@ caps AGENT-CAPABILITIES PRODUCT-RELEASE ""say """"hi"""""" STATUS current DESCRI
             Assert.Equal(text.LastIndexOf(token), ex.Token.Offset);
         }
 
+        [Theory]
+        [InlineData("TypeB ::= TypeA\nTypeA ::= TypeB", "TypeA ::=")]
+        [InlineData("Loop ::= Loop", "Loop ::=")]
+        public void TypeCyclesAreLinkErrorsAtTheDefinitionThatClosesThem(string body, string definition)
+        {
+            string text = Module(body);
+            var ex = Assert.Throws<LinkerException>(() => Mib.Validate(Mib.Parse(text)));
+
+            Assert.Equal(text.IndexOf(definition), ex.Token.Offset);
+        }
+
         [Fact]
         public void UndefinedNamesAreReported()
         {
