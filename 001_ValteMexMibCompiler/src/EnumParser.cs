@@ -95,7 +95,7 @@ namespace ValteMex.MibCompiler
                 }
                 // Explicit numbers lower than the current max do not reset the count; for example
                 // {a(5), b(2), c} gives c the value 6.
-                max = Math.Max(number, max);
+                max = Math.Max(number + 1, max);
 
                 peeked = Read();
                 CheckNullOrUnexpected(peeked, ErrorMessages.Gen_Expected_RightParen, t => t.LexedType == LexemeType.RightParen);
@@ -107,11 +107,10 @@ namespace ValteMex.MibCompiler
             else
             {
                 // An unlabeled follow-on value; for example {a, b(4), c} gives 0, 4 and 5. Values
-                // are never checked for duplicates, so {a(1), b(0), c} gives both a and c the
-                // value 1.
+                // are never checked for duplicates, so {a, b(0)} gives both a and b the value 0.
                 number = max;
+                max = max + 1;
             }
-            max = max + 1;
 
             n.Values[labelToken.String] = new EnumTokens(labelToken, numToken, number);
         }

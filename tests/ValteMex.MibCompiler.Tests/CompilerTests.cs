@@ -74,6 +74,14 @@ END
             Assert.Equal(BaseTypeEnum.INTEGER, v.TypeMap.GetBaseType("Tag"));
         }
 
+        [Fact]
+        public void UnnumberedEnumeratedLabelFollowsTheHighestNumber()
+        {
+            var v = Mib.Validate(Mib.Parse(Module("Level ::= ENUMERATED { high(5), low(2), middle }")));
+
+            Assert.Equal(new[] { "high=5", "low=2", "middle=6" }, v.EnumVals["Level"].Select(x => x.Key + "=" + x.Value));
+        }
+
         [Theory]
         [InlineData("x OBJECT IDENTIFIER ::= { enterprises 1 ]", "]")]
         [InlineData("X ::= INTEGER { a(1), a(2) }", "a")]
