@@ -44,12 +44,15 @@ namespace ValteMex.MibCompiler
 
             TokenArgs args = new TokenArgs();
             TokenPeekRequested(this, args);
-            // A comment token is never returned from a peek; it is consumed via Read, which skips
-            // any further comments and moves the cursor past the returned token.
+            // A comment token is never returned from a peek; Read moves the cursor past it and any
+            // further comments onto the next real token, which stays current. Skipping comments
+            // takes no input, so the accepted flag is kept as it was.
             if (args.Token != null && args.Token.LexedType == LexemeType.Comment)
             {
+                bool accepted = _accepted;
                 args.Token = null;
                 args.Token = Read();
+                _accepted = accepted;
             }
 
             return args.Token;

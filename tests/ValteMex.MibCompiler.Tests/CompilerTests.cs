@@ -108,6 +108,12 @@ END
         }
 
         [Fact]
+        public void AParserThatDeclinesTheTokenAfterACommentTakesNoInput()
+        {
+            Assert.Null(Mib.Parse(new ImportsParser(), "-- no imports\nx OBJECT IDENTIFIER ::= { iso 1 }"));
+        }
+
+        [Fact]
         public void TrapAgentCapsAndDoubledQuotesParse()
         {
             var m = Mib.Parse(Module(@"t TRAP-TYPE ENTERPRISE { enterprises 9 } VARIABLES { x } DESCRIPTION ""d"" ::= 3

@@ -14,9 +14,17 @@ namespace ValteMex.MibCompiler.Tests
 
         public static ModuleNode Parse(string text)
         {
+            return Parse(new ModuleParser(), text);
+        }
+
+        /// <summary>
+        /// Runs any one parser of the library on the text, served the same way.
+        /// </summary>
+        public static T Parse<T>(ParserBase<T> p, string text) where T : ParseTreeNode
+        {
             using (var lexer = new AsnDot1Lexer(new MemoryStream(Encoding.ASCII.GetBytes(text))))
             {
-                return Parse(lexer);
+                return Parse(p, lexer);
             }
         }
 
@@ -24,7 +32,7 @@ namespace ValteMex.MibCompiler.Tests
         {
             using (var lexer = new AsnDot1Lexer(Path.Combine(Dir, name)))
             {
-                return Parse(lexer);
+                return Parse(new ModuleParser(), lexer);
             }
         }
 
@@ -37,9 +45,8 @@ namespace ValteMex.MibCompiler.Tests
             return v;
         }
 
-        private static ModuleNode Parse(AsnDot1Lexer lexer)
+        private static T Parse<T>(ParserBase<T> p, AsnDot1Lexer lexer) where T : ParseTreeNode
         {
-            var p = new ModuleParser();
             Token cur = null;
             p.TokenPeekRequested += (o, e) =>
             {
