@@ -25,7 +25,7 @@ namespace ValteMex.MibCompiler
         /// <param name="externTypes">Table of known extern types that will be used when linking.</param>
         public TypeInheritanceMap(IDictionary<string, string> externTypes)
         {
-            _externTypes = new Dictionary<string, string>();
+            _externTypes = new Dictionary<string, string>(externTypes);
             _undefTypes = new Dictionary<string, Token>();
             _map = new Dictionary<string, string>();
 
@@ -47,8 +47,9 @@ namespace ValteMex.MibCompiler
             {
                 foreach (string s in _map.Keys)
                 {
-                    // Base and extern types are seeded by the map itself, so they are excluded to
-                    // report only types added through AddTypeDef.
+                    // Base types are seeded by the map itself and extern types come from the
+                    // constructor's table; both are excluded to report only types added through
+                    // AddTypeDef.
                     if (!BaseTypes.Contains(s) && !_externTypes.ContainsKey(s))
                         yield return s;
                 }
