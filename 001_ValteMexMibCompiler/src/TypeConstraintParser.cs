@@ -267,13 +267,14 @@ namespace ValteMex.MibCompiler
             // Only literals, identifiers, numbers, MIN and braces can begin a value or a range.
             switch (t.LexedType)
             {
-                // BString and HString are not accepted as the first token here, although
-                // ParseSingleValue accepts them after "..".
+                case LexemeType.BString:
                 case LexemeType.CString:
+                case LexemeType.HString:
                 case LexemeType.Identifier:
                 case LexemeType.Number:
-                    // Handle all of the <single_value> forms that aren't directly prefixed.
-                    this.Read();
+                    // Handle all of the <single_value> forms that aren't directly prefixed, and
+                    // the "<" of an open lower bound after one.
+                    this.ParseLowerEndpoint();
                     break;
                 case LexemeType.Word:
                     // Handle <lower_endpoint_spec><lower_end_value>
@@ -370,16 +371,16 @@ namespace ValteMex.MibCompiler
                 return false;
             }
 
-            // INCLUDES is optional, and t still refers to it afterwards, so the type test below
-            // checks INCLUDES itself, not the token after it.
+            // INCLUDES is optional; after it, t is the token that follows, so the type test
+            // below checks the type, not INCLUDES.
             if (t.String.Equals("INCLUDES"))
             {
                 // Consume INCLUDES mark - actually more or less moot for parsing purposes.
-                this.Read();
+                t = this.Read();
             }
 
             // Type.
-            if ((t.LexedType & LexemeType.TypeReference) == LexemeType.TypeReference)
+            if (t != null && (t.LexedType & LexemeType.TypeReference) == LexemeType.TypeReference)
             {
                 // It can't be one of the keywords used to terminate a type definition.
                 if (Keywords.Contains(t.String))
