@@ -17,6 +17,7 @@ namespace ValteMex.MibCompiler
             if (t.LexedType != LexemeType.Word || !String.Equals("IMPORTS", t.String))
                 return null;
             t = this.Read();
+            this.CheckNull(t, ErrorMessages.IMPORTS_EOF_Type);
             ImportsClauseNode ret = new ImportsClauseNode();
             // Each pass reads one "symbols FROM module" group. After the module name, the loop
             // ends at the semicolon.

@@ -56,11 +56,12 @@ namespace ValteMex.MibCompiler
 
             int iVal = 0;
             // A number token that does not fit in an int, such as 4294967295, passes the Number
-            // check but is left out of the map without an error.
-            if (int.TryParse(t.String, out iVal))
+            // check but is reported as a parse error.
+            if (!int.TryParse(t.String, out iVal))
             {
-                n.Values[id.String] = new EnumTokens(id, t, iVal);
+                throw new ParserException(t, ErrorMessages.Enums_NumberParse, t.String);
             }
+            n.Values[id.String] = new EnumTokens(id, t, iVal);
 
             t = this.Read();
             
