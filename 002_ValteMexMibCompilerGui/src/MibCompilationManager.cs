@@ -236,6 +236,12 @@ namespace ValteMex.MibCompiler.Gui
             {
                 _outstandingCompiles = _filePaths.Count;
             }
+            if (_outstandingCompiles == 0)
+            {
+                // Nothing is queued, so no item would ever take the count to zero.
+                CompileFinished(this, EventArgs.Empty);
+                return;
+            }
 
             // asynchronously compile all mibs
             List<string> ourpaths;

@@ -125,6 +125,29 @@ namespace ValteMex.MibCompiler.Gui
             Assert.StartsWith(message, error);
         }
 
+        [Fact]
+        public void CompilingAnEmptyDatabaseWithoutAUserMibFinishes()
+        {
+            string backup = Path.GetTempFileName();
+            File.Copy(MibDatabaseDAL.DatabasePath, backup, true);
+            try
+            {
+                MibDatabaseDAL.ClearDatabase();
+                var mgr = new MibCompilationManager();
+                using (var finished = new ManualResetEvent(false))
+                {
+                    mgr.CompileFinished += (o, e) => finished.Set();
+                    mgr.Start();
+                    Assert.True(finished.WaitOne(30000), "CompileFinished was not raised");
+                }
+            }
+            finally
+            {
+                File.Copy(backup, MibDatabaseDAL.DatabasePath, true);
+                File.Delete(backup);
+            }
+        }
+
         /// <summary>
         /// Runs a hand-written module that must fail, checks that the database is unchanged and
         /// returns the module's errors as "line: message".
