@@ -233,7 +233,7 @@ VALUES (@name, @value, @enum)
         public static void InsertEnum(string enumName, Dictionary<string, int> enumVals)
         {
             using (var conn = OpenNewConnection())
-            using (var cmd = new OleDbCommand("INSERT INTO Enums (Name, Value, Enum) VALUES (@name, @value, @enum)", conn))
+            using (var cmd = new OleDbCommand("INSERT INTO Enums (Name, [Value], Enum) VALUES (@name, @value, @enum)", conn))
             {
                 cmd.Parameters.AddWithValue("@name", enumName);
                 // Value is added before enum to match the placeholder order, even though the loop
