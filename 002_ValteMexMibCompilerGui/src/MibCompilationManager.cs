@@ -85,7 +85,7 @@ namespace ValteMex.MibCompiler.Gui
             {
                 lock (_mibNames)
                 {
-                    return _mibNames ?? (IEnumerable<string>)new string[0];
+                    return _mibNames != null ? _mibNames.ToArray() : new string[0];
                 }
             }
         }
