@@ -85,7 +85,7 @@ namespace ValteMex.MibCompiler.Gui
             {
                 lock (_mibNames)
                 {
-                    return _mibNames ?? (IEnumerable<string>)new string[0];
+                    return _mibNames != null ? _mibNames.ToArray() : new string[0];
                 }
             }
         }
@@ -235,6 +235,12 @@ namespace ValteMex.MibCompiler.Gui
             else
             {
                 _outstandingCompiles = _filePaths.Count;
+            }
+            if (_outstandingCompiles == 0)
+            {
+                // Nothing is queued, so no item would ever take the count to zero.
+                CompileFinished(this, EventArgs.Empty);
+                return;
             }
 
             // asynchronously compile all mibs
