@@ -263,6 +263,36 @@ namespace NetDevMonitor.Tests
         }
 
         [Fact]
+        public void TestThatCannotBeRunIsShownAsFailedAndSelectsNoOid()
+        {
+            // No SNMP credential saved yet, so there is none to test with.
+            string xdg = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            List<SnmpCredential> saved = SnmpCredManager.GetCredentials();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "ndm-nocred-" + Guid.NewGuid().ToString("N")));
+            SnmpCredManager.Deserialize();
+            try
+            {
+                using (frmMibBrowser frm = new frmMibBrowser())
+                {
+                    frm.StartingOID = "1.3.2";
+                    OpenBrowser(frm);
+                    global::NetDevMonitor.MibBrowser.MibBrowser browser = Dialog.Field<global::NetDevMonitor.MibBrowser.MibBrowser>(frm, "mibBrowser");
+                    Dialog.Click(browser, "btnTest_Click");
+                    Label result = Dialog.Field<Label>(browser, "lblTestResult");
+                    Assert.True(result.Visible);
+                    Assert.StartsWith("Failed: ", result.Text);
+                    Assert.Null(frm.OidVal);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", xdg);
+                foreach (SnmpCredential cred in saved)
+                    SnmpCredManager.AddCredential(cred);
+            }
+        }
+
+        [Fact]
         public void TablePickerOffersTheReadableColumnsAndPollsTheChosenOneAsATable()
         {
             List<string> offered = new List<string>();

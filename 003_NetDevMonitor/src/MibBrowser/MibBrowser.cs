@@ -441,6 +441,7 @@ namespace NetDevMonitor.MibBrowser
             catch (Exception ex)
             {
                 CurrentConfig.Log.Debug("Exception: " + ex.Message + Environment.NewLine + ex.StackTrace);
+                this.FailCredTest(ex.Message);
             }
         }
 
