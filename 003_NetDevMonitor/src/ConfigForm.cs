@@ -423,7 +423,8 @@ namespace NetDevMonitor
         {
             try
             {
-                using (frmKnownMonitorsList frm = new frmKnownMonitorsList(frmKnownMonitorsList.Action.Load, defineCustomPoller1.NDP.UniqueName,
+                CustomPoller current = defineCustomPoller1.NDP;
+                using (frmKnownMonitorsList frm = new frmKnownMonitorsList(frmKnownMonitorsList.Action.Load, current == null ? null : current.UniqueName,
                     true,
                     defineCustomPoller1.DeviceName, defineCustomPoller1.DeviceAddress, defineCustomPoller1.SnmpCredential))
                 {
@@ -615,11 +616,12 @@ namespace NetDevMonitor
                             mibBrowser.DeviceName = workingCopy.DeviceName;
                             mibBrowser.DeviceAddress = ipAddr;
                             mibBrowser.SnmpCredential = defineCustomPoller1.SnmpCredential;
-                            OidValue sVal = MibDatabaseDAL.Get(defineCustomPoller1.NDP.OID);
+                            CustomPoller current = defineCustomPoller1.NDP;
+                            OidValue sVal = current == null ? null : MibDatabaseDAL.Get(current.OID);
                             mibBrowser.OidVal = sVal;
 
-                            // Falls back to a fixed starting subtree when the current OID isn't in the
-                            // MIB database.
+                            // Falls back to a fixed starting subtree when no monitor is loaded or its
+                            // OID isn't in the MIB database.
                             if (sVal == null)
                                 mibBrowser.StartingOID = "1.3.6.1.2.1.2";
                             else

@@ -28,6 +28,29 @@ namespace NetDevMonitor.Tests
         {
             owner.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { owner, EventArgs.Empty });
         }
+
+        /// <summary>
+        /// Clicks, and cancels the named dialog that the click opens; that dialog, or null when none opened.
+        /// </summary>
+        public static Form ClickAndCancel(object owner, string handler, string dialog)
+        {
+            Form opened = null;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    opened = Application.OpenForms[dialog];
+                    if (opened != null)
+                    {
+                        timer.Stop();
+                        opened.DialogResult = DialogResult.Cancel;
+                    }
+                };
+                timer.Start();
+                Click(owner, handler);
+            }
+            return opened;
+        }
     }
 
     public class ThresholdEditorTests
@@ -123,20 +146,7 @@ namespace NetDevMonitor.Tests
                 using (ConfigForm dlg = new ConfigForm(widget))
                 {
                     // "Select a Monitor...", cancelled.
-                    Form known = null;
-                    Timer timer = new Timer { Interval = 100 };
-                    timer.Tick += delegate
-                    {
-                        known = Application.OpenForms["frmKnownMonitorsList"];
-                        if (known != null)
-                        {
-                            timer.Stop();
-                            known.DialogResult = DialogResult.Cancel;
-                        }
-                    };
-                    timer.Start();
-                    Dialog.Click(dlg, "btnLoadMonitor_Click");
-                    timer.Dispose();
+                    Form known = Dialog.ClickAndCancel(dlg, "btnLoadMonitor_Click", "frmKnownMonitorsList");
                     Assert.True(known.IsDisposed, "a closed dialog was left to the finalizer");
 
                     // "Import from thwack..." -> "Change credentials", then OK in the settings.
@@ -160,6 +170,27 @@ namespace NetDevMonitor.Tests
                 settings.Default.ThwackPasswordEnc = password;
                 settings.Default.Initialized = false;
                 settings.Default.Save();
+            }
+        }
+
+        [Fact]
+        public void WithNoMonitorLoadedBrowseMibAndSelectAMonitorStillOpen()
+        {
+            CustomPoller active = CurrentConfig.Instance.NDP;
+            CurrentConfig.Instance.NDP = null;
+            try
+            {
+                using (MainForm widget = new MainForm())
+                using (ConfigForm dlg = new ConfigForm(widget))
+                {
+                    Dialog.Field<ComboBox>(dlg, "cboHost").Text = "127.0.0.1";
+                    Assert.NotNull(Dialog.ClickAndCancel(dlg, "btnBrowseMib_Click", "frmMibBrowser"));
+                    Assert.NotNull(Dialog.ClickAndCancel(dlg, "btnLoadMonitor_Click", "frmKnownMonitorsList"));
+                }
+            }
+            finally
+            {
+                CurrentConfig.Instance.NDP = active;
             }
         }
     }
