@@ -371,6 +371,17 @@ namespace NetDevMonitor.Tests
                 Assert.Equal("Get", poller.NDP.SNMPGetType);
             }
         }
+
+        [Fact]
+        public void LabelOfATableWithoutColumnsFoundIsEmpty()
+        {
+            // Outside every MIB in the database, and no device to walk.
+            using (frmLabelSelection labels = new frmLabelSelection(CustomPollerLabelType.SameTable, "", "1.9.1", null, null, null))
+            {
+                Assert.Equal(CustomPollerLabelType.Interface, labels.LabelType);
+                Assert.Equal("", labels.Label);
+            }
+        }
     }
 
     public class KnownMonitorTestTests : IClassFixture<SnmpdFixture>

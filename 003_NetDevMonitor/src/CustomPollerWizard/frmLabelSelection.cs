@@ -271,8 +271,8 @@ namespace NetDevMonitor.CustomPollerWizard
         {
             get
             {
-                // Unlike OID, the label falls back to the first entry when nothing is selected.
-                if ((cboTable.SelectedItem as ComboItem<string>) == null)
+                // Unlike OID, the label falls back to the first entry, if any, when nothing is selected.
+                if ((cboTable.SelectedItem as ComboItem<string>) == null && cboTable.Items.Count > 0)
                     cboTable.SelectedIndex = 0;
 
                 if ((cboTable.SelectedItem as ComboItem<string>) == null)
