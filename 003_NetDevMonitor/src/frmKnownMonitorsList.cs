@@ -411,9 +411,9 @@ namespace NetDevMonitor
                 if (!IsHandleCreated)
                     return;
                 if (synchronous)
-                    BeginInvoke(new UpdateItemStatusDelegate(this.TestComplete), status, reason);
-                else
                     Invoke(new UpdateItemStatusDelegate(this.TestComplete), status, reason);
+                else
+                    BeginInvoke(new UpdateItemStatusDelegate(this.TestComplete), status, reason);
             }
             else
                 ivk(status, reason);
