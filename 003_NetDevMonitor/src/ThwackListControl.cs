@@ -303,10 +303,17 @@ namespace NetDevMonitor
                 HttpWebResponse resp = wex.Response as HttpWebResponse;
                 if (resp != null)
                     statusCode = resp.StatusCode;
+                else
+                    statusCode = HttpStatusCode.InternalServerError;
             }
             catch (Exception )
             {
                 statusCode = HttpStatusCode.InternalServerError;
+            }
+            finally
+            {
+                if (response != null)
+                    response.Close();
             }
             return statusCode;
         }        
