@@ -160,14 +160,16 @@ namespace NetDevMonitor.CustomPollerWizard
                                         // Stripping the instance index gives the column. For
                                         // example, "1.3.6.1.2.1.2.2.1.2.5" gives
                                         // "1.3.6.1.2.1.2.2.1.2". The dictionary keeps each column
-                                        // once, however many rows it has.
+                                        // once, however many rows it has; the polled column itself
+                                        // is not offered as its own label.
                                         int iStopper = newOid.LastIndexOf(".");
 
                                         if (iStopper > -1)
                                         {
                                             string directParent = newOid.Substring(0, iStopper);
 
-                                            directParents[directParent] = directParent;
+                                            if (directParent != oid)
+                                                directParents[directParent] = directParent;
                                         }
                                     }
 
