@@ -273,7 +273,8 @@ namespace NetDevMonitor.CustomPollerWizard
         {
             get
             {
-                // Unlike OID, the label falls back to the first entry, if any, when nothing is selected.
+                // Unlike OID, the label falls back to the first entry, if any, when nothing is
+                // selected.
                 if ((cboTable.SelectedItem as ComboItem<string>) == null && cboTable.Items.Count > 0)
                     cboTable.SelectedIndex = 0;
 
