@@ -49,7 +49,11 @@ namespace NetDevMonitor
             _pollingThread = new Thread(new ThreadStart(PollingLoop));
             _pollingThread.Name = "SnmpPoller";
             // Create the event before the thread starts. If the loop saw a null event it would
-            // poll once and exit, because ShouldStop treats null as stop.
+            // poll once and exit, because ShouldStop treats null as stop. No loop uses the old one.
+            if (_stopEvent != null)
+            {
+                _stopEvent.Close();
+            }
             _stopEvent = new ManualResetEvent(false);
             _pollingThread.Start();
         }
@@ -61,14 +65,13 @@ namespace NetDevMonitor
                 _stopEvent.Set();
             }
 
+            // _stopEvent stays set after Stop, so ShouldStop keeps returning true until Start
+            // creates a new event. Without the wait the thread is kept, so Start joins it first.
             if (waitForExit && _pollingThread != null)
             {
                 _pollingThread.Join();
+                _pollingThread = null;
             }
-
-            // _stopEvent stays set after Stop, so ShouldStop keeps returning true until Start
-            // creates a new event.
-            _pollingThread = null;
         }
 
         private void PollingLoop()

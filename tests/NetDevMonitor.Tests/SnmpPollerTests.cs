@@ -68,12 +68,21 @@ namespace NetDevMonitor.Tests
 
         /// <summary>
         /// A window busy in Stop(true): nothing it is sent runs; a synchronous Invoke gives up after 10 s.
+        /// BeginInvoke holds its caller until Open is set and keeps the first caller's thread.
         /// </summary>
         private class BusyWindow : ISynchronizeInvoke
         {
             public readonly ManualResetEvent Called = new ManualResetEvent(false);
+            public readonly ManualResetEvent Open = new ManualResetEvent(true);
+            public Thread FirstCaller;
             public bool InvokeRequired { get { return true; } }
-            public IAsyncResult BeginInvoke(Delegate method, object[] args) { Called.Set(); return Task.FromResult<object>(null); }
+            public IAsyncResult BeginInvoke(Delegate method, object[] args)
+            {
+                FirstCaller = FirstCaller ?? Thread.CurrentThread;
+                Called.Set();
+                Open.WaitOne();
+                return Task.FromResult<object>(null);
+            }
             public object EndInvoke(IAsyncResult result) { return null; }
             public object Invoke(Delegate method, object[] args)
             {
@@ -258,6 +267,36 @@ namespace NetDevMonitor.Tests
             Thread ui = new Thread(() => poller.Stop(true));
             ui.Start();
             Assert.True(ui.Join(5000), "Stop(true) blocked");
+        }
+
+        [Fact]
+        public void StopWithoutWaitDuringAPollThenStartLeavesOneLoopPolling()
+        {
+            CurrentConfig.Instance.NDP = Poller("OID='1.3.6.1.2.1.1.5' SNMPGetType='Get'");
+            CurrentConfig.Instance.SnmpCredential = V2c;
+            CurrentConfig.Instance.IPAddress = IPAddress.Loopback;
+            BusyWindow window = new BusyWindow();
+            window.Open.Reset();
+            SnmpPoller poller = new SnmpPoller(window, c => { }, e => { });
+            poller.Start();
+            try
+            {
+                // The first loop is held in the results of its poll while it is stopped and the
+                // poller starts again.
+                Assert.True(window.Called.WaitOne(20000));
+                poller.Stop(false);
+                Thread restart = new Thread(poller.Start);
+                restart.Start();
+                restart.Join(2000);
+                window.Open.Set();
+                Assert.True(window.FirstCaller.Join(5000), "the stopped loop polls on beside the new one");
+                Assert.True(restart.Join(5000));
+            }
+            finally
+            {
+                window.Open.Set();
+                poller.Stop(true);
+            }
         }
     }
 }
