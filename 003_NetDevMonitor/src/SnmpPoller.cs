@@ -329,7 +329,8 @@ namespace NetDevMonitor
             }
             catch (Exception ex)
             {
-                // Exceptions are only logged. Results stays as cleared above.
+                // The exception's message becomes the error; Results stays as cleared above.
+                _request.ErrorMessage = ex.Message;
                 CurrentConfig.Log.Debug("RefreshResults: " + ex.Message + Environment.NewLine + ex.StackTrace);
             }
         }
