@@ -158,16 +158,19 @@ namespace NetDevMonitor
 
             attr = elem.GetAttribute("WarnLevel");
             // Levels are written round-trip in the invariant culture, so an unset level
-            // (double.MaxValue) reads back as unset.
+            // (double.MaxValue) reads back as unset. A missing or unparsable level is unset on
+            // the operator's side, as ThresholdEditor reads a blank one: Equal's default 0 is a
+            // real level, so Equal takes MaxValue.
+            double unset = this.thresholdOperator == ThresholdOperator.Equal ? double.MaxValue : DefaultLevel(this.thresholdOperator);
             if (!double.TryParse(attr, NumberStyles.Float, CultureInfo.InvariantCulture, out this.warnLevel))
             {
-                this.warnLevel = double.MinValue;
+                this.warnLevel = unset;
             }
 
             attr = elem.GetAttribute("CriticalLevel");
             if (!double.TryParse(attr, NumberStyles.Float, CultureInfo.InvariantCulture, out this.criticalLevel))
             {
-                this.criticalLevel = double.MinValue;
+                this.criticalLevel = unset;
             }
 
             attr = elem.GetAttribute("IsForTemplate");

@@ -38,6 +38,24 @@ namespace NetDevMonitor.Tests
         }
 
         [Fact]
+        public void MissingOrUnreadableLevelsLoadAsUnset()
+        {
+            XmlElement elem = new XmlDocument().CreateElement("Threshold");
+            elem.SetAttribute("ThresholdOperator", "Greater");
+            elem.SetAttribute("WarnLevel", "100");
+            elem.SetAttribute("CriticalLevel", "high");
+            Threshold warnOnly = new Threshold();
+            warnOnly.Deserialize(elem);
+            Assert.Equal(Status.Available, warnOnly.CalculateStatus(5));
+            Assert.Equal(Status.Warning, warnOnly.CalculateStatus(150));
+
+            Threshold none = new Threshold();
+            none.Deserialize(new XmlDocument().CreateElement("Threshold"));
+            Assert.True(none.HasNoThresholds);
+            Assert.Equal(Status.Available, none.CalculateStatus(5));
+        }
+
+        [Fact]
         public void CloneKeepsDisabled()
         {
             Threshold t = new Threshold(1, 2);
