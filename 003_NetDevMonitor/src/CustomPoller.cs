@@ -1206,6 +1206,10 @@ namespace NetDevMonitor
                 {
                     this.pollerType = CustomPollerType.Rate;
                 }
+                else if (s == "f")
+                {
+                    this.pollerType = CustomPollerType.Calculation;
+                }
                 else
                 {
                     this.pollerType = CustomPollerType.RawValue;

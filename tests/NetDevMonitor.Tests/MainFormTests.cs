@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -110,6 +111,27 @@ namespace NetDevMonitor.Tests
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfigHome);
                 settings.Default.Initialized = false;
                 settings.Default.Save();
+            }
+        }
+
+        [Fact]
+        public void KnownMonitorsKeepTheirPollerTypeFromExitToTheNextStart()
+        {
+            CustomPollerType[] types = { CustomPollerType.RawValue, CustomPollerType.Counter, CustomPollerType.Rate, CustomPollerType.Calculation };
+            Dictionary<string, CustomPoller> known = new Dictionary<string, CustomPoller>();
+            foreach (CustomPollerType type in types)
+                known[type.ToString()] = new CustomPoller { UniqueName = type.ToString(), PollerType = type };
+            string file = Path.GetTempFileName();
+            try
+            {
+                // Written as Exit saves the known monitors, read as the next start loads them.
+                ImportExport.SaveNDPs(known, file);
+                Dictionary<string, CustomPoller> loaded = ImportExport.LoadNDPs(file);
+                Assert.Equal(types, types.Select(t => loaded[t.ToString()].PollerType).ToArray());
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 
