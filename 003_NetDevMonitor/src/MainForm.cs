@@ -626,6 +626,14 @@ namespace NetDevMonitor
                 _ndpQuery.Title = context.NdpRequest.NDP.UniqueName;
                 ShowPanels();
 
+                // A non-blank error replaces all results with a single "Error" entry so it appears
+                // as an item. Because the key set differs from a normal poll, the items are rebuilt
+                // below, and again on the next successful poll.
+                if(context.NdpRequest.ErrorMessage != null && context.NdpRequest.ErrorMessage.Trim().Length > 0) {
+                    context.NdpRequest.Results.Clear();
+                    context.NdpRequest.Results["Error"] = new SnmpEntry(context.NdpRequest.NDP.MIB, context.NdpRequest.ErrorMessage);
+                }
+
                 // If the set of result keys changed in any way, all display items are rebuilt.
                 // Otherwise the existing items are updated in place.
                 if (!KeySetsMatch(_queryDisplayMap.Keys, context.NdpRequest.Results.Keys))
@@ -636,14 +644,6 @@ namespace NetDevMonitor
 
                 UIControls.QueryDisplayItem display;
                 Dictionary<string, UIControls.QueryDisplayItem> stillValid = new Dictionary<string, UIControls.QueryDisplayItem>();
-
-                // A non-blank error replaces all results with a single "Error" entry so it appears
-                // as an item. Because the key set differs from a normal poll, the next successful
-                // poll rebuilds the items.
-                if(context.NdpRequest.ErrorMessage != null && context.NdpRequest.ErrorMessage.Trim().Length > 0) {
-                    context.NdpRequest.Results.Clear();
-                    context.NdpRequest.Results["Error"] = new SnmpEntry(context.NdpRequest.NDP.MIB, context.NdpRequest.ErrorMessage);
-                }
 
                 foreach (var item in context.NdpRequest.Results)
                 {
