@@ -1056,11 +1056,13 @@ namespace NetDevMonitor
             try
             {
                 RegistryKey myKey = Registry.CurrentUser;
-                RegistryKey subKey = myKey.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run\", false);
-                // A missing Run key means the app is not registered.
-                Object value = subKey == null ? null : subKey.GetValue("ValteMexNetworkDeviceMonitor");
+                using (RegistryKey subKey = myKey.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run\", false))
+                {
+                    // A missing Run key means the app is not registered.
+                    Object value = subKey == null ? null : subKey.GetValue("ValteMexNetworkDeviceMonitor");
 
-                return value == null ? false : true;
+                    return value == null ? false : true;
+                }
             }
             catch (System.UnauthorizedAccessException)
             {
@@ -1105,6 +1107,7 @@ namespace NetDevMonitor
                         // Ignore it :) (like if app is uninstalled)
                     }
                 }
+                subKey.Close();
             }
             catch (System.UnauthorizedAccessException)
             {
@@ -1423,7 +1426,9 @@ namespace NetDevMonitor
             // The text is measured wrapped at the label width. The panel is then at least as tall
             // as the error image plus its padding. For example, text 26 px high, image 42 px and
             // padding 13+8 give 42+21 = 63.
-            int newHeight = (int)errorLabel.CreateGraphics().MeasureString(errorLabel.Text, errorLabel.Font, errorLabel.Width).Height;
+            int newHeight;
+            using (Graphics g = errorLabel.CreateGraphics())
+                newHeight = (int)g.MeasureString(errorLabel.Text, errorLabel.Font, errorLabel.Width).Height;
             errorLabel.Height = newHeight;
             errorPanel.Height = Math.Max(newHeight + 3, errorImage.Image.Height) + errorPanel.Padding.Top + errorPanel.Padding.Bottom;
         }
@@ -1441,10 +1446,13 @@ namespace NetDevMonitor
             // with padding 13/8 gives t = 10 and b = 58.
             int t = panel.Padding.Top - 3;
             int b = panel.Height - panel.Padding.Bottom + 3;
-            SolidBrush brush = new SolidBrush(Color.FromArgb(51, 91, 100));
-            g.FillRectangle(brush, 0, t, panel.Width, (b - t));
-            g.DrawLine(new Pen(Color.FromArgb(100, 119, 122)), 0, t, panel.Width, t);
-            g.DrawLine(new Pen(Color.FromArgb(100, 119, 122)), 0, b, panel.Width, b);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(51, 91, 100)))
+            using (Pen pen = new Pen(Color.FromArgb(100, 119, 122)))
+            {
+                g.FillRectangle(brush, 0, t, panel.Width, (b - t));
+                g.DrawLine(pen, 0, t, panel.Width, t);
+                g.DrawLine(pen, 0, b, panel.Width, b);
+            }
         }
 
         // FormClosing, not FormClosed: under Mono, Application.Exit raises no FormClosed.
