@@ -307,10 +307,10 @@ namespace NetDevMonitor
                     entry.FormattedValue = formattedVal.Trim();
                 }
                 //finish the value w/ a prioritized object's time unit
-                if (cp.PollerType == CustomPollerType.Numeric)
+                if (cp.PollerType == CustomPollerType.Numeric && formattedVal.Trim().Length > 0)
                 {
-                    // Only Numeric pollers get the " per ..." time suffix from TimeUnit. Rate
-                    // pollers do not.
+                    // Only Numeric pollers with a value get the " per ..." time suffix from
+                    // TimeUnit. Rate pollers do not.
                     entry.FormattedValue = entry.FormattedValue + " per " + TimeUnit.GetText(cp.TimeUnitID);
                 }
             }
