@@ -142,6 +142,19 @@ namespace NetDevMonitor.Tests
             return result.NdpRequest;
         }
 
+        /// <summary>
+        /// The program's poller of the device's name, started, its results sent to the window.
+        /// </summary>
+        private static SnmpPoller StartedNamePoller(ISynchronizeInvoke window)
+        {
+            CurrentConfig.Instance.NDP = Poller("OID='1.3.6.1.2.1.1.5' SNMPGetType='Get'");
+            CurrentConfig.Instance.SnmpCredential = V2c;
+            CurrentConfig.Instance.IPAddress = IPAddress.Loopback;
+            SnmpPoller poller = new SnmpPoller(window, c => { }, e => { });
+            poller.Start();
+            return poller;
+        }
+
         [Fact]
         public void GetPollersShowUptimeAsTimeAndTheName()
         {
@@ -257,12 +270,8 @@ namespace NetDevMonitor.Tests
         [Fact]
         public void StopAndWaitReturnsWhileTheWindowIsBusy()
         {
-            CurrentConfig.Instance.NDP = Poller("OID='1.3.6.1.2.1.1.5' SNMPGetType='Get'");
-            CurrentConfig.Instance.SnmpCredential = V2c;
-            CurrentConfig.Instance.IPAddress = IPAddress.Loopback;
             BusyWindow window = new BusyWindow();
-            SnmpPoller poller = new SnmpPoller(window, c => { }, e => { });
-            poller.Start();
+            SnmpPoller poller = StartedNamePoller(window);
             Assert.True(window.Called.WaitOne(20000));
             Thread ui = new Thread(() => poller.Stop(true));
             ui.Start();
@@ -272,13 +281,9 @@ namespace NetDevMonitor.Tests
         [Fact]
         public void StopWithoutWaitDuringAPollThenStartLeavesOneLoopPolling()
         {
-            CurrentConfig.Instance.NDP = Poller("OID='1.3.6.1.2.1.1.5' SNMPGetType='Get'");
-            CurrentConfig.Instance.SnmpCredential = V2c;
-            CurrentConfig.Instance.IPAddress = IPAddress.Loopback;
             BusyWindow window = new BusyWindow();
             window.Open.Reset();
-            SnmpPoller poller = new SnmpPoller(window, c => { }, e => { });
-            poller.Start();
+            SnmpPoller poller = StartedNamePoller(window);
             try
             {
                 // The first loop is held in the results of its poll while it is stopped and the
