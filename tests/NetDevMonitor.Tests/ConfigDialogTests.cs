@@ -210,10 +210,10 @@ namespace NetDevMonitor.Tests
             if (_hadDatabase)
                 File.Copy(path, _backup, true);
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "002_ValteMexMibCompilerGui/Resources/MIBs_Template.db")))
+            while (!File.Exists(Path.Combine(dir, "ValteMex.MibCompiler.Gui/Resources/MIBs_Template.db")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.Copy(Path.Combine(dir, "002_ValteMexMibCompilerGui/Resources/MIBs_Template.db"), path, true);
+            File.Copy(Path.Combine(dir, "ValteMex.MibCompiler.Gui/Resources/MIBs_Template.db"), path, true);
 
             // name, OID, TypeI, TypeS, Access (1 read-only, 4 not accessible), Enum
             object[][] rows =
