@@ -121,18 +121,17 @@ namespace ValteMex.MibCompiler
         private void ParseIndexPart(ObjectTypeNode n)
         {
             Token t;
-            bool indexPresent;
+            bool augmentsPresent;
 
             t = Peek();
             if (t == null)
                 return;
 
-            indexPresent = false;
+            augmentsPresent = false;
             switch (t.String)
             {
                 case "AUGMENTS":
-                    // Despite its name, this flag is true for AUGMENTS and false for INDEX.
-                    indexPresent = true;
+                    augmentsPresent = true;
                     break;
                 case "INDEX":
                     break;
@@ -147,7 +146,7 @@ namespace ValteMex.MibCompiler
             // 
             // INDEX => LeftCurly x x x x x RightCurly
             // 
-            if (indexPresent)
+            if (augmentsPresent)
             {
                 // AUGMENTS
                 t = Read();
