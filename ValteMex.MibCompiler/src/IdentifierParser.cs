@@ -12,9 +12,9 @@ namespace ValteMex.MibCompiler
         {
             Token token = this.Peek();
             // The identifier is still the current token here; Read advances to the macro keyword,
-            // so toReturn must be captured first.
+            // so identifier must be captured first.
             CheckNullOrUnexpected(token, ErrorMessages.Gen_Expected_Identifier, (x) => x.LexedType == LexemeType.Identifier);
-            Token toReturn = token;
+            Token identifier = token;
             token = this.Read();
 
             CheckNull(token, ErrorMessages.Ident_Macro);
@@ -23,7 +23,7 @@ namespace ValteMex.MibCompiler
             // uppercase type reference name.
             if (token.LexedType == LexemeType.DefinedAsSymbol)
             {
-                throw new ParserException(toReturn, ErrorMessages.Gen_TypeRef_UpperCase, toReturn.String);
+                throw new ParserException(identifier, ErrorMessages.Gen_TypeRef_UpperCase, identifier.String);
             }
 
             ObjectDefinitionNode retVal;
@@ -78,7 +78,7 @@ namespace ValteMex.MibCompiler
 
             // The identifier and the "::=" value are filled in only after the child parser has
             // consumed the macro body, because the value follows that body.
-            retVal.Identifier = toReturn;
+            retVal.Identifier = identifier;
             this.ParseObjectIdentifier(retVal);
 
             return retVal;
