@@ -231,8 +231,8 @@ namespace ValteMex.MibCompiler
                 {
                     // When the first part is the last named one, the rest are plain numbers and
                     // need no more reduction.
-                    var firstNum = parts.FindLast(x => x.Name != null);
-                    if (ReferenceEquals(firstNum, parts[0]))
+                    var lastNamed = parts.FindLast(x => x.Name != null);
+                    if (ReferenceEquals(lastNamed, parts[0]))
                         return;
                     parts.RemoveAt(0);
                 }
@@ -255,16 +255,16 @@ namespace ValteMex.MibCompiler
                         int num;
                         if (!Int32.TryParse(parts[1].Number.String, out num))
                             throw new LinkerException(parts[1].Number, "Internal error; number parse failure.");
-                        OidMapValue eNum;
+                        OidMapValue existing;
                         // The new OID must equal the existing one.
-                        if (this._map.TryGetValue(child, out eNum) && !this.AreCompatible(parentOid + '.' + num, this.ResolveToOid(eNum.OidParts)))
+                        if (this._map.TryGetValue(child, out existing) && !this.AreCompatible(parentOid + '.' + num, this.ResolveToOid(existing.OidParts)))
                             throw new LinkerException(parts[1].Name, "Redefinition of name \"" + child + "\" is incompatible with existing definitions.");
-                        if (eNum == null)
+                        if (existing == null)
                         {
                             int alias;
                             if (this._aliases.TryGetValue(child, out alias) && alias != num)
                                 this.ThrowIncompatibleAlias(child, parts[1].Number, alias);
-                            // if eNum contains something, then we don't need to touch the following items in the map because they would have already been
+                            // if existing contains something, then we don't need to touch the following items in the map because they would have already been
                             // defined with the same name and value in the check above.
                             CheckCycle(parts[1].Name, parts[0].Name, parentOid);
                             this._map[child] = new OidMapValue(parts[1].Name, parentOid + '.' + num) { IsAliasDefinition = true };
