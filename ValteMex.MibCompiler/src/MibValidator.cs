@@ -100,8 +100,8 @@ namespace ValteMex.MibCompiler {
 						}
 					} else {
 						// Not RFC1155, add refs to result.
-						foreach(var impETN in i.ImportedTypes) {
-							result[impETN.String] = i.ModuleReference.String;
+						foreach(var typeName in i.ImportedTypes) {
+							result[typeName.String] = i.ModuleReference.String;
 						}
 					}
 				}
