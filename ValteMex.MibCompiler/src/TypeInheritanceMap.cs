@@ -181,11 +181,11 @@ namespace ValteMex.MibCompiler
         /// <returns></returns>
         private string ResolveType(string type)
         {
-            string retr;
+            string resolved;
             // An unknown name or a base type (null entry) is returned unchanged, so the caller
             // stores the name as given.
-            if (_map.TryGetValue(type, out retr) && retr != null)
-                return retr;
+            if (_map.TryGetValue(type, out resolved) && resolved != null)
+                return resolved;
 
             return type;
         }
