@@ -93,9 +93,6 @@ namespace ValteMex.MibCompiler
             CheckNullOrUnexpected(t, ErrorMessages.Gen_Syntax_Keyword, x => string.Equals("SYNTAX", x.String));
 
             t = Read();
-            // Kept because the child parsers consume tokens, and the error must point at the first
-            // type token.
-            var backup = t;
             CheckNull(t, ErrorMessages.ObjectType_TypeReference);
 
             PrimitiveTypeParser p = new PrimitiveTypeParser();
@@ -109,7 +106,7 @@ namespace ValteMex.MibCompiler
                 HookChildParser(s);
                 var stn = s.Parse();
                 if (stn == null)
-                    throw new ParserException(backup, ErrorMessages.Gen_Unexpected_Expected, backup.String, ErrorMessages.ObjectType_TypeReference, backup.String);
+                    throw new ParserException(t, ErrorMessages.Gen_Unexpected_Expected, t.String, ErrorMessages.ObjectType_TypeReference, t.String);
                 n.SequenceType = stn;
             }
             else
