@@ -59,7 +59,7 @@ namespace ValteMex.MibCompiler
         }
 
         /// <summary>
-        /// Retrieves the next token without updating the cursor.
+        /// Moves the cursor to the next token and returns it.
         /// This method must not be called outside of
         /// <see cref="InternalParse"/>. This token is read only.
         /// </summary>
