@@ -5,8 +5,8 @@ using System.Text;
 namespace ValteMex.MibCompiler.Tests
 {
     /// <summary>
-    /// Compiles module text or fetched module files the way 002's MibCompilationManager drives the
-    /// library: the lexer serves the ModuleParser's Peek and Read events.
+    /// Compiles module text or fetched module files the way ValteMex.MibCompiler.Gui's MibCompilationManager
+    /// drives the library: the lexer serves the ModuleParser's Peek and Read events.
     /// </summary>
     static class Mib
     {
