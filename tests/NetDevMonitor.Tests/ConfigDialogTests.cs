@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using NetDevMonitor.CustomPollerWizard;
 using NetDevMonitor.MibBrowser;
 using NetDevMonitor.UIControls;
-using NetDevMonitor.UiControls;
 using ValteMex.Net.SNMP;
 using Xunit;
 

@@ -7,7 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using ValteMex.Net.SNMP;
 using NetDevMonitor;
-using NetDevMonitor.UiControls;
+using NetDevMonitor.UIControls;
 
 namespace NetDevMonitor.MibBrowser
 {

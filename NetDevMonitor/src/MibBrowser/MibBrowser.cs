@@ -8,7 +8,7 @@ using System.Drawing;
 using ValteMex.Net.SNMP;
 using System.Net;
 using NetDevMonitor;
-using NetDevMonitor.UiControls;
+using NetDevMonitor.UIControls;
 
 namespace NetDevMonitor.MibBrowser
 {

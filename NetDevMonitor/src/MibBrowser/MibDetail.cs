@@ -5,7 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using NetDevMonitor.MibBrowser;
 
-namespace NetDevMonitor.UiControls
+namespace NetDevMonitor.UIControls
 {
     /// <summary>
     /// Shows what the MIB database holds about one OID.

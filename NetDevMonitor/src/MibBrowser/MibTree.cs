@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using NetDevMonitor.MibBrowser;
 
-namespace NetDevMonitor.UiControls
+namespace NetDevMonitor.UIControls
 {
     /// <summary>
     /// The MIB database as a tree. Children are read from MibDatabaseDAL when a node is first

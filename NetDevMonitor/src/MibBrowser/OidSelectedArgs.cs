@@ -1,6 +1,6 @@
 using System;
 
-namespace NetDevMonitor.UiControls
+namespace NetDevMonitor.UIControls
 {
     /// <summary>
     /// The MIB object a MibTree or MibDetail event is about.
