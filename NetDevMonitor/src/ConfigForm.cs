@@ -30,7 +30,7 @@ namespace NetDevMonitor
         /// </summary>
         settings workingCopy;
         private bool _dirtyName = false;
-        private bool _ownewIsTopMost;
+        private bool _ownerIsTopMost;
         /// <summary>
         /// Monitors stored with Save while this dialog is open, keyed by UniqueName. A later save
         /// under the same name replaces the entry.
@@ -48,7 +48,7 @@ namespace NetDevMonitor
                 else
                     _owner = owner;
 
-                _ownewIsTopMost = _owner.TopMost;
+                _ownerIsTopMost = _owner.TopMost;
                 InitializeComponent();
                 // Cleared so the owner can't sit above this dialog. FormClosing calls
                 // _owner.ConfigureTopMost on every close, OK or Cancel.
