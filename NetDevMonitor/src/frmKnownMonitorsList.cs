@@ -241,10 +241,10 @@ namespace NetDevMonitor
         /// Runs on a thread pool thread. Each return path must reach InvokeTestCompleteRoutine.
         /// Without it, the list and Test button stay disabled and the wait cursor stays.
         /// </summary>
-        private void AsyncTest(object dummy)
+        private void AsyncTest(object state)
         {
             string reason = string.Empty;
-            CustomPoller ndp = dummy as CustomPoller;
+            CustomPoller ndp = state as CustomPoller;
             if (ndp == null)
             {
                 reason = "A valid Network Device Monitor was not selected.";
