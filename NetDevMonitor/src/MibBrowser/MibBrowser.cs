@@ -199,7 +199,7 @@ namespace NetDevMonitor.MibBrowser
             // When an item equals the requested credential, that item is selected. Otherwise the
             // first item is selected. If there are several equal items, the last one wins. An
             // empty store leaves the selection null.
-            SnmpCredential selectedCred1 = null;
+            SnmpCredential credToSelect = null;
             cboCredential.Items.Clear();
 
             List<SnmpCredential> creds = SnmpCredManager.GetCredentials();
@@ -207,15 +207,15 @@ namespace NetDevMonitor.MibBrowser
             foreach (SnmpCredential cred in creds)
             {
                 if (cred.Equals(selectedCred))
-                    selectedCred1 = cred;
+                    credToSelect = cred;
 
-                if (selectedCred1 == null)
-                    selectedCred1 = cred;
+                if (credToSelect == null)
+                    credToSelect = cred;
 
                 cboCredential.Items.Add(cred);
             }
 
-            cboCredential.SelectedItem = selectedCred1;
+            cboCredential.SelectedItem = credToSelect;
         } 
         #endregion
 
