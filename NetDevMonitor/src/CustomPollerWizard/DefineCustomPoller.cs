@@ -71,17 +71,17 @@ namespace NetDevMonitor.CustomPollerWizard
 		    // Maps a parser ID to its cboFormat index, so the values must follow the item order
 		    // added above. For example, parser ID 12 selects index 4, "Mac Address(clean)", and
 		    // parser ID 1 selects index 1, "None".
-		    _fromParserIdToComboIndex[2] = 0;
+		    _fromParserIdToComboIndex[CustomPollerParser.SimpleString] = 0;
 		    _fromParserIdToComboIndex[1] = 1;
-		    _fromParserIdToComboIndex[3] = 2;
-		    _fromParserIdToComboIndex[4] = 3;
-		    _fromParserIdToComboIndex[12] = 4;
-		    _fromParserIdToComboIndex[5] = 5;
-		    _fromParserIdToComboIndex[10] = 6;
-		    _fromParserIdToComboIndex[11] = 7;
-		    _fromParserIdToComboIndex[14] = 8;
-		    _fromParserIdToComboIndex[16] = 9;
-		    _fromParserIdToComboIndex[17] = 10;
+		    _fromParserIdToComboIndex[CustomPollerParser.NumberWText] = 2;
+		    _fromParserIdToComboIndex[CustomPollerParser.MACAddress] = 3;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringMACToMACString] = 4;
+		    _fromParserIdToComboIndex[CustomPollerParser.StringToIPAddress] = 5;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTruEFalse] = 6;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTruEFalseFlipped] = 7;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTimeSeconds] = 8;
+		    _fromParserIdToComboIndex[CustomPollerParser.StringWTextEnum] = 9;
+		    _fromParserIdToComboIndex[CustomPollerParser.DeviceOperStatusWText] = 10;
 
 			// Set some sane defaults
 			optMibRaw.Checked = true;
