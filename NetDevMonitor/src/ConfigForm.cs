@@ -94,13 +94,11 @@ namespace NetDevMonitor
             {
                 workingCopy = new settings();
 
-                object ds1 = workingCopy;
-
-                transparencyTxt.DataBindings.Add("Text", ds1, "Transparency", true);
-                systrayChk.DataBindings.Add("Checked", ds1, "StartInSystray", true);
-                alwaysOnTopChk.DataBindings.Add("Checked", ds1, "TopMost", true);
-                winStartupChk.DataBindings.Add("Checked", ds1, "WinStartup", true);
-                cboHost.DataBindings.Add("Text", ds1, "DeviceName", true);
+                transparencyTxt.DataBindings.Add("Text", workingCopy, "Transparency", true);
+                systrayChk.DataBindings.Add("Checked", workingCopy, "StartInSystray", true);
+                alwaysOnTopChk.DataBindings.Add("Checked", workingCopy, "TopMost", true);
+                winStartupChk.DataBindings.Add("Checked", workingCopy, "WinStartup", true);
+                cboHost.DataBindings.Add("Text", workingCopy, "DeviceName", true);
             }
             catch (Exception exp)
             {
@@ -343,8 +341,7 @@ namespace NetDevMonitor
                 {
                     if (thwackMonitorsForm.ShowDialog() == DialogResult.OK)
                     {
-                        CustomPoller newDef = thwackMonitorsForm.SelectedNDP;
-                        LoadCustomPoller(newDef);
+                        LoadCustomPoller(thwackMonitorsForm.SelectedNDP);
                     }
                 }
             }
@@ -632,8 +629,7 @@ namespace NetDevMonitor
                             {
                                 // Replaces the editor's monitor; the threshold editor keeps its
                                 // current value.
-                                CustomPoller ndp = new CustomPoller(mibBrowser.OidVal, mibBrowser.PollAsTable);
-                                defineCustomPoller1.NDP = ndp;
+                                defineCustomPoller1.NDP = new CustomPoller(mibBrowser.OidVal, mibBrowser.PollAsTable);
                             }
                         }
                     }
