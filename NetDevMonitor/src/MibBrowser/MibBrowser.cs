@@ -118,9 +118,7 @@ namespace NetDevMonitor.MibBrowser
             {
                 // This returns null when nothing is selected or when the item is not an
                 // SnmpCredential.
-                SnmpCredential cred = cboCredential.SelectedItem as SnmpCredential;
-
-                return cred;
+                return cboCredential.SelectedItem as SnmpCredential;
             }
             set
             {
