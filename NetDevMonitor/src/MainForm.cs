@@ -1334,9 +1334,7 @@ namespace NetDevMonitor
                                                   (footerPanel.ClientRectangle.Height - logo.Height) / 2,
                                                   logo.Width, logo.Height);
 
-            Point pt = new Point(e.X, e.Y);
-
-            return rect.Contains(pt);
+            return rect.Contains(e.Location);
         }
 
         private void ultraScrollBar_Scroll(object sender, ScrollEventArgs e)
