@@ -737,7 +737,6 @@ namespace NetDevMonitor.CustomPollerWizard
 			try
 			{
 				_dirty = true;
-				CustomPoller cp = null;
 				// An OID not in the MIB database leaves the poller unchanged, and _dirty stays
 				// set.
 				OidValue ov = MibDatabaseDAL.Get(txtOID.Text.Trim());
@@ -751,8 +750,7 @@ namespace NetDevMonitor.CustomPollerWizard
 				if (ov.DataType == MibDataType.Sequence)
 					{
 					//if the oid is for a sequence (table), get the table values
-						cp = new CustomPoller(ov, true);
-						NDP = cp;
+						NDP = new CustomPoller(ov, true);
 					}
 					else
 					{
@@ -760,16 +758,14 @@ namespace NetDevMonitor.CustomPollerWizard
 						//parent is not in the mib database, get value
 						if (parent == null)
 						{
-							cp = new CustomPoller(ov, false);
-							NDP = cp;
+							NDP = new CustomPoller(ov, false);
 						}
 						else
 						{
 							//parent is a sequence (table), get entire table
 							if (parent.DataType == MibDataType.Sequence)
 							{
-								cp = new CustomPoller(ov, true);
-								NDP = cp;
+								NDP = new CustomPoller(ov, true);
 							}
 							else
 							{
@@ -778,21 +774,18 @@ namespace NetDevMonitor.CustomPollerWizard
 								//if it doesn't have a grandparent, it's just not a table, get value
 								if (grandParent == null)
 								{
-									cp = new CustomPoller(ov, false);
-									NDP = cp;
+									NDP = new CustomPoller(ov, false);
 								}
 								else
 								{
 									if (grandParent.DataType == MibDataType.Sequence)
 									{
-										cp = new CustomPoller(ov, true);
-										NDP = cp;
+										NDP = new CustomPoller(ov, true);
 									}
 									else
 									{
 										//otherwise, it's not a table
-										cp = new CustomPoller(ov, false);
-										NDP = cp;
+										NDP = new CustomPoller(ov, false);
 									}
 								}
 							}
