@@ -71,17 +71,17 @@ namespace NetDevMonitor.CustomPollerWizard
 		    // Maps a parser ID to its cboFormat index, so the values must follow the item order
 		    // added above. For example, parser ID 12 selects index 4, "Mac Address(clean)", and
 		    // parser ID 1 selects index 1, "None".
-		    _fromParserIdToComboIndex[2] = 0;
+		    _fromParserIdToComboIndex[CustomPollerParser.SimpleString] = 0;
 		    _fromParserIdToComboIndex[1] = 1;
-		    _fromParserIdToComboIndex[3] = 2;
-		    _fromParserIdToComboIndex[4] = 3;
-		    _fromParserIdToComboIndex[12] = 4;
-		    _fromParserIdToComboIndex[5] = 5;
-		    _fromParserIdToComboIndex[10] = 6;
-		    _fromParserIdToComboIndex[11] = 7;
-		    _fromParserIdToComboIndex[14] = 8;
-		    _fromParserIdToComboIndex[16] = 9;
-		    _fromParserIdToComboIndex[17] = 10;
+		    _fromParserIdToComboIndex[CustomPollerParser.NumberWText] = 2;
+		    _fromParserIdToComboIndex[CustomPollerParser.MACAddress] = 3;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringMACToMACString] = 4;
+		    _fromParserIdToComboIndex[CustomPollerParser.StringToIPAddress] = 5;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTruEFalse] = 6;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTruEFalseFlipped] = 7;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTimeSeconds] = 8;
+		    _fromParserIdToComboIndex[CustomPollerParser.StringWTextEnum] = 9;
+		    _fromParserIdToComboIndex[CustomPollerParser.DeviceOperStatusWText] = 10;
 
 			// Set some sane defaults
 			optMibRaw.Checked = true;
@@ -737,7 +737,6 @@ namespace NetDevMonitor.CustomPollerWizard
 			try
 			{
 				_dirty = true;
-				CustomPoller cp = null;
 				// An OID not in the MIB database leaves the poller unchanged, and _dirty stays
 				// set.
 				OidValue ov = MibDatabaseDAL.Get(txtOID.Text.Trim());
@@ -751,8 +750,7 @@ namespace NetDevMonitor.CustomPollerWizard
 				if (ov.DataType == MibDataType.Sequence)
 					{
 					//if the oid is for a sequence (table), get the table values
-						cp = new CustomPoller(ov, true);
-						NDP = cp;
+						NDP = new CustomPoller(ov, true);
 					}
 					else
 					{
@@ -760,16 +758,14 @@ namespace NetDevMonitor.CustomPollerWizard
 						//parent is not in the mib database, get value
 						if (parent == null)
 						{
-							cp = new CustomPoller(ov, false);
-							NDP = cp;
+							NDP = new CustomPoller(ov, false);
 						}
 						else
 						{
 							//parent is a sequence (table), get entire table
 							if (parent.DataType == MibDataType.Sequence)
 							{
-								cp = new CustomPoller(ov, true);
-								NDP = cp;
+								NDP = new CustomPoller(ov, true);
 							}
 							else
 							{
@@ -778,21 +774,18 @@ namespace NetDevMonitor.CustomPollerWizard
 								//if it doesn't have a grandparent, it's just not a table, get value
 								if (grandParent == null)
 								{
-									cp = new CustomPoller(ov, false);
-									NDP = cp;
+									NDP = new CustomPoller(ov, false);
 								}
 								else
 								{
 									if (grandParent.DataType == MibDataType.Sequence)
 									{
-										cp = new CustomPoller(ov, true);
-										NDP = cp;
+										NDP = new CustomPoller(ov, true);
 									}
 									else
 									{
 										//otherwise, it's not a table
-										cp = new CustomPoller(ov, false);
-										NDP = cp;
+										NDP = new CustomPoller(ov, false);
 									}
 								}
 							}

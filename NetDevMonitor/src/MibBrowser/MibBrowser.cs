@@ -8,7 +8,7 @@ using System.Drawing;
 using ValteMex.Net.SNMP;
 using System.Net;
 using NetDevMonitor;
-using NetDevMonitor.UiControls;
+using NetDevMonitor.UIControls;
 
 namespace NetDevMonitor.MibBrowser
 {
@@ -118,9 +118,7 @@ namespace NetDevMonitor.MibBrowser
             {
                 // This returns null when nothing is selected or when the item is not an
                 // SnmpCredential.
-                SnmpCredential cred = cboCredential.SelectedItem as SnmpCredential;
-
-                return cred;
+                return cboCredential.SelectedItem as SnmpCredential;
             }
             set
             {
@@ -199,7 +197,7 @@ namespace NetDevMonitor.MibBrowser
             // When an item equals the requested credential, that item is selected. Otherwise the
             // first item is selected. If there are several equal items, the last one wins. An
             // empty store leaves the selection null.
-            SnmpCredential selectedCred1 = null;
+            SnmpCredential credToSelect = null;
             cboCredential.Items.Clear();
 
             List<SnmpCredential> creds = SnmpCredManager.GetCredentials();
@@ -207,15 +205,15 @@ namespace NetDevMonitor.MibBrowser
             foreach (SnmpCredential cred in creds)
             {
                 if (cred.Equals(selectedCred))
-                    selectedCred1 = cred;
+                    credToSelect = cred;
 
-                if (selectedCred1 == null)
-                    selectedCred1 = cred;
+                if (credToSelect == null)
+                    credToSelect = cred;
 
                 cboCredential.Items.Add(cred);
             }
 
-            cboCredential.SelectedItem = selectedCred1;
+            cboCredential.SelectedItem = credToSelect;
         } 
         #endregion
 
