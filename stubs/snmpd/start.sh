@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Stand-in device for 003 NetDevMonitor: starts Debian's snmpd on udp 127.0.0.1:161 with snmpd.conf from this
+# Stand-in device for NetDevMonitor: starts Debian's snmpd on udp 127.0.0.1:161 with snmpd.conf from this
 # folder, unless something already listens there. Prints "started <pid>" or "already running".
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)

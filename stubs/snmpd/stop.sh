@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Stand-in device for 003 NetDevMonitor: stops the snmpd that start.sh started (by its pid file), nothing else,
+# Stand-in device for NetDevMonitor: stops the snmpd that start.sh started (by its pid file), nothing else,
 # and waits until udp port 161 is free again, so that a start right after it starts a new agent.
 set -euo pipefail
 run=${NDM_SNMPD_RUN:-/tmp/ndm-snmpd}

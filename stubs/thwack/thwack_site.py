@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stand-in for the community site ("thwack") that NetDevMonitor (003) imports monitors from and shares them to.
+"""Stand-in for the community site ("thwack") that NetDevMonitor imports monitors from and shares them to.
 
 Serves, on 127.0.0.1 only, from a folder of monitor files (<id>.undp, each a <CustomPollers> document):
   GET  /productfeeds/contentlibrary.aspx   the RSS feed ThwackListControl reads (one item per file)
