@@ -226,7 +226,7 @@ namespace NetDevMonitor
                 case MibDataType.Counter:
                 case MibDataType.Counter64:
                     this.pollerType = CustomPollerType.Counter;
-                    this.customPollerParserID = 6; //CounterParser
+                    this.customPollerParserID = CustomPollerParser.Number; //CounterParser
                     this.PollerType = CustomPollerType.Counter;
                     break;
 
@@ -241,36 +241,36 @@ namespace NetDevMonitor
                         // FillEnums only queries the database when the name is not empty.
                         if (oidVal.Enum.ToLowerInvariant() == "ifadminstatus")
                         {
-                            this.customPollerParserID = 16; //INTERFACE ADMIN STATUS PARSER
+                            this.customPollerParserID = CustomPollerParser.StringWTextEnum; //INTERFACE ADMIN STATUS PARSER
                         }
                         else if (oidVal.Enum.ToLowerInvariant() == "ifoperstatus")
                         {
-                            this.customPollerParserID = 17; //INTERFACE OPER STATUS PARSER
+                            this.customPollerParserID = CustomPollerParser.DeviceOperStatusWText; //INTERFACE OPER STATUS PARSER
                         }
                         else
                         {
-                            this.customPollerParserID = 3; // EnumerationParser
+                            this.customPollerParserID = CustomPollerParser.NumberWText; // EnumerationParser
                         }
                     }
                     else
                     {
-                        this.customPollerParserID = 7; //GaugeParser
+                        this.customPollerParserID = CustomPollerParser.NumberOfSecondsW0DecimalPlaces; //GaugeParser
                         this.PollerType = CustomPollerType.Rate;
                     }
 
                     break;
 
                 case MibDataType.Gauge:
-                    this.customPollerParserID = 7; //GaugeParser
+                    this.customPollerParserID = CustomPollerParser.NumberOfSecondsW0DecimalPlaces; //GaugeParser
                     this.PollerType = CustomPollerType.Rate;
                     break;
 
                 case MibDataType.IPAddress:
-                    this.customPollerParserID = 5; //IPAddressParser;
+                    this.customPollerParserID = CustomPollerParser.StringToIPAddress; //IPAddressParser;
                     break;
 
                 case MibDataType.TimeTicks:
-                    this.customPollerParserID = 14;//TimeTicksParser;
+                    this.customPollerParserID = CustomPollerParser.AlsoStringToTimeSeconds;//TimeTicksParser;
                     break;
 
                 case MibDataType.OctetString:
@@ -278,12 +278,12 @@ namespace NetDevMonitor
                     // keep parser 1, which maps to "None".
                     if (oidVal.TypeString.ToLowerInvariant() == "physaddress")
                     {
-                        this.customPollerParserID = 4;//MacAddressParser;
+                        this.customPollerParserID = CustomPollerParser.MACAddress;//MacAddressParser;
                     }
                     break;
 
                 case MibDataType.ObjectIdentifier:
-                    this.CustomPollerParserID = 2; //TextParser
+                    this.CustomPollerParserID = CustomPollerParser.SimpleString; //TextParser
                     break;
 
                 // These types keep parser 1 and the RawValue poller type set above.
