@@ -445,22 +445,22 @@ namespace NetDevMonitor
                 }
                 else if (bw < 1000000)
                 {
-                    bitvalue = (double)bw / 1000.0;
+                    bitvalue = bw / 1000.0;
                     stringVal = "K";
                 }
                 else if (bw < 1000000000)
                 {
-                    bitvalue = (double)bw / 1000000.0;
+                    bitvalue = bw / 1000000.0;
                     stringVal = "M";
                 }
                 else if (bw < 1000000000000)
                 {
-                    bitvalue = (double)bw / 1000000000.0;
+                    bitvalue = bw / 1000000000.0;
                     stringVal = "G";
                 }
                 else
                 {
-                    bitvalue = (double)bw / 1000000000000.0;
+                    bitvalue = bw / 1000000000000.0;
                     stringVal = "T";
                 }
                 formattedValue = string.Format("{0} {1}", bitvalue.ToString("#,0.##"), stringVal);
