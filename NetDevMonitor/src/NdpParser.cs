@@ -293,9 +293,9 @@ namespace NetDevMonitor
                     {
                         //limit unit since the field is only 15 chars long
                         string unit = cp.Unit.Trim();
-                        if (unit.Length > 12)
+                        if (unit.Length > CustomPollerWizard.DefineCustomPoller.MAX_UNIT_LENGTH)
                         {
-                            unit = unit.Substring(0, 12);
+                            unit = unit.Substring(0, CustomPollerWizard.DefineCustomPoller.MAX_UNIT_LENGTH);
                         }
                         entry.FormattedValue = string.Format("{0} {1}", formattedVal.Trim(), unit);
                         // This Trim drops the trailing space left when the unit is empty.
