@@ -62,7 +62,7 @@ namespace NetDevMonitor
     /// </summary>
     public static class InterfaceCache
     {
-        private const string IF_DESCR = "1.3.6.1.2.1.2.2.1.2";
+        internal const string IF_DESCR = "1.3.6.1.2.1.2.2.1.2";
         private static readonly Dictionary<string, Dictionary<int, string>> _cache = new Dictionary<string, Dictionary<int, string>>();
 
         /// <summary>

@@ -505,7 +505,7 @@ namespace NetDevMonitor
                 // table. Rows with no match, or a failed label query, keep the default label.
                 if (_request.NDP.LabelType == CustomPollerLabelType.Interface)
                 {
-                    if (SnmpHelper.ProcessSubtreeRequest(mgr, req.IP, cred, "1.3.6.1.2.1.2.2.1.2", labelData, false))
+                    if (SnmpHelper.ProcessSubtreeRequest(mgr, req.IP, cred, InterfaceCache.IF_DESCR, labelData, false))
                     {
                         foreach (KeyValuePair<string, SnmpEntry> kvp in results)
                         {
