@@ -1025,8 +1025,7 @@ namespace NetDevMonitor
                 case "rate":
                     return 19;
                 default:
-                    var retVal = GetParserFromTitle(sname);
-                    return retVal.Key;
+                    return GetParserFromTitle(sname).Key;
                 
             }
         }

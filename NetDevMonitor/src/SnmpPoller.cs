@@ -139,9 +139,7 @@ namespace NetDevMonitor
 
         private SnmpPollingContext Poll(SnmpPollingContext previous)
         {
-            SnmpPollingContext context = GetCurrentValues(previous);
-
-            return (context);
+            return GetCurrentValues(previous);
         }
 
         private SnmpPollingContext GetCurrentValues(SnmpPollingContext previous)
