@@ -431,20 +431,20 @@ namespace NetDevMonitor
                     // The default label is, for example, "Index 3:" followed by the MIB name. The
                     // cached interface description replaces "Index 3" when one exists, and a null
                     // description falls back to it.
-                    string ifIndex = "Index " + ndpReq.NDP.InterfaceIndex.ToString();
+                    string ifLabel = "Index " + ndpReq.NDP.InterfaceIndex.ToString();
                     Dictionary<int, string> interfaces = InterfaceCache.GetInterfacesForAddress(CurrentConfig.Instance.DeviceName, req.IP, mgr, CurrentConfig.Instance.SnmpCredential);
                     if (interfaces != null && interfaces.ContainsKey(ndpReq.NDP.InterfaceIndex))
                     {
                         // We have the interface. Use its description as the label.
-                        ifIndex = interfaces[ndpReq.NDP.InterfaceIndex];
+                        ifLabel = interfaces[ndpReq.NDP.InterfaceIndex];
                     }
 
-                    if (ifIndex == null)
+                    if (ifLabel == null)
                     {
-                        ifIndex = "Index " + ndpReq.NDP.InterfaceIndex.ToString();
+                        ifLabel = "Index " + ndpReq.NDP.InterfaceIndex.ToString();
                     }
-                    ifIndex = ifIndex.Trim();
-                    label = ifIndex + ":" + label;
+                    ifLabel = ifLabel.Trim();
+                    label = ifLabel + ":" + label;
                 }
                 SnmpEntry result = new SnmpEntry(label, val);
                 NdpParser.Parse(ndpReq, result);
