@@ -210,7 +210,7 @@ namespace NetDevMonitor
 			bool nonWhiteSpaceFound = false;
 			char[] ar = noHTML.ToCharArray();
 
-			int charMax = 0;
+			int charsSinceWrap = 0;
 			int nlCount = 0;
 
 			for (int i = 0; i < ar.Length; i++)
@@ -218,7 +218,7 @@ namespace NetDevMonitor
 				bool append = true;
 				// This counts characters since the last wrap. It resets only when a space becomes
 				// a newline, not at an existing newline.
-				charMax++;
+				charsSinceWrap++;
 
 				// Only '\n' and ' ' count as whitespace here. Any of them before the first other
 				// character is left out of the tooltip.
@@ -231,13 +231,13 @@ namespace NetDevMonitor
 					append = false;
 				}
 				// wordwrap hack
-				else if ((ar[i] == ' ') && (charMax > 60) && (nonWhiteSpaceFound == true))
+				else if ((ar[i] == ' ') && (charsSinceWrap > 60) && (nonWhiteSpaceFound == true))
 				{
 					// After 60 characters the next space becomes a newline in both outputs. For
 					// example, with a 65-letter word first, the space after it breaks the line.
 					ar[i] = '\n';
 					nlCount++;
-					charMax = 0;
+					charsSinceWrap = 0;
 				}
 				else if ((ar[i] == ' ') && (nonWhiteSpaceFound == false))
 				{
