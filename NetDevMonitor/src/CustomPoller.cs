@@ -1347,28 +1347,28 @@ namespace NetDevMonitor
             {
                 foreach (XmlNode en in enums)
                 {
-                    XmlElement x_en = en as XmlElement;
-                    if (x_en != null)
+                    XmlElement enumElement = en as XmlElement;
+                    if (enumElement != null)
                     {
-                        var te_rv = string.Empty;
-                        var te_ev = string.Empty;
-                        if (x_en.HasAttribute("RawValue"))
+                        var rawValue = string.Empty;
+                        var textValue = string.Empty;
+                        if (enumElement.HasAttribute("RawValue"))
                         {
-                            te_rv = x_en.GetAttribute("RawValue").Trim();
+                            rawValue = enumElement.GetAttribute("RawValue").Trim();
                         }
 
-                        if (x_en.HasAttribute("TextValue"))
+                        if (enumElement.HasAttribute("TextValue"))
                         {
-                            te_ev = x_en.GetAttribute("TextValue").Trim();
+                            textValue = enumElement.GetAttribute("TextValue").Trim();
                         }
 
                         // A pair is dropped when either side is missing or becomes empty after
                         // trimming.
-                        if (te_rv.Length > 0 && te_ev.Length > 0)
+                        if (rawValue.Length > 0 && textValue.Length > 0)
                         {
                             // Pairs are keyed by raw value, so a repeated raw value keeps the text
                             // of the last element read.
-                            newpollerenums[te_rv] = te_ev;
+                            newpollerenums[rawValue] = textValue;
                         }
                     }
                 }
@@ -1381,14 +1381,14 @@ namespace NetDevMonitor
                 this.pollerEnums = new CustomPollerEnums();
                 foreach (KeyValuePair<string,string> kvp in newpollerenums)
                 {
-                    var cp = new CustomPollerEnum();
+                    var cpe = new CustomPollerEnum();
                     // Id and RawValue are both the raw value string, matching how FillEnums builds
                     // entries. PollerID ties each entry to this poller's current ID.
-                    cp.Id = kvp.Key;
-                    cp.PollerID = this.customPollerID;
-                    cp.RawValue = kvp.Key;
-                    cp.TextValue = kvp.Value;
-                    this.pollerEnums.Add(cp);
+                    cpe.Id = kvp.Key;
+                    cpe.PollerID = this.customPollerID;
+                    cpe.RawValue = kvp.Key;
+                    cpe.TextValue = kvp.Value;
+                    this.pollerEnums.Add(cpe);
                 }
             }
 
