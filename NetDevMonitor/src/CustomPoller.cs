@@ -226,7 +226,7 @@ namespace NetDevMonitor
                 case MibDataType.Counter:
                 case MibDataType.Counter64:
                     this.pollerType = CustomPollerType.Counter;
-                    this.customPollerParserID = 6; //CounterParser
+                    this.customPollerParserID = CustomPollerParser.Number; //CounterParser
                     this.PollerType = CustomPollerType.Counter;
                     break;
 
@@ -241,36 +241,36 @@ namespace NetDevMonitor
                         // FillEnums only queries the database when the name is not empty.
                         if (oidVal.Enum.ToLowerInvariant() == "ifadminstatus")
                         {
-                            this.customPollerParserID = 16; //INTERFACE ADMIN STATUS PARSER
+                            this.customPollerParserID = CustomPollerParser.StringWTextEnum; //INTERFACE ADMIN STATUS PARSER
                         }
                         else if (oidVal.Enum.ToLowerInvariant() == "ifoperstatus")
                         {
-                            this.customPollerParserID = 17; //INTERFACE OPER STATUS PARSER
+                            this.customPollerParserID = CustomPollerParser.DeviceOperStatusWText; //INTERFACE OPER STATUS PARSER
                         }
                         else
                         {
-                            this.customPollerParserID = 3; // EnumerationParser
+                            this.customPollerParserID = CustomPollerParser.NumberWText; // EnumerationParser
                         }
                     }
                     else
                     {
-                        this.customPollerParserID = 7; //GaugeParser
+                        this.customPollerParserID = CustomPollerParser.NumberOfSecondsW0DecimalPlaces; //GaugeParser
                         this.PollerType = CustomPollerType.Rate;
                     }
 
                     break;
 
                 case MibDataType.Gauge:
-                    this.customPollerParserID = 7; //GaugeParser
+                    this.customPollerParserID = CustomPollerParser.NumberOfSecondsW0DecimalPlaces; //GaugeParser
                     this.PollerType = CustomPollerType.Rate;
                     break;
 
                 case MibDataType.IPAddress:
-                    this.customPollerParserID = 5; //IPAddressParser;
+                    this.customPollerParserID = CustomPollerParser.StringToIPAddress; //IPAddressParser;
                     break;
 
                 case MibDataType.TimeTicks:
-                    this.customPollerParserID = 14;//TimeTicksParser;
+                    this.customPollerParserID = CustomPollerParser.AlsoStringToTimeSeconds;//TimeTicksParser;
                     break;
 
                 case MibDataType.OctetString:
@@ -278,12 +278,12 @@ namespace NetDevMonitor
                     // keep parser 1, which maps to "None".
                     if (oidVal.TypeString.ToLowerInvariant() == "physaddress")
                     {
-                        this.customPollerParserID = 4;//MacAddressParser;
+                        this.customPollerParserID = CustomPollerParser.MACAddress;//MacAddressParser;
                     }
                     break;
 
                 case MibDataType.ObjectIdentifier:
-                    this.CustomPollerParserID = 2; //TextParser
+                    this.CustomPollerParserID = CustomPollerParser.SimpleString; //TextParser
                     break;
 
                 // These types keep parser 1 and the RawValue poller type set above.
@@ -1025,8 +1025,7 @@ namespace NetDevMonitor
                 case "rate":
                     return 19;
                 default:
-                    var retVal = GetParserFromTitle(sname);
-                    return retVal.Key;
+                    return GetParserFromTitle(sname).Key;
                 
             }
         }
@@ -1348,28 +1347,28 @@ namespace NetDevMonitor
             {
                 foreach (XmlNode en in enums)
                 {
-                    XmlElement x_en = en as XmlElement;
-                    if (x_en != null)
+                    XmlElement enumElement = en as XmlElement;
+                    if (enumElement != null)
                     {
-                        var te_rv = string.Empty;
-                        var te_ev = string.Empty;
-                        if (x_en.HasAttribute("RawValue"))
+                        var rawValue = string.Empty;
+                        var textValue = string.Empty;
+                        if (enumElement.HasAttribute("RawValue"))
                         {
-                            te_rv = x_en.GetAttribute("RawValue").Trim();
+                            rawValue = enumElement.GetAttribute("RawValue").Trim();
                         }
 
-                        if (x_en.HasAttribute("TextValue"))
+                        if (enumElement.HasAttribute("TextValue"))
                         {
-                            te_ev = x_en.GetAttribute("TextValue").Trim();
+                            textValue = enumElement.GetAttribute("TextValue").Trim();
                         }
 
                         // A pair is dropped when either side is missing or becomes empty after
                         // trimming.
-                        if (te_rv.Length > 0 && te_ev.Length > 0)
+                        if (rawValue.Length > 0 && textValue.Length > 0)
                         {
                             // Pairs are keyed by raw value, so a repeated raw value keeps the text
                             // of the last element read.
-                            newpollerenums[te_rv] = te_ev;
+                            newpollerenums[rawValue] = textValue;
                         }
                     }
                 }
@@ -1382,14 +1381,14 @@ namespace NetDevMonitor
                 this.pollerEnums = new CustomPollerEnums();
                 foreach (KeyValuePair<string,string> kvp in newpollerenums)
                 {
-                    var cp = new CustomPollerEnum();
+                    var cpe = new CustomPollerEnum();
                     // Id and RawValue are both the raw value string, matching how FillEnums builds
                     // entries. PollerID ties each entry to this poller's current ID.
-                    cp.Id = kvp.Key;
-                    cp.PollerID = this.customPollerID;
-                    cp.RawValue = kvp.Key;
-                    cp.TextValue = kvp.Value;
-                    this.pollerEnums.Add(cp);
+                    cpe.Id = kvp.Key;
+                    cpe.PollerID = this.customPollerID;
+                    cpe.RawValue = kvp.Key;
+                    cpe.TextValue = kvp.Value;
+                    this.pollerEnums.Add(cpe);
                 }
             }
 

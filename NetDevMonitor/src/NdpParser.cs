@@ -293,9 +293,9 @@ namespace NetDevMonitor
                     {
                         //limit unit since the field is only 15 chars long
                         string unit = cp.Unit.Trim();
-                        if (unit.Length > 12)
+                        if (unit.Length > CustomPollerWizard.DefineCustomPoller.MAX_UNIT_LENGTH)
                         {
-                            unit = unit.Substring(0, 12);
+                            unit = unit.Substring(0, CustomPollerWizard.DefineCustomPoller.MAX_UNIT_LENGTH);
                         }
                         entry.FormattedValue = string.Format("{0} {1}", formattedVal.Trim(), unit);
                         // This Trim drops the trailing space left when the unit is empty.
@@ -445,22 +445,22 @@ namespace NetDevMonitor
                 }
                 else if (bw < 1000000)
                 {
-                    bitvalue = (double)bw / 1000.0;
+                    bitvalue = bw / 1000.0;
                     stringVal = "K";
                 }
                 else if (bw < 1000000000)
                 {
-                    bitvalue = (double)bw / 1000000.0;
+                    bitvalue = bw / 1000000.0;
                     stringVal = "M";
                 }
                 else if (bw < 1000000000000)
                 {
-                    bitvalue = (double)bw / 1000000000.0;
+                    bitvalue = bw / 1000000000.0;
                     stringVal = "G";
                 }
                 else
                 {
-                    bitvalue = (double)bw / 1000000000000.0;
+                    bitvalue = bw / 1000000000000.0;
                     stringVal = "T";
                 }
                 formattedValue = string.Format("{0} {1}", bitvalue.ToString("#,0.##"), stringVal);

@@ -139,9 +139,7 @@ namespace NetDevMonitor
 
         private SnmpPollingContext Poll(SnmpPollingContext previous)
         {
-            SnmpPollingContext context = GetCurrentValues(previous);
-
-            return (context);
+            return GetCurrentValues(previous);
         }
 
         private SnmpPollingContext GetCurrentValues(SnmpPollingContext previous)
@@ -433,20 +431,20 @@ namespace NetDevMonitor
                     // The default label is, for example, "Index 3:" followed by the MIB name. The
                     // cached interface description replaces "Index 3" when one exists, and a null
                     // description falls back to it.
-                    string ifIndex = "Index " + ndpReq.NDP.InterfaceIndex.ToString();
+                    string ifLabel = "Index " + ndpReq.NDP.InterfaceIndex.ToString();
                     Dictionary<int, string> interfaces = InterfaceCache.GetInterfacesForAddress(CurrentConfig.Instance.DeviceName, req.IP, mgr, CurrentConfig.Instance.SnmpCredential);
                     if (interfaces != null && interfaces.ContainsKey(ndpReq.NDP.InterfaceIndex))
                     {
                         // We have the interface. Use its description as the label.
-                        ifIndex = interfaces[ndpReq.NDP.InterfaceIndex];
+                        ifLabel = interfaces[ndpReq.NDP.InterfaceIndex];
                     }
 
-                    if (ifIndex == null)
+                    if (ifLabel == null)
                     {
-                        ifIndex = "Index " + ndpReq.NDP.InterfaceIndex.ToString();
+                        ifLabel = "Index " + ndpReq.NDP.InterfaceIndex.ToString();
                     }
-                    ifIndex = ifIndex.Trim();
-                    label = ifIndex + ":" + label;
+                    ifLabel = ifLabel.Trim();
+                    label = ifLabel + ":" + label;
                 }
                 SnmpEntry result = new SnmpEntry(label, val);
                 NdpParser.Parse(ndpReq, result);
@@ -505,7 +503,7 @@ namespace NetDevMonitor
                 // table. Rows with no match, or a failed label query, keep the default label.
                 if (_request.NDP.LabelType == CustomPollerLabelType.Interface)
                 {
-                    if (SnmpHelper.ProcessSubtreeRequest(mgr, req.IP, cred, "1.3.6.1.2.1.2.2.1.2", labelData, false))
+                    if (SnmpHelper.ProcessSubtreeRequest(mgr, req.IP, cred, InterfaceCache.IF_DESCR, labelData, false))
                     {
                         foreach (KeyValuePair<string, SnmpEntry> kvp in results)
                         {
