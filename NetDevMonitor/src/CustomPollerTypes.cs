@@ -37,8 +37,8 @@ namespace NetDevMonitor
         public const int StringToIPAddress = 5;
         public const int Number = 6;
         public const int NumberOfSecondsW0DecimalPlaces = 7;
-        public const int AlsoStringToTruEFalse = 10;
-        public const int AlsoStringToTruEFalseFlipped = 11;
+        public const int AlsoStringToTrueFalse = 10;
+        public const int AlsoStringToTrueFalseFlipped = 11;
         public const int AlsoStringMACToMACString = 12;
         public const int AlsoStringToTimeSeconds = 14;
         public const int StringWTextEnum = 16;

@@ -172,7 +172,7 @@ namespace NetDevMonitor
                                 entry.IsNumeric = false;
                                 break;
 
-                            case CustomPollerParser.AlsoStringToTruEFalse: // Integer to true/false
+                            case CustomPollerParser.AlsoStringToTrueFalse: // Integer to true/false
                                 // GetTrueFalse maps numbers up to 1.5 to true and larger ones to
                                 // false. Text that isn't a number gives false. bool.ToString
                                 // yields "True" or "False".
@@ -180,7 +180,7 @@ namespace NetDevMonitor
                                 entry.IsNumeric = false;
                                 break;
 
-                            case CustomPollerParser.AlsoStringToTruEFalseFlipped: // Integer to false/true
+                            case CustomPollerParser.AlsoStringToTrueFalseFlipped: // Integer to false/true
                                 // This is the same mapping inverted: "1" shows False, "2" shows
                                 // True and unparsable text shows True.
                                 val = (!GetTrueFalse(rvTrim)).ToString();

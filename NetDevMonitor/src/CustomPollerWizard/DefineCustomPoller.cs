@@ -77,8 +77,8 @@ namespace NetDevMonitor.CustomPollerWizard
 		    _fromParserIdToComboIndex[CustomPollerParser.MACAddress] = 3;
 		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringMACToMACString] = 4;
 		    _fromParserIdToComboIndex[CustomPollerParser.StringToIPAddress] = 5;
-		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTruEFalse] = 6;
-		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTruEFalseFlipped] = 7;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTrueFalse] = 6;
+		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTrueFalseFlipped] = 7;
 		    _fromParserIdToComboIndex[CustomPollerParser.AlsoStringToTimeSeconds] = 8;
 		    _fromParserIdToComboIndex[CustomPollerParser.StringWTextEnum] = 9;
 		    _fromParserIdToComboIndex[CustomPollerParser.DeviceOperStatusWText] = 10;
