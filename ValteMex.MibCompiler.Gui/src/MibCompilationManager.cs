@@ -493,9 +493,9 @@ namespace ValteMex.MibCompiler.Gui
         {
             // Interlocked keeps concurrent completions from losing a decrement, and only the call
             // that takes the count to zero goes on.
-            int outStanding = Interlocked.Decrement(ref _outstandingCompiles);
+            int outstanding = Interlocked.Decrement(ref _outstandingCompiles);
 
-            if (outStanding > 0)
+            if (outstanding > 0)
             {
                 return;
             }
@@ -534,16 +534,16 @@ namespace ValteMex.MibCompiler.Gui
             // Missing folders are collected from the leaf up to the first existing ancestor, then
             // created parent first. For example, with only the local app data folder present,
             // ValteMex, MIBCompiler and SourceFiles are created in that order.
-            Stack<DirectoryInfo> dirHiearnchy = new Stack<DirectoryInfo>();
+            Stack<DirectoryInfo> dirHierarchy = new Stack<DirectoryInfo>();
             while (!di.Exists)
             {
-                dirHiearnchy.Push(di);
+                dirHierarchy.Push(di);
                 di = di.Parent;
             }
 
-            while (dirHiearnchy.Count > 0)
+            while (dirHierarchy.Count > 0)
             {
-                di = dirHiearnchy.Pop();
+                di = dirHierarchy.Pop();
                 di.Create();
             }
         }
