@@ -244,12 +244,12 @@ namespace ValteMex.MibCompiler.Gui
             }
 
             // asynchronously compile all mibs
-            List<string> ourpaths;
+            List<string> moduleNames;
             lock (_filePaths)
             {
-                ourpaths = new List<string>(_filePaths.Keys);
+                moduleNames = new List<string>(_filePaths.Keys);
             }
-            foreach (string modName in ourpaths)
+            foreach (string modName in moduleNames)
             {
                 // parameter to thread pool thread
                 string fpath;
