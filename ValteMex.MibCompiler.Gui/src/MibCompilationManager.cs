@@ -253,9 +253,6 @@ namespace ValteMex.MibCompiler.Gui
             {
                 // parameter to thread pool thread
                 string fpath;
-                // The name is copied per iteration so each queued delegate keeps its own module
-                // name.
-                string modName2 = modName;
                 lock (_filePaths)
                 {
                     fpath = _filePaths[modName];
@@ -275,7 +272,7 @@ namespace ValteMex.MibCompiler.Gui
                                                      {
                                                          // The parse tree is stored even if validation later
                                                          // fails; only the validator is withheld.
-                                                         _parseTrees[modName2] = parsetree;
+                                                         _parseTrees[modName] = parsetree;
                                                      }
 
                                                      // continue validation on the compiled module
@@ -288,7 +285,7 @@ namespace ValteMex.MibCompiler.Gui
                                                                                           {
                                                                                               lock (_validators)
                                                                                                   _validators[
-                                                                                                      modName2] =
+                                                                                                      modName] =
                                                                                                       validator;
                                                                                           }
                                                                                           DecrementOutstanding();
