@@ -91,7 +91,7 @@ namespace ValteMex.MibCompiler.Gui
                     {
                         zout.PutNextEntry(singleEntry);
                         var bytes = File.ReadAllBytes(sourceFilename);
-                        zout.Write(File.ReadAllBytes(sourceFilename), 0, bytes.Length);
+                        zout.Write(bytes, 0, bytes.Length);
                         zout.Finish();
                     }
                     // The temp file is read only after the using block above has finished the
