@@ -159,13 +159,11 @@ namespace ValteMex.MibCompiler.Gui
                         using (Stream s = z.GetInputStream(ze))
                         using (FileStream fs = File.Open(filename, FileMode.Create))
                         {
-                            int startIndex = 0;
                             int bytesRead = Int32.MaxValue;
                             while (bytesRead > 0)
                             {
                                 bytesRead = s.Read(buffer, 0, buffer.Length);
                                 fs.Write(buffer, 0, bytesRead);
-                                startIndex += bytesRead;
                             }
                         }
                         // Only the first entry is extracted, because WriteMibSourceTextToDb stores
