@@ -244,18 +244,15 @@ namespace ValteMex.MibCompiler.Gui
             }
 
             // asynchronously compile all mibs
-            List<string> ourpaths;
+            List<string> moduleNames;
             lock (_filePaths)
             {
-                ourpaths = new List<string>(_filePaths.Keys);
+                moduleNames = new List<string>(_filePaths.Keys);
             }
-            foreach (string modName in ourpaths)
+            foreach (string modName in moduleNames)
             {
                 // parameter to thread pool thread
                 string fpath;
-                // The name is copied per iteration so each queued delegate keeps its own module
-                // name.
-                string modName2 = modName;
                 lock (_filePaths)
                 {
                     fpath = _filePaths[modName];
@@ -275,7 +272,7 @@ namespace ValteMex.MibCompiler.Gui
                                                      {
                                                          // The parse tree is stored even if validation later
                                                          // fails; only the validator is withheld.
-                                                         _parseTrees[modName2] = parsetree;
+                                                         _parseTrees[modName] = parsetree;
                                                      }
 
                                                      // continue validation on the compiled module
@@ -288,7 +285,7 @@ namespace ValteMex.MibCompiler.Gui
                                                                                           {
                                                                                               lock (_validators)
                                                                                                   _validators[
-                                                                                                      modName2] =
+                                                                                                      modName] =
                                                                                                       validator;
                                                                                           }
                                                                                           DecrementOutstanding();
@@ -493,9 +490,9 @@ namespace ValteMex.MibCompiler.Gui
         {
             // Interlocked keeps concurrent completions from losing a decrement, and only the call
             // that takes the count to zero goes on.
-            int outStanding = Interlocked.Decrement(ref _outstandingCompiles);
+            int outstanding = Interlocked.Decrement(ref _outstandingCompiles);
 
-            if (outStanding > 0)
+            if (outstanding > 0)
             {
                 return;
             }
@@ -534,16 +531,16 @@ namespace ValteMex.MibCompiler.Gui
             // Missing folders are collected from the leaf up to the first existing ancestor, then
             // created parent first. For example, with only the local app data folder present,
             // ValteMex, MIBCompiler and SourceFiles are created in that order.
-            Stack<DirectoryInfo> dirHiearnchy = new Stack<DirectoryInfo>();
+            Stack<DirectoryInfo> dirHierarchy = new Stack<DirectoryInfo>();
             while (!di.Exists)
             {
-                dirHiearnchy.Push(di);
+                dirHierarchy.Push(di);
                 di = di.Parent;
             }
 
-            while (dirHiearnchy.Count > 0)
+            while (dirHierarchy.Count > 0)
             {
-                di = dirHiearnchy.Pop();
+                di = dirHierarchy.Pop();
                 di.Create();
             }
         }

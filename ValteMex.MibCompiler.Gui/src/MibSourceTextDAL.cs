@@ -91,7 +91,7 @@ namespace ValteMex.MibCompiler.Gui
                     {
                         zout.PutNextEntry(singleEntry);
                         var bytes = File.ReadAllBytes(sourceFilename);
-                        zout.Write(File.ReadAllBytes(sourceFilename), 0, bytes.Length);
+                        zout.Write(bytes, 0, bytes.Length);
                         zout.Finish();
                     }
                     // The temp file is read only after the using block above has finished the
@@ -159,13 +159,11 @@ namespace ValteMex.MibCompiler.Gui
                         using (Stream s = z.GetInputStream(ze))
                         using (FileStream fs = File.Open(filename, FileMode.Create))
                         {
-                            int startIndex = 0;
                             int bytesRead = Int32.MaxValue;
                             while (bytesRead > 0)
                             {
                                 bytesRead = s.Read(buffer, 0, buffer.Length);
                                 fs.Write(buffer, 0, bytesRead);
-                                startIndex += bytesRead;
                             }
                         }
                         // Only the first entry is extracted, because WriteMibSourceTextToDb stores
